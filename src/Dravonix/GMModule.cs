@@ -1,0 +1,55 @@
+namespace Dravonix
+{
+    public enum ModuleName
+    {
+        MODULE_NAME_MAP = 0,
+        MODULE_NAME_TEAM = 1,
+        MODULE_NAME_CARD_BAG = 2,
+        MODULE_NAME_SOCIAL = 3,
+        MODULE_NAME_SHOP = 4,
+        MODULE_NAME_SELL = 5,
+        MODULE_NAME_UPGRADE = 6,
+        MODULE_NAME_EVOLVE = 7,
+        MODULE_NAME_ITEM_BAG = 8,
+        MODULE_NAME_ACTIVITY = 9,
+        MODULE_NAME_GALLERY = 10,
+        MODULE_NAME_GIFT_CODE = 11,
+        MODULE_NAME_INVITE_CODE = 12,
+        MODULE_NAME_SIGN = 13,
+        MODULE_NAME_LOGIN = 14,
+        MODULE_NAME_GALLERY_COLLECT = 15,
+        MODULE_NAME_CHAPTER_AWARD = 16,
+    }
+
+    public static class ModuleNameExtension
+    {
+        /// <summary>
+        /// ACTIVITY and GALLERY use the same key as SELL; values outside the switch give an empty
+        /// string.
+        /// </summary>
+        public static string ToLocaleName(this ModuleName module)
+        {
+            switch (module)
+            {
+                case ModuleName.MODULE_NAME_MAP: return Locale.L("mainmenu.map");
+                case ModuleName.MODULE_NAME_TEAM: return Locale.L("mainmenu.team");
+                case ModuleName.MODULE_NAME_CARD_BAG: return Locale.L("mainmenu.cardpack.title");
+                case ModuleName.MODULE_NAME_SOCIAL: return Locale.L("mainmenu.social");
+                case ModuleName.MODULE_NAME_SHOP: return Locale.L("mainmenu.shop.title");
+                case ModuleName.MODULE_NAME_SELL: return Locale.L("mainmenu.card.sell");
+                case ModuleName.MODULE_NAME_UPGRADE: return Locale.L("mainmenu.cardupgrade.title");
+                case ModuleName.MODULE_NAME_EVOLVE: return Locale.L("mainmenu.cardevolve.title");
+                case ModuleName.MODULE_NAME_ITEM_BAG: return Locale.L("mainmenu.itemlist.pack");
+                case ModuleName.MODULE_NAME_ACTIVITY: return Locale.L("mainmenu.card.sell");
+                case ModuleName.MODULE_NAME_GALLERY: return Locale.L("mainmenu.card.sell");
+                case ModuleName.MODULE_NAME_GIFT_CODE: return Locale.L("mainmenu.activity.giftcode.name");
+                case ModuleName.MODULE_NAME_INVITE_CODE: return Locale.L("mainmenu.activity.invitecode.name");
+                case ModuleName.MODULE_NAME_SIGN: return Locale.L("mainmenu.activity.sign.name");
+                case ModuleName.MODULE_NAME_LOGIN: return Locale.L("mainmenu.activity.login.name");
+                case ModuleName.MODULE_NAME_GALLERY_COLLECT: return Locale.L("mainmenu.activity.gallery.name");
+                case ModuleName.MODULE_NAME_CHAPTER_AWARD: return Locale.L("mainmenu.activity.chapter.name");
+                default: return string.Empty;
+            }
+        }
+    }
+}

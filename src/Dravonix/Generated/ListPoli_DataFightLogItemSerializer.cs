@@ -1,0 +1,50 @@
+using System.IO;
+using System.Collections.Generic;
+
+namespace Dravonix.Generated 
+{
+	/// <summary>
+	/// Writes and reads a nullable list of DataFightLogItem, with each element going through
+	/// Poli_DataFightLogItemSerializer.
+	/// </summary>
+	public class ListPoli_DataFightLogItemSerializer
+	{
+		public ListPoli_DataFightLogItemSerializer()
+		{
+		}
+
+		public static List<DataFightLogItem> Read(BinaryReader o)
+		{
+			// A false flag gives null rather than an empty list.
+			if (o.ReadBoolean() == false)
+			{
+				return null;
+			}
+			var d = default(List<DataFightLogItem>);
+			var count0 = o.ReadInt32();
+			d = new List<DataFightLogItem>(count0);
+			for (var i0 = 0; i0 < count0; ++i0)
+			{
+				var value0 = Poli_DataFightLogItemSerializer.Read(o);
+				d.Add(value0);
+			}
+			return d;
+		}
+
+		public static void Write(BinaryWriter o, List<DataFightLogItem> d)
+		{
+			// The order is flag, count, elements. Read consumes them in the same order.
+			o.Write(d != null);
+			if (d == null)
+			{
+				return;
+			}
+			var count0 = d.Count;
+			o.Write(count0);
+			for (var i0 = 0; i0 < count0; ++i0)
+			{
+				Poli_DataFightLogItemSerializer.Write(o, d[i0]);
+			}
+		}
+	}
+}

@@ -1,0 +1,52 @@
+using System;
+using System.IO;
+
+namespace Dravonix.Generated 
+{
+	/// <summary>
+	/// Writes and reads a nullable Int32-keyed table of ConfAddCash. The layout is a flag, a count,
+	/// then a key and its value for each entry.
+	/// </summary>
+	public class ObjectDictionary_Int32_ConfAddCashSerializer
+	{
+		public ObjectDictionary_Int32_ConfAddCashSerializer()
+		{
+		}
+
+		public static ObjectDictionary<System.Int32, ConfAddCash> Read(BinaryReader o)
+		{
+			// A false flag gives null rather than an empty table.
+			if (o.ReadBoolean() == false)
+			{
+				return null;
+			}
+			var d = default(ObjectDictionary<System.Int32, ConfAddCash>);
+			var count0 = o.ReadInt32();
+			d = new ObjectDictionary<System.Int32, ConfAddCash>(count0, Singleton<Int32EqualityComparer>.Instance);
+			for (var i0 = 0; i0 < count0; ++i0)
+			{
+				var key0 = o.ReadInt32();
+				var value0 = ConfAddCashSerializer.Read(o);
+				d.Add(key0, value0);
+			}
+			return d;
+		}
+
+		public static void Write(BinaryWriter o, ObjectDictionary<System.Int32, ConfAddCash> d)
+		{
+			o.Write(d != null);
+			if (d == null)
+			{
+				return;
+			}
+			var count0 = d.Count;
+			o.Write(count0);
+			// Each key is written immediately before its value, and Read expects that pairing.
+			foreach (var kv0 in d.Keys)
+			{
+				o.Write(kv0);
+				ConfAddCashSerializer.Write(o, d[kv0]);
+			}
+		}
+	}
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace Dravonix
+{
+    /// <summary>
+    /// Marker with no members; it has meaning only where code checks for it.
+    /// </summary>
+    public class LeakCheckChildrenAttribute : System.Attribute
+    {
+    }
+}

@@ -1,0 +1,15 @@
+namespace Dravonix.Unity
+{
+    public enum FriendOrderType
+    {
+        Color,
+        FightPower,
+        Attack,
+        Hp,
+        Recovery,
+        RecentLogin,
+        Name,
+        CardLevel,
+        Star,
+    }
+}

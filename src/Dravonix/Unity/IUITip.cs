@@ -1,0 +1,8 @@
+namespace Dravonix.Unity 
+{
+    public interface IUITip
+    {
+        string Tip { get; }
+        bool ShowTip { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Dravonix.Unity 
+{
+    public interface IUITitle
+    {
+        string Title { get; }
+    }
+}

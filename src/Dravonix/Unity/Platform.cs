@@ -1,0 +1,13 @@
+namespace Dravonix.Unity
+{
+    /**
+     * Platform: Define the current platform
+     */
+    public enum Platform
+    {
+        Unknown = 0,
+        StandaloneWindows,
+        iPhone,
+        Android,
+    }
+}

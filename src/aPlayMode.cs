@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// The playback mode used by position tweens.
+/// </summary>
+public enum aPlayMode
+{
+    Default,
+    PingPong,
+}
