@@ -115,7 +115,7 @@ public class CmdItemList : CmdIconListSelection, IUIElemCmd {
                     else if (item.Conf is ConfEquipMaterialItem) {
 
                         var con = item.Conf as ConfEquipMaterialItem;
-                        if (con.material_type == ConfEquipMaterialItem.Type.MATERIAL_TYPE_JADE) {
+                        if (con.material_type == ConfEquipMaterialItem.Type.MATERIAL_TYPE_STONE) {
                             return 10;
                         }
 
@@ -264,7 +264,7 @@ public class CmdItemList : CmdIconListSelection, IUIElemCmd {
                         if (cx.item_type == ConfItem.ItemType.ITEM_TYPE_EQUIP_MATERIAL)
                         {
                             ex = cx as ConfEquipMaterialItem;
-                            if (ex.material_type == ConfEquipMaterialItem.Type.MATERIAL_TYPE_JADE)
+                            if (ex.material_type == ConfEquipMaterialItem.Type.MATERIAL_TYPE_STONE)
                             {
                                 kx = 2;
                             }
@@ -309,7 +309,7 @@ public class CmdItemList : CmdIconListSelection, IUIElemCmd {
                         if (cy.item_type == ConfItem.ItemType.ITEM_TYPE_EQUIP_MATERIAL)
                         {
                             ey = cy as ConfEquipMaterialItem;
-                            if (ey.material_type == ConfEquipMaterialItem.Type.MATERIAL_TYPE_JADE)
+                            if (ey.material_type == ConfEquipMaterialItem.Type.MATERIAL_TYPE_STONE)
                             {
                                 ky = 2;
                             }

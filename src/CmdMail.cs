@@ -86,7 +86,7 @@ public class CmdMail : CmdTextMenu, IEnumerable
 		{
 			return Bean<GameData>.Instance.net.friend[mail.src_roleid].main_card.ToDisplayIconEx(null, null, false, false, 0, CardFlag.CARD_FLAG_NULL, CardColor.CARD_COLOR_NULL);
 		}
-		if (mail.mailtype == DataMail.Type.SystemMail || mail.mailtype == DataMail.Type.SystemBroadcastMail)
+		if (mail.mailtype == DataMail.Type.SystemNotifyMail || mail.mailtype == DataMail.Type.SystemBroadcastMail)
 		{
 			return Config.cardconst.default_system_notify_mail_icon.ToDisplayIconEx();
 		}

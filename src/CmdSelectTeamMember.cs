@@ -51,7 +51,7 @@ public class CmdSelectTeamMember : CmdIconListSelection
         }
     }
 
-    private class NullDisplayCard : Singleton<NullDisplayCard>, IUIListDataItem
+    private class NullDisplayCard : Singleton<NullDisplayCard>, IDisplayIcon
     {
         #region IDisplayIcon implementation
         public string Icon

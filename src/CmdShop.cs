@@ -189,7 +189,7 @@ public class CmdShop : CmdTextMenu, IEnumerable, IUIBackButton, IUIElemCmd
                 yield return resultYesOrNo.Wait();
                 if(resultYesOrNo.Result)
                 {
-                    Bean<SceneMainMenu>.Instance.ShowDialogVip();
+                    Bean<SceneMainMenu>.Instance.ShowDialogVip(false);
                 }
             }
             else if(!Bean<UserMan>.Instance.IsInBlockMode)

@@ -253,7 +253,7 @@ public class CmdSocial : CmdTextMenu, IUIBackButton, IEnumerable, IUIElemCmd
             var resultCommit = Bean<FriendMan>.Instance.CommitFriendRequest(friend, (DataFriend f) => resultFriend = f);
             yield return resultCommit.Wait();
 
-            if (resultCommit.Result.type == LogicResult.Success)
+            if (resultCommit.Result.type == CommitResult.Type.Accpet)
             {
                 // A non-null friend in the callback means the player was added at once rather than
                 // left as a pending request.

@@ -223,14 +223,14 @@ public class GUIActivity : MonoBehaviour, IUIEscapeReceivor, IUIElem, IUITitle {
     private void ActiveButton(Collider btn) {
         UIStatus status = btn.gameObject.GetComponent<UIStatus>();
         if (status) {
-            status.CurrentStatus = (int)UIStatus.Status.Active;
+            status.CurrentStatus = UIButtonStatus.Pressed;
         }
     }
 
     private void InactiveButton(Collider btn) {
         UIStatus status = btn.gameObject.GetComponent<UIStatus>();
         if (status) {
-            status.CurrentStatus = (int)UIStatus.Status.Normal;
+            status.CurrentStatus = UIButtonStatus.Normal;
         }
     }
 		

@@ -61,7 +61,7 @@ public class GUIActivityChapterListItem : UIListItem {
             btnOK.SetActiveEx(true);
             btnOK.SetButtonEnabledEx(true, false);
             chapterCompleteFlag.SetActiveEx(false);
-        } else if(item.type == DataChapterAwardItem.ChapterAwardType.AwardInvalidAndUnGot) {
+        } else if(item.type == DataChapterAwardItem.ChapterAwardType.AwardInvaild) {
             btnOK.SetActiveEx(true);
             btnOK.SetButtonEnabledEx(false, false);
             chapterCompleteFlag.SetActiveEx(false);

@@ -231,7 +231,7 @@ public class GUIActivityCollect : MonoBehaviour {
             awardCardNumLabel.SetTextEx(tipNum);
             // Claim is offered only when the reward is neither taken nor accepted and every card
             // in the group is owned.
-            awardButton.SetActiveEx((curGroup.GetAwardState() == DataCardGallery.CardGalleryAwardState.UnGetUnAccept) && (curGroup.GroupGotCount() == curGroup.GroupMaxCount()));
+            awardButton.SetActiveEx((curGroup.GetAwardState() == DataCardGallery.CardGalleryAwardState.UnGot) && (curGroup.GroupGotCount() == curGroup.GroupMaxCount()));
             awardGotFlag.SetActiveEx(curGroup.GetAwardState() == DataCardGallery.CardGalleryAwardState.Got);
         } else {
             uiAwardIcon.SetEmpty();

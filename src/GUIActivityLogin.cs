@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using Dravonix;
 using Dravonix.Unity;
+using Dravonix.UI;
 
 /// <summary>
 /// Daily login award list built from a pooled item template.

@@ -78,7 +78,7 @@ public class GUIActivityLoginListItem : UIListItem
             btnOK.SetButtonEnabledEx(true, false);
             loginCompleteFlag.SetActiveEx(false);
         }
-        else if (item.type == DataLoginAward.LoginAwardType.AwardInvalidAndUnGot)
+        else if (item.type == DataLoginAward.LoginAwardType.AwardInvaild)
         {
             btnOK.SetActiveEx(true);
             btnOK.SetButtonEnabledEx(false, false);

@@ -203,12 +203,12 @@ public class GUIActivityMap : MonoBehaviour, IUIBackButton, IUIDynamicElem, IUIE
 
     private void RefreshNewIndicatorsAndActivityEffectShow()
     {
-        var regions = mapMan.GetActiveActivityRegions((int)ActivityMapId.ACTIVITY_MAP_ENDLESS);
+        var regions = mapMan.GetActiveActivityRegions(MapMan.ACTIVITY_ENDLESS_INDEX);
         newEndless.SetNum(Bean<DungeonMan>.Instance.CountOfNewActivityDungeon(regions));
 
         // After this line, regions holds the petchips regions, and the activity effect scan below
         // uses them. The puzzle lookup has to stay after the loop.
-        regions = mapMan.GetActiveActivityRegions((int)ActivityMapId.ACTIVITY_MAP_PETCHIPS);
+        regions = mapMan.GetActiveActivityRegions(MapMan.ACTIVITY_PETCHIPS_INDEX);
         newPetchips.SetNum(Bean<DungeonMan>.Instance.CountOfNewActivityDungeon(regions));
 
         bool found = false;
@@ -225,7 +225,7 @@ public class GUIActivityMap : MonoBehaviour, IUIBackButton, IUIDynamicElem, IUIE
         // regions it stays hidden.
         this.activityEffectForPetChips.SetActiveEx(found);
 
-        regions = mapMan.GetActiveActivityRegions((int)ActivityMapId.ACTIVITY_MAP_PUZZLE);
+        regions = mapMan.GetActiveActivityRegions(MapMan.ACTIVITY_PUZZLE_INDEX);
         newPuzzle.SetNum(Bean<DungeonMan>.Instance.CountOfNewActivityDungeon(regions));
     }
 

@@ -4,6 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using Dravonix;
 using Dravonix.Unity;
+using Dravonix.UI;
 
 /// <summary>
 /// A single calendar cell; it shows the award icon or a plain box, a claimed flag, and an effect on

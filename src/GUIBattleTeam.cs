@@ -420,7 +420,7 @@ public class GUIBattleTeam : MonoBehaviour, IUIElem
             return;
         }
         var ret = Bean<TeamMan>.Instance.IsValidTeam(cmd.team);
-        if (ret != Result.SUCCESS)
+        if (ret != Result.Success)
         {
             Bean<GameMan>.Instance.ShowMessageFail(ret);
         }
@@ -475,7 +475,7 @@ public class GUIBattleTeam : MonoBehaviour, IUIElem
         get
         {
             // A team that breaks the team rule is never ready.
-            if (Bean<TeamMan>.Instance.IsValidTeam(cmd.team) != Result.SUCCESS)
+            if (Bean<TeamMan>.Instance.IsValidTeam(cmd.team) != Result.Success)
             {
                 return false;
             }

@@ -165,6 +165,15 @@ public class GUIBoard : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// The view settles nothing itself: falling and new cells come with the fight's next step
+	/// (StepDropAndGenerateCells). No cell is born here, so a chain strike ends after its given cells.
+	/// </summary>
+	public Tuple<DataCellPosSet> SettleAndGiveBirth ()
+	{
+		return Tuple.Create(DataCellPosSet.Empty);
+	}
+
 	public void SetCells (DataCellSet cells)
 	{
 		foreach (var cell in cells)

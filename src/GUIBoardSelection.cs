@@ -1,6 +1,6 @@
 using Dravonix;
 using Dravonix.Unity;
-using Dravonix.Unity.AnimationController;
+using static Dravonix.Unity.AnimationController;
 using UnityEngine;
 
 /// <summary>
@@ -148,7 +148,8 @@ public class GUIBoardSelection : MonoBehaviour
 		hand.SetActive(true);
 		var cells = BoardUtil.GetBoardSelectionList ((DataCellPos pos) => {return gui.uiBoard.GetCellData(pos.Row, pos.Col);}, 
 		                                             range, 
-		                                             new DataCellPos(row, col));
+		                                             new DataCellPos(row, col),
+		                                             gui.uiBoard.GetCellData(row, col));
 		gui.uiCellBorderLayer.SelectCellList(cells);
 	}
 

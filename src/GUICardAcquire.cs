@@ -1,12 +1,8 @@
 using Dravonix;
 using Dravonix.UI;
 using Dravonix.Unity;
-using UIButton = Dravonix.Unity.UIOneStateButton;
-using UIScrollView = Dravonix.Unity.UIScrollView;
 using UnityEngine;
-using Resources = Dravonix.Unity.AtlasResources;
 using Animator = UnityEngine.Animator;
-using UIWrapContent = Dravonix.Unity.UIStaticList;
 
 
 /// <summary>

@@ -1,7 +1,5 @@
 using Dravonix;
 using Dravonix.Unity;
-using UITable = Dravonix.Unity.UIPanel;
-using UIScrollView = Dravonix.Unity.UIScrollView;
 using UnityEngine;
 /// <summary>
 /// Text in the middle of an equip cell; label is empty for other players' cards and for equipped

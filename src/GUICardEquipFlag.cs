@@ -1,8 +1,6 @@
 using Dravonix;
 using Dravonix.Unity;
-using UIScrollView = Dravonix.Unity.UIScrollView;
 using UIBase = Dravonix.Unity.UIBase;
-using UIDragResize = Dravonix.Unity.UIDragPanel;
 using UnityEngine;
 /// <summary>
 /// Toggles the two level flags for an equip cell; for other players' cards both are hidden.

@@ -1,8 +1,6 @@
 using Dravonix;
 using Dravonix.Unity;
-using UIScrollView = Dravonix.Unity.UIScrollView;
 using UIBase = Dravonix.Unity.UIBase;
-using UIDragResize = Dravonix.Unity.UIDragPanel;
 using UnityEngine;
 /// <summary>
 /// Frame sprite around an equip icon; the sprite name is the equipFrame prefix plus a colour
@@ -31,7 +29,7 @@ public class GUICardEquipFrame : MonoBehaviour
         // Called here since UpdateByContent may run before Unity's Start.
         Start();
         // EQUIP_COLOR_NONE hides the frame entirely.
-        if (color != EquipColor.EQUIP_COLOR_NONE)
+        if (color != EquipColor.EQUIP_COLOR_NULL)
         {
             uiFrameSprite.SetActiveEx(true);
             if (equipType == EquipCellType.TYPE_EQUIPED)

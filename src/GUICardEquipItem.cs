@@ -1,9 +1,7 @@
 using System;
 using Dravonix;
 using Dravonix.Unity;
-using UIScrollView = Dravonix.Unity.UIScrollView;
 using UIBase = Dravonix.Unity.UIBase;
-using UIDragResize = Dravonix.Unity.UIDragPanel;
 using UnityEngine;
 /// <summary>
 /// One equip slot cell: icon, frame, level flag and centre label, all driven from the cell type

@@ -1,9 +1,6 @@
 using Dravonix;
 using Dravonix.Unity;
-using UIButton = Dravonix.Unity.UIOneStateButton;
-using UIScrollView = Dravonix.Unity.UIScrollView;
 using UnityEngine;
-using Resources = Dravonix.Unity.AtlasResources;
 using Animator = UnityEngine.Animator;
 
 /// <summary>

@@ -28,7 +28,7 @@ public class GUICardIcon : MonoBehaviour
 		}
 		isStarted = true;
 		
-		card = this.GetComponentEx<UISprite >();
+		card = gameObject.GetComponentEx<UISprite >();
 		// Starts hidden until a caller sets an icon.
 		SetVisible(false);
 	}

@@ -26,7 +26,7 @@ public class GUICardItemFrame : MonoBehaviour
 		}
 		isStarted = true;
 		
-		uiFrameSprite = this.GetComponentEx<UISprite>();
+		uiFrameSprite = gameObject.GetComponentEx<UISprite>();
 	}
 	
 	public void UpdateByDisplayIcon(IDisplayIcon item)
@@ -37,7 +37,7 @@ public class GUICardItemFrame : MonoBehaviour
 			CardColor color = item.CardColor;
 			// CARD_COLOR_NONE hides the frame; a colour not listed below shows it with its
 			// previous sprite name.
-			if(CardColor.CARD_COLOR_NONE != color)
+			if(CardColor.CARD_COLOR_NULL != color)
 			{
 				uiFrameSprite.SetActiveEx(true);
 				// Items with at least one star use the card or equip frame prefix, those without

@@ -105,7 +105,7 @@ public class GUICardItemSimple : UIListItem
     /// Sets the sprite straight on the UISprite, skipping GUICardIcon's lookup and fallback, and
     /// always shows the icon.
     /// </summary>
-    public void SetIcon(UIAtlas atlas, string sprite, CellType cellType = CellType.None, DisplayIconStatus status = DisplayIconStatus.Normal)
+    public void SetIcon(UIAtlas atlas, string sprite, CellType cellType = CellType.CELL_TYPE_NULL, DisplayIconStatus status = DisplayIconStatus.Normal)
     {
         Start();
         if (null != uiCardSprite)

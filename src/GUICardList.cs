@@ -1,12 +1,13 @@
 using Dravonix;
 using Dravonix.Unity;
+using Dravonix.UI;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
-public class GUICardList : MonoBehaviour, IUIDynamicElem, IUIOptionButton, IUITitle
+public class GUICardList : MonoBehaviour, IUIElem, IUIDynamicElem, IUIOptionButton, IUITitle
 {
 	public struct Layout
 	{
@@ -152,7 +153,7 @@ public class GUICardList : MonoBehaviour, IUIDynamicElem, IUIOptionButton, IUITi
 		}
 	}
 	
-	public void ShowAsComponent(object command, Layout layout, bool showBackground)
+	public void ShowAsComponent(object command, Layout layout, bool showBackground = false)
 	{
 		if (HandleCommand(command, layout))
 		{

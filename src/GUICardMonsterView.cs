@@ -4,7 +4,7 @@ using System.Linq;
 using Dravonix;
 using Dravonix.UI;
 using Dravonix.Unity;
-using Dravonix.Unity.AnimationController;
+using static Dravonix.Unity.AnimationController;
 using UnityEngine;
 
 

@@ -5,7 +5,6 @@ using UnityEngine;
 using Dravonix;
 using Dravonix.UI;
 using Dravonix.Unity;
-using Toggle = Dravonix.Unity.Toggle;
 using UIBase = Dravonix.Unity.UIBase;
 
 /// <summary>

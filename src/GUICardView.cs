@@ -422,7 +422,7 @@ public class GUICardView : MonoBehaviour, IUIElem, IUITitle
 
         var starNumber = String.Format("Lv.{0}", card.lv.ToString());
         // The hold action returns false, so holding this icon doesn't count as handled.
-        uiCardIcon.SetIcon(IconUtils.ToDisplayIconEx(card, subText: starNumber, holdAction: () => false));
+        uiCardIcon.SetIcon(IconUtils.ToDisplayIconEx(card, bottom: starNumber, onHold: () => false));
     }
 
     void RefreshViewLeftAndRightButton(DataCard card) {
@@ -717,10 +717,9 @@ public class GUICardView : MonoBehaviour, IUIElem, IUITitle
                         var fakeCard = new DataCard(0, nextCard.id, card.lv, 0, 0, 0, 0, 0, 0);
                         evolveIcons[i].SetActiveEx(true);
                         evolveIcons[i].SetIcon(IconUtils.ToDisplayIconEx(fakeCard,
-                                                                         subText: null,
-                                                                         isShowStar: true,
-                                                                         tapAction: () => { Co.Start(ChangeCardView(fakeCard)); },
-                                                                         holdAction: () => {
+                                                                         bottom: null,
+                                                                         onClick: () => { Co.Start(ChangeCardView(fakeCard)); },
+                                                                         onHold: () => {
                                                                             Co.Start(ChangeCardView(fakeCard));
                                                                             return true;
                         }));
@@ -876,7 +875,7 @@ public class GUICardView : MonoBehaviour, IUIElem, IUITitle
                 Bean<UITipMan>.Instance.ShowIconTip(b ? UIIconTip.BuffIconTip(EquipPropertyType.EQUIP_PROPERTY_SKILL_CD_INIT_DEC, tempPropertyValue) : null);
                 return true;
             };
-            icon.SetIcon(IconUtils.ToDisplayIconEx(Config.systemicons[SystemIconType.ICON_EQUIP_BUFF_SKILL_CD_INIT_DEC], onHoldTip: onHoldTip), false);
+            icon.SetIcon(IconUtils.ToDisplayIconEx(Config.systemicons[SystemIconType.ICON_EQUIP_BUFF_SKILL_CD_INIT_DEC], onHoldHover: onHoldTip), false);
         }
 
         skill_cd = card.EquipSkillCDDec;
@@ -889,7 +888,7 @@ public class GUICardView : MonoBehaviour, IUIElem, IUITitle
                 Bean<UITipMan>.Instance.ShowIconTip(b ? UIIconTip.BuffIconTip(EquipPropertyType.EQUIP_PROPERTY_SKILL_CD_DEC, tempPropertyValue) : null);
                 return true;
             };
-            icon.SetIcon(IconUtils.ToDisplayIconEx(Config.systemicons[SystemIconType.ICON_EQUIP_BUFF_SKILL_CD_DEC], onHoldTip: onHoldTip), false);
+            icon.SetIcon(IconUtils.ToDisplayIconEx(Config.systemicons[SystemIconType.ICON_EQUIP_BUFF_SKILL_CD_DEC], onHoldHover: onHoldTip), false);
         }
 
         skill_cd = card.EquipSkillCountInc;
@@ -902,7 +901,7 @@ public class GUICardView : MonoBehaviour, IUIElem, IUITitle
                 Bean<UITipMan>.Instance.ShowIconTip(b ? UIIconTip.BuffIconTip(EquipPropertyType.EQUIP_PROPERTY_SKILL_LIMIT_INC, tempPropertyValue) : null);
                 return true;
             };
-            icon.SetIcon(IconUtils.ToDisplayIconEx(Config.systemicons[SystemIconType.ICON_EQUIP_BUFF_SKILL_LIMIT_INC], onHoldTip: onHoldTip), false);
+            icon.SetIcon(IconUtils.ToDisplayIconEx(Config.systemicons[SystemIconType.ICON_EQUIP_BUFF_SKILL_LIMIT_INC], onHoldHover: onHoldTip), false);
         }
 
         skill_cd = card.EquipEnergyStoreRedInit;
@@ -915,7 +914,7 @@ public class GUICardView : MonoBehaviour, IUIElem, IUITitle
                 Bean<UITipMan>.Instance.ShowIconTip(b ? UIIconTip.BuffIconTip(EquipPropertyType.EQUIP_PROPERTY_ENERGY_STORE_RED_INIT, tempPropertyValue) : null);
                 return true;
             };
-            icon.SetIcon(IconUtils.ToDisplayIconEx(Config.systemicons[SystemIconType.ICON_EQUIP_BUFF_ENERGY_STORE_RED_INIT], onHoldTip: onHoldTip), false);
+            icon.SetIcon(IconUtils.ToDisplayIconEx(Config.systemicons[SystemIconType.ICON_EQUIP_BUFF_ENERGY_STORE_RED_INIT], onHoldHover: onHoldTip), false);
         }
 
         skill_cd = card.EquipEnergyStoreGreenInit;
@@ -928,7 +927,7 @@ public class GUICardView : MonoBehaviour, IUIElem, IUITitle
                 Bean<UITipMan>.Instance.ShowIconTip(b ? UIIconTip.BuffIconTip(EquipPropertyType.EQUIP_PROPERTY_ENERGY_STORE_GREEN_INIT, tempPropertyValue) : null);
                 return true;
             };
-            icon.SetIcon(IconUtils.ToDisplayIconEx(Config.systemicons[SystemIconType.ICON_EQUIP_BUFF_ENERGY_STORE_GREEN_INIT], onHoldTip: onHoldTip), false);
+            icon.SetIcon(IconUtils.ToDisplayIconEx(Config.systemicons[SystemIconType.ICON_EQUIP_BUFF_ENERGY_STORE_GREEN_INIT], onHoldHover: onHoldTip), false);
         }
 
         skill_cd = card.EquipEnergyStoreBlueInit;
@@ -941,7 +940,7 @@ public class GUICardView : MonoBehaviour, IUIElem, IUITitle
                 Bean<UITipMan>.Instance.ShowIconTip(b ? UIIconTip.BuffIconTip(EquipPropertyType.EQUIP_PROPERTY_ENERGY_STORE_BLUE_INIT, tempPropertyValue) : null);
                 return true;
             };
-            icon.SetIcon(IconUtils.ToDisplayIconEx(Config.systemicons[SystemIconType.ICON_EQUIP_BUFF_ENERGY_STORE_BLUE_INIT], onHoldTip: onHoldTip), false);
+            icon.SetIcon(IconUtils.ToDisplayIconEx(Config.systemicons[SystemIconType.ICON_EQUIP_BUFF_ENERGY_STORE_BLUE_INIT], onHoldHover: onHoldTip), false);
         }
 
         skill_cd = card.EquipEnergyStoreYellowInit;
@@ -954,7 +953,7 @@ public class GUICardView : MonoBehaviour, IUIElem, IUITitle
                 Bean<UITipMan>.Instance.ShowIconTip(b ? UIIconTip.BuffIconTip(EquipPropertyType.EQUIP_PROPERTY_ENERGY_STORE_YELLOW_INIT, tempPropertyValue) : null);
                 return true;
             };
-            icon.SetIcon(IconUtils.ToDisplayIconEx(Config.systemicons[SystemIconType.ICON_EQUIP_BUFF_ENERGY_STORE_YELLOW_INIT], onHoldTip: onHoldTip), false);
+            icon.SetIcon(IconUtils.ToDisplayIconEx(Config.systemicons[SystemIconType.ICON_EQUIP_BUFF_ENERGY_STORE_YELLOW_INIT], onHoldHover: onHoldTip), false);
         }
 
         skill_cd = card.EquipEnergyStorePurpleInit;
@@ -967,7 +966,7 @@ public class GUICardView : MonoBehaviour, IUIElem, IUITitle
                 Bean<UITipMan>.Instance.ShowIconTip(b ? UIIconTip.BuffIconTip(EquipPropertyType.EQUIP_PROPERTY_ENERGY_STORE_PURPLE_INIT, tempPropertyValue) : null);
                 return true;
             };
-            icon.SetIcon(IconUtils.ToDisplayIconEx(Config.systemicons[SystemIconType.ICON_EQUIP_BUFF_ENERGY_STORE_PURPLE_INIT], onHoldTip: onHoldTip), false);
+            icon.SetIcon(IconUtils.ToDisplayIconEx(Config.systemicons[SystemIconType.ICON_EQUIP_BUFF_ENERGY_STORE_PURPLE_INIT], onHoldHover: onHoldTip), false);
         }
 
 
@@ -981,7 +980,7 @@ public class GUICardView : MonoBehaviour, IUIElem, IUITitle
                 Bean<UITipMan>.Instance.ShowIconTip(b ? UIIconTip.BuffIconTip(EquipPropertyType.EQUIP_PROPERTY_BATTLE_FINISH_HEAL, tempPropertyValue) : null);
                 return true;
             };
-            icon.SetIcon(IconUtils.ToDisplayIconEx(Config.systemicons[SystemIconType.ICON_EQUIP_BUFF_BATTLE_FINISH_HEAL], onHoldTip: onHoldTip), false);
+            icon.SetIcon(IconUtils.ToDisplayIconEx(Config.systemicons[SystemIconType.ICON_EQUIP_BUFF_BATTLE_FINISH_HEAL], onHoldHover: onHoldTip), false);
         }
 
         // Only icons actually filled are turned back on, which always makes a leading run of

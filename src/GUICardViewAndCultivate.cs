@@ -5,6 +5,7 @@ using System.Linq;
 using Dravonix;
 using Dravonix.UI;
 using Dravonix.Unity;
+using MathUtil = Dravonix.MathUtil;
 
 /// <summary>
 /// 显示卡牌详情并可以进行培养的Normal页面（升级、进化、查看属性等）
@@ -959,10 +960,10 @@ public class GUICardViewAndCultivate : MonoBehaviour, IUIEscapeReceivor, IUIElem
                             // level. This overwrites the plain name set earlier.
                             cardName.SetTextEx(Locale.L("mainmenu.cardview.card.name", card.Name, (card.card_evolve > 0) ? "+" + card.card_evolve.ToString() : string.Empty));
                             btnEquipEvolve.SetActiveEx(card.CanCardEquipEvolve);
-                            equipItems[0].DataUpdate(1, confEquipEvolve.evolve_equip_item_id[0], (card.card_equipe_slot1 > 0), card, DoActionWithCommitLevelUpNeedCheck, enableNavigat: true);
-                            equipItems[1].DataUpdate(2, confEquipEvolve.evolve_equip_item_id[1], (card.card_equipe_slot2 > 0), card, DoActionWithCommitLevelUpNeedCheck, enableNavigat: true);
-                            equipItems[2].DataUpdate(3, confEquipEvolve.evolve_equip_item_id[2], (card.card_equipe_slot3 > 0), card, DoActionWithCommitLevelUpNeedCheck, enableNavigat: true);
-                            equipItems[3].DataUpdate(4, confEquipEvolve.evolve_equip_item_id[3], (card.card_equipe_slot4 > 0), card, DoActionWithCommitLevelUpNeedCheck, enableNavigat: true);
+                            equipItems[0].DataUpdate(1, confEquipEvolve.evolve_equip_item_id[0], (card.card_equipe_slot1 > 0), card, DoActionWithCommitLevelUpNeedCheck, isMyCard: true);
+                            equipItems[1].DataUpdate(2, confEquipEvolve.evolve_equip_item_id[1], (card.card_equipe_slot2 > 0), card, DoActionWithCommitLevelUpNeedCheck, isMyCard: true);
+                            equipItems[2].DataUpdate(3, confEquipEvolve.evolve_equip_item_id[2], (card.card_equipe_slot3 > 0), card, DoActionWithCommitLevelUpNeedCheck, isMyCard: true);
+                            equipItems[3].DataUpdate(4, confEquipEvolve.evolve_equip_item_id[3], (card.card_equipe_slot4 > 0), card, DoActionWithCommitLevelUpNeedCheck, isMyCard: true);
 
                         }
                         else {
@@ -1002,72 +1003,72 @@ public class GUICardViewAndCultivate : MonoBehaviour, IUIEscapeReceivor, IUIElem
             // The value is copied into a per-block local so each tooltip closure keeps its own
             // number.
             var tempPropertyValue = iValue;
-            buffIcons[iconIndex++].SetIcon(IconUtils.ToDisplayIconEx(Config.systemicons[SystemIconType.ICON_EQUIP_BUFF_SKILL_CD_INIT_DEC], hoverCallbackDel: (b) => { Bean<UITipMan>.Instance.ShowIconTip(b ? UIIconTip.BuffIconTip(EquipPropertyType.EQUIP_PROPERTY_SKILL_CD_INIT_DEC, tempPropertyValue) : null); return true; },
-                    clickUpDel: () => Bean<UITipMan>.Instance.ShowIconTip(UIIconTip.BuffIconTip(EquipPropertyType.EQUIP_PROPERTY_SKILL_CD_INIT_DEC, tempPropertyValue), true)));
+            buffIcons[iconIndex++].SetIcon(IconUtils.ToDisplayIconEx(Config.systemicons[SystemIconType.ICON_EQUIP_BUFF_SKILL_CD_INIT_DEC], onHoldHover: (b) => { Bean<UITipMan>.Instance.ShowIconTip(b ? UIIconTip.BuffIconTip(EquipPropertyType.EQUIP_PROPERTY_SKILL_CD_INIT_DEC, tempPropertyValue) : null); return true; },
+                    onClick: () => Bean<UITipMan>.Instance.ShowIconTip(UIIconTip.BuffIconTip(EquipPropertyType.EQUIP_PROPERTY_SKILL_CD_INIT_DEC, tempPropertyValue), true)));
         }
 
         // 战斗结束时触发冷却减少
         iValue = card.EquipSkillCDDec;
         if (iValue > 0 && iconIndex < buffNumlimit && buffIcons[iconIndex] != null) {
             var tempPropertyValue = iValue;
-            buffIcons[iconIndex++].SetIcon(IconUtils.ToDisplayIconEx(Config.systemicons[SystemIconType.ICON_EQUIP_BUFF_SKILL_CD_DEC], hoverCallbackDel: (b) => { Bean<UITipMan>.Instance.ShowIconTip(b ? UIIconTip.BuffIconTip(EquipPropertyType.EQUIP_PROPERTY_SKILL_CD_DEC, tempPropertyValue) : null); return true; },
-                    clickUpDel: () => Bean<UITipMan>.Instance.ShowIconTip(UIIconTip.BuffIconTip(EquipPropertyType.EQUIP_PROPERTY_SKILL_CD_DEC, tempPropertyValue), true)));
+            buffIcons[iconIndex++].SetIcon(IconUtils.ToDisplayIconEx(Config.systemicons[SystemIconType.ICON_EQUIP_BUFF_SKILL_CD_DEC], onHoldHover: (b) => { Bean<UITipMan>.Instance.ShowIconTip(b ? UIIconTip.BuffIconTip(EquipPropertyType.EQUIP_PROPERTY_SKILL_CD_DEC, tempPropertyValue) : null); return true; },
+                    onClick: () => Bean<UITipMan>.Instance.ShowIconTip(UIIconTip.BuffIconTip(EquipPropertyType.EQUIP_PROPERTY_SKILL_CD_DEC, tempPropertyValue), true)));
         }
 
         // 战斗完成时增加技能可使用次数
         iValue = card.EquipSkillCountInc;
         if (iValue > 0 && iconIndex < buffNumlimit && buffIcons[iconIndex] != null) {
             var tempPropertyValue = iValue;
-            buffIcons[iconIndex++].SetIcon(IconUtils.ToDisplayIconEx(Config.systemicons[SystemIconType.ICON_EQUIP_BUFF_SKILL_LIMIT_INC], hoverCallbackDel: (b) => { Bean<UITipMan>.Instance.ShowIconTip(b ? UIIconTip.BuffIconTip(EquipPropertyType.EQUIP_PROPERTY_SKILL_LIMIT_INC, tempPropertyValue) : null); return true; },
-                    clickUpDel: () => Bean<UITipMan>.Instance.ShowIconTip(UIIconTip.BuffIconTip(EquipPropertyType.EQUIP_PROPERTY_SKILL_LIMIT_INC, tempPropertyValue), true)));
+            buffIcons[iconIndex++].SetIcon(IconUtils.ToDisplayIconEx(Config.systemicons[SystemIconType.ICON_EQUIP_BUFF_SKILL_LIMIT_INC], onHoldHover: (b) => { Bean<UITipMan>.Instance.ShowIconTip(b ? UIIconTip.BuffIconTip(EquipPropertyType.EQUIP_PROPERTY_SKILL_LIMIT_INC, tempPropertyValue) : null); return true; },
+                    onClick: () => Bean<UITipMan>.Instance.ShowIconTip(UIIconTip.BuffIconTip(EquipPropertyType.EQUIP_PROPERTY_SKILL_LIMIT_INC, tempPropertyValue), true)));
         }
 
         // 战斗开始时加成红属性能量
         iValue = card.EquipEnergyStoreRedInit;
         if (iValue > 0 && iconIndex < buffNumlimit && buffIcons[iconIndex] != null) {
             var tempPropertyValue = iValue;
-            buffIcons[iconIndex++].SetIcon(IconUtils.ToDisplayIconEx(Config.systemicons[SystemIconType.ICON_EQUIP_BUFF_ENERGY_STORE_RED_INIT], hoverCallbackDel: (b) => { Bean<UITipMan>.Instance.ShowIconTip(b ? UIIconTip.BuffIconTip(EquipPropertyType.EQUIP_PROPERTY_ENERGY_STORE_RED_INIT, tempPropertyValue) : null); return true; },
-                    clickUpDel: () => Bean<UITipMan>.Instance.ShowIconTip(UIIconTip.BuffIconTip(EquipPropertyType.EQUIP_PROPERTY_ENERGY_STORE_RED_INIT, tempPropertyValue), true)));
+            buffIcons[iconIndex++].SetIcon(IconUtils.ToDisplayIconEx(Config.systemicons[SystemIconType.ICON_EQUIP_BUFF_ENERGY_STORE_RED_INIT], onHoldHover: (b) => { Bean<UITipMan>.Instance.ShowIconTip(b ? UIIconTip.BuffIconTip(EquipPropertyType.EQUIP_PROPERTY_ENERGY_STORE_RED_INIT, tempPropertyValue) : null); return true; },
+                    onClick: () => Bean<UITipMan>.Instance.ShowIconTip(UIIconTip.BuffIconTip(EquipPropertyType.EQUIP_PROPERTY_ENERGY_STORE_RED_INIT, tempPropertyValue), true)));
         }
 
         // 战斗开始时加成绿属性能量
         iValue = card.EquipEnergyStoreGreenInit;
         if (iValue > 0 && iconIndex < buffNumlimit && buffIcons[iconIndex] != null) {
             var tempPropertyValue = iValue;
-            buffIcons[iconIndex++].SetIcon(IconUtils.ToDisplayIconEx(Config.systemicons[SystemIconType.ICON_EQUIP_BUFF_ENERGY_STORE_GREEN_INIT], hoverCallbackDel: (b) => { Bean<UITipMan>.Instance.ShowIconTip(b ? UIIconTip.BuffIconTip(EquipPropertyType.EQUIP_PROPERTY_ENERGY_STORE_GREEN_INIT, tempPropertyValue) : null); return true; },
-                    clickUpDel: () => Bean<UITipMan>.Instance.ShowIconTip(UIIconTip.BuffIconTip(EquipPropertyType.EQUIP_PROPERTY_ENERGY_STORE_GREEN_INIT, tempPropertyValue), true)));
+            buffIcons[iconIndex++].SetIcon(IconUtils.ToDisplayIconEx(Config.systemicons[SystemIconType.ICON_EQUIP_BUFF_ENERGY_STORE_GREEN_INIT], onHoldHover: (b) => { Bean<UITipMan>.Instance.ShowIconTip(b ? UIIconTip.BuffIconTip(EquipPropertyType.EQUIP_PROPERTY_ENERGY_STORE_GREEN_INIT, tempPropertyValue) : null); return true; },
+                    onClick: () => Bean<UITipMan>.Instance.ShowIconTip(UIIconTip.BuffIconTip(EquipPropertyType.EQUIP_PROPERTY_ENERGY_STORE_GREEN_INIT, tempPropertyValue), true)));
         }
 
         // 战斗开始时加成蓝属性能量
         iValue = card.EquipEnergyStoreBlueInit;
         if (iValue > 0 && iconIndex < buffNumlimit && buffIcons[iconIndex] != null) {
             var tempPropertyValue = iValue;
-            buffIcons[iconIndex++].SetIcon(IconUtils.ToDisplayIconEx(Config.systemicons[SystemIconType.ICON_EQUIP_BUFF_ENERGY_STORE_BLUE_INIT], hoverCallbackDel: (b) => { Bean<UITipMan>.Instance.ShowIconTip(b ? UIIconTip.BuffIconTip(EquipPropertyType.EQUIP_PROPERTY_ENERGY_STORE_BLUE_INIT, tempPropertyValue) : null); return true; },
-                    clickUpDel: () => Bean<UITipMan>.Instance.ShowIconTip(UIIconTip.BuffIconTip(EquipPropertyType.EQUIP_PROPERTY_ENERGY_STORE_BLUE_INIT, tempPropertyValue), true)));
+            buffIcons[iconIndex++].SetIcon(IconUtils.ToDisplayIconEx(Config.systemicons[SystemIconType.ICON_EQUIP_BUFF_ENERGY_STORE_BLUE_INIT], onHoldHover: (b) => { Bean<UITipMan>.Instance.ShowIconTip(b ? UIIconTip.BuffIconTip(EquipPropertyType.EQUIP_PROPERTY_ENERGY_STORE_BLUE_INIT, tempPropertyValue) : null); return true; },
+                    onClick: () => Bean<UITipMan>.Instance.ShowIconTip(UIIconTip.BuffIconTip(EquipPropertyType.EQUIP_PROPERTY_ENERGY_STORE_BLUE_INIT, tempPropertyValue), true)));
         }
 
         // 战斗开始时加成黄属性能量
         iValue = card.EquipEnergyStoreYellowInit;
         if (iValue > 0 && iconIndex < buffNumlimit && buffIcons[iconIndex] != null) {
             var tempPropertyValue = iValue;
-            buffIcons[iconIndex++].SetIcon(IconUtils.ToDisplayIconEx(Config.systemicons[SystemIconType.ICON_EQUIP_BUFF_ENERGY_STORE_YELLOW_INIT], hoverCallbackDel: (b) => { Bean<UITipMan>.Instance.ShowIconTip(b ? UIIconTip.BuffIconTip(EquipPropertyType.EQUIP_PROPERTY_ENERGY_STORE_YELLOW_INIT, tempPropertyValue) : null); return true; },
-                    clickUpDel: () => Bean<UITipMan>.Instance.ShowIconTip(UIIconTip.BuffIconTip(EquipPropertyType.EQUIP_PROPERTY_ENERGY_STORE_YELLOW_INIT, tempPropertyValue), true)));
+            buffIcons[iconIndex++].SetIcon(IconUtils.ToDisplayIconEx(Config.systemicons[SystemIconType.ICON_EQUIP_BUFF_ENERGY_STORE_YELLOW_INIT], onHoldHover: (b) => { Bean<UITipMan>.Instance.ShowIconTip(b ? UIIconTip.BuffIconTip(EquipPropertyType.EQUIP_PROPERTY_ENERGY_STORE_YELLOW_INIT, tempPropertyValue) : null); return true; },
+                    onClick: () => Bean<UITipMan>.Instance.ShowIconTip(UIIconTip.BuffIconTip(EquipPropertyType.EQUIP_PROPERTY_ENERGY_STORE_YELLOW_INIT, tempPropertyValue), true)));
         }
 
         // 战斗开始时加成紫属性能量
         iValue = card.EquipEnergyStorePurpleInit;
         if (iValue > 0 && iconIndex < buffNumlimit && buffIcons[iconIndex] != null) {
             var tempPropertyValue = iValue;
-            buffIcons[iconIndex++].SetIcon(IconUtils.ToDisplayIconEx(Config.systemicons[SystemIconType.ICON_EQUIP_BUFF_ENERGY_STORE_PURPLE_INIT], hoverCallbackDel: (b) => { Bean<UITipMan>.Instance.ShowIconTip(b ? UIIconTip.BuffIconTip(EquipPropertyType.EQUIP_PROPERTY_ENERGY_STORE_PURPLE_INIT, tempPropertyValue) : null); return true; },
-                    clickUpDel: () => Bean<UITipMan>.Instance.ShowIconTip(UIIconTip.BuffIconTip(EquipPropertyType.EQUIP_PROPERTY_ENERGY_STORE_PURPLE_INIT, tempPropertyValue), true)));
+            buffIcons[iconIndex++].SetIcon(IconUtils.ToDisplayIconEx(Config.systemicons[SystemIconType.ICON_EQUIP_BUFF_ENERGY_STORE_PURPLE_INIT], onHoldHover: (b) => { Bean<UITipMan>.Instance.ShowIconTip(b ? UIIconTip.BuffIconTip(EquipPropertyType.EQUIP_PROPERTY_ENERGY_STORE_PURPLE_INIT, tempPropertyValue) : null); return true; },
+                    onClick: () => Bean<UITipMan>.Instance.ShowIconTip(UIIconTip.BuffIconTip(EquipPropertyType.EQUIP_PROPERTY_ENERGY_STORE_PURPLE_INIT, tempPropertyValue), true)));
         }
 
         // 战斗完成时加成回复
         iValue = card.EquipBattleCompleteHeal;
         if (iValue > 0 && iconIndex < buffNumlimit && buffIcons[iconIndex] != null) {
             var tempPropertyValue = iValue;
-            buffIcons[iconIndex++].SetIcon(IconUtils.ToDisplayIconEx(Config.systemicons[SystemIconType.ICON_EQUIP_BUFF_BATTLE_FINISH_HEAL], hoverCallbackDel: (b) => { Bean<UITipMan>.Instance.ShowIconTip(b ? UIIconTip.BuffIconTip(EquipPropertyType.EQUIP_PROPERTY_BATTLE_FINISH_HEAL, tempPropertyValue) : null); return true; },
-                    clickUpDel: () => Bean<UITipMan>.Instance.ShowIconTip(UIIconTip.BuffIconTip(EquipPropertyType.EQUIP_PROPERTY_BATTLE_FINISH_HEAL, tempPropertyValue), true)));
+            buffIcons[iconIndex++].SetIcon(IconUtils.ToDisplayIconEx(Config.systemicons[SystemIconType.ICON_EQUIP_BUFF_BATTLE_FINISH_HEAL], onHoldHover: (b) => { Bean<UITipMan>.Instance.ShowIconTip(b ? UIIconTip.BuffIconTip(EquipPropertyType.EQUIP_PROPERTY_BATTLE_FINISH_HEAL, tempPropertyValue) : null); return true; },
+                    onClick: () => Bean<UITipMan>.Instance.ShowIconTip(UIIconTip.BuffIconTip(EquipPropertyType.EQUIP_PROPERTY_BATTLE_FINISH_HEAL, tempPropertyValue), true)));
         }
 
         // 开启显示
@@ -1094,10 +1095,10 @@ public class GUICardViewAndCultivate : MonoBehaviour, IUIEscapeReceivor, IUIElem
     Result CheckLevelUp()
     {
         var result = cmd.CanUpgradeCard(cmd.card.serial);
-        if (result != Result.Accepted) {
+        if (result != Result.Success) {
             return result;
         }
-        return Result.Accepted;
+        return Result.Success;
     }
 
     /// <summary>
@@ -1113,7 +1114,7 @@ public class GUICardViewAndCultivate : MonoBehaviour, IUIEscapeReceivor, IUIElem
             cultivateBreaker.Break();
 
         Result result = CheckLevelUp();
-        if (result == Result.Accepted) {
+        if (result == Result.Success) {
             isButtonLocking = true;
             Co.Start(LevelUpRoutine(), out cultivateBreaker);
         }
@@ -1195,7 +1196,7 @@ public class GUICardViewAndCultivate : MonoBehaviour, IUIEscapeReceivor, IUIElem
     void DoEquipEvolve()
     {
         var result = Bean<CardMan>.Instance.CanEvovleCardEquips(cmd.card);
-        if (result == Result.Accepted) {
+        if (result == Result.Success) {
             Co.Start(PromptToConfirmEquipEvlove());
         }
         else {
@@ -1270,17 +1271,17 @@ public class GUICardViewAndCultivate : MonoBehaviour, IUIEscapeReceivor, IUIElem
     IEnumerator EquipFlyToMonsterAnim()
     {
         var objList = new List<GameObject>() {
-            this.equipItems[0].farmIcon,
-            this.equipItems[1].farmIcon,
-            this.equipItems[2].farmIcon,
-            this.equipItems[3].farmIcon,
+            this.equipItems[0].frame,
+            this.equipItems[1].frame,
+            this.equipItems[2].frame,
+            this.equipItems[3].frame,
         };
 
         var startPosList = new List<Vector3>() {
-            this.equipItems[0].farmIcon.transform.position,
-            this.equipItems[1].farmIcon.transform.position,
-            this.equipItems[2].farmIcon.transform.position,
-            this.equipItems[3].farmIcon.transform.position,
+            this.equipItems[0].frame.transform.position,
+            this.equipItems[1].frame.transform.position,
+            this.equipItems[2].frame.transform.position,
+            this.equipItems[3].frame.transform.position,
         };
 
         for (var i = 0; i < startPosList.Count; i++) {
@@ -1325,7 +1326,7 @@ public class GUICardViewAndCultivate : MonoBehaviour, IUIEscapeReceivor, IUIElem
     void DoEvolve()
     {
         var result = CheckEvolve();
-        if (result == Result.Accepted) {
+        if (result == Result.Success) {
             Co.Start(PromptToConfirmEvlove());
         }
         else if (result == Result.CardEvolveNotEnoughMoney) {
@@ -1339,10 +1340,10 @@ public class GUICardViewAndCultivate : MonoBehaviour, IUIEscapeReceivor, IUIElem
     Result CheckEvolve()
     {
         var result = Bean<CardMan>.Instance.CanEvolveCard(cmd.card.serial, cmd.EvolveRelatedSoulStone);
-        if (result != Result.Accepted) {
+        if (result != Result.Success) {
             return result;
         }
-        return Result.Accepted;
+        return Result.Success;
     }
 
     IEnumerator PromptToConfirmEvlove()

@@ -55,9 +55,9 @@ public class GUICell : MonoBehaviour
     {
         get
         {
-            // Only normal-state cells whose type has the CELL_TYPE_NORMAL flag play the drag
+            // Only normal-state cells whose type is one of the six colours (CELL_TYPE_ANY_6_COLOR) play the drag
             // sprite animation.
-            return (cellType & CellType.CELL_TYPE_NORMAL) != 0 &&
+            return (cellType & CellType.CELL_TYPE_ANY_6_COLOR) != 0 &&
                    cellState == CellState.CELL_STATE_NORMAL;
         }
     }

@@ -11,6 +11,15 @@ using Object = UnityEngine.Object;
 /// </summary>
 public class GUIDungeonLink : UIListItem
 {
+    /// <summary>
+    /// The UIStatus layouts of a row: a boss that can still be fought, or a locked/cleared one.
+    /// </summary>
+    enum state
+    {
+        BOSS_STATUS_ALIVE,
+        BOSS_STATUS_DEAD,
+    }
+
     public class Item
     {
         public ConfDungeon confdungeon;
@@ -78,7 +87,7 @@ public class GUIDungeonLink : UIListItem
                 // Any result other than "not exist" or "not accessible" is checked against the
                 // activity schedule. Outside block mode, a closed activity turns the result into
                 // not accessible.
-                if (result == Result.SUCCESS || (result != Result.DungeonNotExist && result != Result.DungeonNotAccessible))
+                if (result == Result.Success || (result != Result.DungeonNotExist && result != Result.DungeonNotAccessible))
                 {
                     ConfActivityDungeon activity = Bean<MapMan>.Instance.GetActivity(region.regionid);
                     if (activity != null && !Bean<UserMan>.Instance.IsInBlockMode && !activity.IsOpen()) //不在屏蔽模式下 
@@ -136,7 +145,7 @@ public class GUIDungeonLink : UIListItem
 
     protected void OnClick()
     {
-        if (result == Result.SUCCESS)
+        if (result == Result.Success)
         {
             if(action != null){
                 action();

@@ -33,70 +33,70 @@ public class GUIEquipPropertyHudList : MonoBehaviour
 		long propertyChangeValue = nowCard.EquipHpInc - backCard.EquipHpInc;
 
 		if (propertyChangeValue > 0) {
-			tipList.Add (Locale.L("mainmenu.equip.property." + ((int)ECardEquipPropertyType.CEPT_MAX_HP), propertyChangeValue.ToString()));
+			tipList.Add (Locale.L("mainmenu.equip.property." + ((int)EquipPropertyType.EQUIP_PROPERTY_HP_INC), propertyChangeValue.ToString()));
 		}
 
 		propertyChangeValue = nowCard.EquipAtkInc - backCard.EquipAtkInc;
 		if (propertyChangeValue > 0) {
-			tipList.Add (Locale.L("mainmenu.equip.property." + ((int)ECardEquipPropertyType.CEPT_ATK), propertyChangeValue.ToString()));
+			tipList.Add (Locale.L("mainmenu.equip.property." + ((int)EquipPropertyType.EQUIP_PROPERTY_ATK_INC), propertyChangeValue.ToString()));
 
 		}
 
 		propertyChangeValue = nowCard.EquipHealInc - backCard.EquipHealInc;
 		if (propertyChangeValue > 0) {
-			tipList.Add (Locale.L("mainmenu.equip.property." + ((int)ECardEquipPropertyType.CEPT_HEAL), propertyChangeValue.ToString()));
+			tipList.Add (Locale.L("mainmenu.equip.property." + ((int)EquipPropertyType.EQUIP_PROPERTY_HEAL_INC), propertyChangeValue.ToString()));
 			
 		}
 		
 		propertyChangeValue = nowCard.EquipSkillCDInitDec - backCard.EquipSkillCDInitDec;
 		if (propertyChangeValue > 0) {
-			tipList.Add (Locale.L("mainmenu.equip.property." + ((int)ECardEquipPropertyType.CEPT_SKILL_CD_INIT), propertyChangeValue.ToString()));
+			tipList.Add (Locale.L("mainmenu.equip.property." + ((int)EquipPropertyType.EQUIP_PROPERTY_SKILL_CD_INIT_DEC), propertyChangeValue.ToString()));
 			
 		}
 		
 		propertyChangeValue = nowCard.EquipSkillCDDec - backCard.EquipSkillCDDec;
 		if (propertyChangeValue > 0) {
-			tipList.Add (Locale.L("mainmenu.equip.property." + ((int)ECardEquipPropertyType.CEPT_SKILL_CD), propertyChangeValue.ToString()));
+			tipList.Add (Locale.L("mainmenu.equip.property." + ((int)EquipPropertyType.EQUIP_PROPERTY_SKILL_CD_DEC), propertyChangeValue.ToString()));
 			
 		}
 		
 		propertyChangeValue = nowCard.EquipSkillCountInc - backCard.EquipSkillCountInc;
 		if (propertyChangeValue > 0) {
-			tipList.Add (Locale.L("mainmenu.equip.property." + ((int)ECardEquipPropertyType.CEPT_SKILL_COUNT), propertyChangeValue.ToString()));
+			tipList.Add (Locale.L("mainmenu.equip.property." + ((int)EquipPropertyType.EQUIP_PROPERTY_SKILL_LIMIT_INC), propertyChangeValue.ToString()));
 			
 		}
 		
 		propertyChangeValue = nowCard.EquipEnergyStoreRedInit - backCard.EquipEnergyStoreRedInit;
 		if (propertyChangeValue > 0) {
-			tipList.Add (Locale.L("mainmenu.equip.property." + ((int)ECardEquipPropertyType.CEPT_ENERGY_STORE_RED), propertyChangeValue.ToString()));
+			tipList.Add (Locale.L("mainmenu.equip.property." + ((int)EquipPropertyType.EQUIP_PROPERTY_ENERGY_STORE_RED_INIT), propertyChangeValue.ToString()));
 			
 		}
 		
 		propertyChangeValue = nowCard.EquipEnergyStoreGreenInit - backCard.EquipEnergyStoreGreenInit;
 		if (propertyChangeValue > 0) {
-			tipList.Add (Locale.L("mainmenu.equip.property." + ((int)ECardEquipPropertyType.CEPT_ENERGY_STORE_GREEN), propertyChangeValue.ToString()));
+			tipList.Add (Locale.L("mainmenu.equip.property." + ((int)EquipPropertyType.EQUIP_PROPERTY_ENERGY_STORE_GREEN_INIT), propertyChangeValue.ToString()));
 			
 		}
 		
 		propertyChangeValue = nowCard.EquipEnergyStoreBlueInit - backCard.EquipEnergyStoreBlueInit;
 		if (propertyChangeValue > 0) {
-			tipList.Add (Locale.L("mainmenu.equip.property." + ((int)ECardEquipPropertyType.CEPT_ENERGY_STORE_BLUE), propertyChangeValue.ToString()));
+			tipList.Add (Locale.L("mainmenu.equip.property." + ((int)EquipPropertyType.EQUIP_PROPERTY_ENERGY_STORE_BLUE_INIT), propertyChangeValue.ToString()));
 		}
 		
 		propertyChangeValue = nowCard.EquipEnergyStoreYellowInit - backCard.EquipEnergyStoreYellowInit;
 		if (propertyChangeValue > 0) {
-			tipList.Add (Locale.L("mainmenu.equip.property." + ((int)ECardEquipPropertyType.CEPT_ENERGY_STORE_YELLOW), propertyChangeValue.ToString()));
+			tipList.Add (Locale.L("mainmenu.equip.property." + ((int)EquipPropertyType.EQUIP_PROPERTY_ENERGY_STORE_YELLOW_INIT), propertyChangeValue.ToString()));
 			
 		}
 		
 		propertyChangeValue = nowCard.EquipEnergyStorePurpleInit - backCard.EquipEnergyStorePurpleInit;
 		if (propertyChangeValue > 0) {
-			tipList.Add (Locale.L("mainmenu.equip.property." + ((int)ECardEquipPropertyType.CEPT_ENERGY_STORE_PURPLE), propertyChangeValue.ToString()));
+			tipList.Add (Locale.L("mainmenu.equip.property." + ((int)EquipPropertyType.EQUIP_PROPERTY_ENERGY_STORE_PURPLE_INIT), propertyChangeValue.ToString()));
 			
 		}
 		propertyChangeValue = nowCard.EquipBattleCompleteHeal - backCard.EquipBattleCompleteHeal;
 		if (propertyChangeValue > 0) {
-			tipList.Add (Locale.L("mainmenu.equip.property." + ((int)ECardEquipPropertyType.CEPT_BATTLE_COMPLETE_HEAL), propertyChangeValue.ToString()));
+			tipList.Add (Locale.L("mainmenu.equip.property." + ((int)EquipPropertyType.EQUIP_PROPERTY_BATTLE_FINISH_HEAL), propertyChangeValue.ToString()));
 		}
 
 

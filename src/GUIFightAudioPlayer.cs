@@ -64,7 +64,7 @@ public class GUIFightAudioPlayer : UnityEngine.MonoBehaviour
 	{
 		// Combo 1 uses the first clip; combos past the array length reuse the last one, and zero
 		// or less uses the first.
-		var index = (combo - 1).Clamp(0, comboClips.Length - 1);
+		var index = MathUtil.Clamp(combo - 1, 0, comboClips.Length - 1);
 		var clip = comboClips[index];
 		if (!string.IsNullOrEmpty(clip))
 			clipBuffer.Add(clip);

@@ -5,7 +5,6 @@ using Dravonix.Unity;
 
 using System.Collections.Generic;
 
-using I2.Loc;
 
 /// <summary>
 /// Row of up to six team cards; the slot index is the card's team position and is passed to the

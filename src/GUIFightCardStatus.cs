@@ -1,7 +1,6 @@
 using UnityEngine;
 using Dravonix;
 using Dravonix.Unity;
-using I2.Loc;
 
 /// <summary>
 /// Gui fight card status.

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using Dravonix;
 using System.Linq;
-using I2.Loc;
 using Dravonix.Unity;
 
 /// <summary>

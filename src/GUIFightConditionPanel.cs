@@ -4,7 +4,6 @@ using UnityEngine;
 using Dravonix;
 using Dravonix.Unity;
 
-using I2.Loc;
 
 /// <summary>
 /// Control Win condition panel.

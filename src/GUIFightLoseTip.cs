@@ -134,7 +134,7 @@ public class GUIFightLoseTip : MonoBehaviour
 
 	private bool CanFinishDailyTask() {
 		foreach (var x in Bean<GameData>.Instance.net.task.TaskList) {
-			if (x.taskType == TaskType.TASK_TYPE_DAILY && x.awardType == TaskStatus.TASK_STATUS_NOT_DONE) {
+			if (x.taskType == TaskType.TASK_TYPE_DAILY && x.awardType == DataTaskItem.TaskAwardType.AwardInvaild) {
 				return true;
 			}
 		}

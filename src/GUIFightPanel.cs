@@ -5,7 +5,6 @@ using System.Collections;
 using Dravonix;
 using Dravonix.UI;
 using Dravonix.Unity;
-using Dravonix.Unity.UICanvas;
 using Debug = System.Diagnostics.Debug;
 
 /// <summary>

@@ -3,8 +3,7 @@ using UnityEngine;
 using System.Collections;
 using Dravonix;
 using Dravonix.Unity;
-using Dravonix.Unity.AnimationController;
-using Dravonix.Unity.UI;
+using static Dravonix.Unity.AnimationController;
 using Dravonix.UI;
 
 /// <summary>

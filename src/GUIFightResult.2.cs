@@ -3,7 +3,6 @@ using System.Linq;
 using Dravonix;
 using Dravonix.Unity;
 using UnityEngine;
-using Logger = Dravonix.Logger;
 
 /// <summary>
 /// Shows the player's leaderboard climb after a fight: the player's row moves from the old rank to

@@ -3,8 +3,7 @@ using System.Collections;
 using Dravonix;
 using Dravonix.Unity;
 using UnityEngine;
-using Dravonix.Unity.Auto;
-using Dravonix.Unity.AnimationController;
+using static Dravonix.Unity.AnimationController;
 
 public class GUIFightResult : MonoBehaviour
 {

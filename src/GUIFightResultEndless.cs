@@ -2,7 +2,7 @@ using System.Collections;
 using Dravonix;
 using Dravonix.Unity;
 using UnityEngine;
-using Dravonix.Unity.AnimationController;
+using static Dravonix.Unity.AnimationController;
 
 public class GUIFightResultEndless : MonoBehaviour
 {

@@ -11,6 +11,11 @@ using UnityEngine;
 /// items, and turns the cards over one by one.
 /// </summary>
 public class GUIFightResultItems : MonoBehaviour {
+  /// <summary>
+  /// The UIStatus layouts of the item page: normal spacing, or dense for five items and more.
+  /// </summary>
+  enum Status { Normal, Dense }
+
   const float TimeBeforeTurnCards = 1.5f;
 
   public UIAtlas iconAtlas;
@@ -54,22 +59,22 @@ public class GUIFightResultItems : MonoBehaviour {
     var icon = uiCards[2];
     var firstClearAward = Bean<DungeonMan>.Instance.FormatFirstClearAward(dungeon.ConfDungeon);
     if (firstClearAward.card != null) {
-      icon.SetIcon(IconUtils.ToDisplayIconEx(firstClearAward.card, null, showShadow: b => {
+      icon.SetIcon(IconUtils.ToDisplayIconEx(firstClearAward.card, null, onHoldHover: b => {
         Bean<UITipMan>.Instance.ShowIconTip(b ? UIIconTip.CardIconTip(firstClearAward.card) : null);
         return true;
       }));
     } else if (firstClearAward.item != null) {
       icon.SetIcon(IconUtils.ToDisplayIconEx(firstClearAward.item,
           status: firstClearAward.item.NeedShowOldFrame ? DisplayIconStatus.ShowOldFrame : 0,
-          showShadow: b => {
+          onHoldHover: b => {
         Bean<UITipMan>.Instance.ShowIconTip(b ? UIIconTip.ItemIconTip(firstClearAward.item) : null);
         return true;
       }));
     } else {
       icon.SetIcon(IconUtils.ToDisplayIconEx(firstClearAward.icon,
-          topTag: Locale.L("fightresult.itemcount", firstClearAward.num),
+          overlay: Locale.L("fightresult.itemcount", firstClearAward.num),
           status: DisplayIconStatus.ShowOldFrame,
-          showShadow: b => {
+          onHoldHover: b => {
         Bean<UITipMan>.Instance.ShowIconTip(b ? UIIconTip.CommonAwardIconTip(firstClearAward.num) : null);
         return true;
       }));
@@ -162,7 +167,7 @@ public class GUIFightResultItems : MonoBehaviour {
   IDisplayIcon ToIcon(DataItem item) {
     return IconUtils.ToDisplayIconEx(item,
         status: item.NeedShowOldFrame ? DisplayIconStatus.ShowOldFrame : 0,
-        showShadow: hover => {
+        onHoldHover: hover => {
       Bean<UITipMan>.Instance.ShowIconTip(hover ? UIIconTip.ItemIconTip(item) : null);
       return true;
     });

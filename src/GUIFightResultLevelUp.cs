@@ -22,6 +22,39 @@ public class GUIFightResultLevelUp : MonoBehaviour {
   public float[] levelUpItemsPositionY;
 
   /// <summary>
+  /// Shown only on a level-up: fills the level, friend limit and stamina limit rows (a row whose value
+  /// did not grow stays hidden, the shown ones stack at levelUpItemsPositionY), fades them in, waits
+  /// WaitToFinish or a click, then hides the page.
+  /// </summary>
+  public IEnumerator Show(GUIFightResult gui, LevelUpTracker levelTracker) {
+    if (levelTracker == null || !levelTracker.IsLevelUp) yield break;
+    this.SetActiveEx(true);
+    var rows = new System.Collections.Generic.List<GameObject>();
+    SetRow(levelRoot, levelOld, levelNew, levelInc, levelTracker.OldLevel, levelTracker.NewLevel, rows);
+    SetRow(maxFriendRoot, maxFriendOld, maxFriendNew, maxFriendInc, levelTracker.OldFriendMax, levelTracker.NewFriendMax, rows);
+    SetRow(maxSpRoot, maxSpOld, maxSpNew, maxSpInc, levelTracker.OldSpMax, levelTracker.NewSpMax, rows);
+    for (int i = 0; i < rows.Count && levelUpItemsPositionY != null && i < levelUpItemsPositionY.Length; ++i) {
+      var pos = rows[i].transform.localPosition;
+      rows[i].transform.localPosition = new Vector3(pos.x, levelUpItemsPositionY[i], pos.z);
+    }
+    foreach (var row in rows) {
+      yield return row.FadeIn(AnimationConst.DURAION_MODERATE, true, 1f);
+    }
+    yield return gui.WaitAnimFinishOrClick(WaitToFinish());
+    this.SetActiveEx(false);
+  }
+
+  static void SetRow(GameObject root, UILabel oldLabel, UILabel newLabel, UILabel incLabel, int oldValue, int newValue,
+      System.Collections.Generic.List<GameObject> shownRows) {
+    root.SetActiveEx(false);
+    if (newValue <= oldValue) return;
+    oldLabel.SetTextEx(oldValue);
+    newLabel.SetTextEx(newValue);
+    incLabel.SetTextEx("+" + (newValue - oldValue));
+    shownRows.Add(root);
+  }
+
+  /// <summary>
   /// Fixed two-second pause.
   /// </summary>
   IEnumerator WaitToFinish() {

@@ -4,8 +4,7 @@ using System.Collections;
 using Dravonix;
 using Dravonix.UI;
 using Dravonix.Unity;
-using Dravonix.Unity.UI;
-using Dravonix.Unity.AnimationController;
+using static Dravonix.Unity.AnimationController;
 
 /// <summary>
 /// Win, lose and score-finish result overlay; exactly one of the three is active at a time.

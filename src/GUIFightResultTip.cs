@@ -3,7 +3,7 @@ using UnityEngine;
 using System.Collections;
 using Dravonix;
 using Dravonix.Unity;
-using Dravonix.Unity.AnimationController;
+using static Dravonix.Unity.AnimationController;
 
 public class GUIFightResultTip : MonoBehaviour
 {

@@ -4,7 +4,7 @@ using System;
 using System.Collections;
 using Dravonix;
 using Dravonix.Unity;
-using Dravonix.Unity.AnimationController;
+using static Dravonix.Unity.AnimationController;
 
 /// <summary>
 /// Pause menu. Status 1 adds the restart button, shown only when restart is allowed in a normal

@@ -6,10 +6,8 @@ using UnityEngine;
 using Dravonix;
 using Dravonix.Unity;
 using Dravonix.UI;
-using LZMALib;
 using LitJson;
 using System.Runtime.CompilerServices;
-using Boomlagoon.JSON;
 
 public class GUIFightStatus : MonoBehaviour
 {
@@ -363,7 +361,7 @@ public class GUIFightStatus : MonoBehaviour
                 drop.cardId, drop.cardLevel, 0, 0,
                 0, 0, 0, 0);
             string secondLine = "lv." + card.lv;
-            return card.ToDisplayIconEx(secondLine: secondLine);
+            return card.ToDisplayIconEx(bottom: secondLine);
         }
         if (drop.itemId > 0)
         {

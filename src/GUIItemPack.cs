@@ -5,9 +5,6 @@ using Dravonix;
 using UnityEngine;
 using Dravonix.UI;
 using Dravonix.Unity;
-using Resources = Dravonix.Unity.AtlasResources;
-using Toggle = Dravonix.Unity.Toggle;
-using UIScrollView = Dravonix.Unity.UIScrollView;
 
 /// <summary>
 /// Item inventory screen; same structure as GUICardPack, plus atlas loading and a prompt to use

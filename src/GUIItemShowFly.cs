@@ -157,13 +157,13 @@ public class GUIItemShowFly : MonoBehaviour
         FlyTargetType tType = FlyTargetType.FLY_TARGET_NULL;
         if (iconType == SystemIconType.ICON_MONEY)
         {
-            tType = (targetType == AwardTracker.AwardTargetType.NORMAL) ?
+            tType = (targetType == AwardTracker.AwardTargetType.TARGET_TYPE_TOP) ?
                             FlyTargetType.FLY_TARGET_MONEY_NORMAL :
                             FlyTargetType.FLY_TARGET_MONEY_LOTTERY;
         }
         else if (iconType == SystemIconType.ICON_CASH)
         {
-            tType = (targetType == AwardTracker.AwardTargetType.NORMAL) ?
+            tType = (targetType == AwardTracker.AwardTargetType.TARGET_TYPE_TOP) ?
                             FlyTargetType.FLY_TARGET_CASH_NORMAL :
                             FlyTargetType.FLY_TARGET_CASH_LOTTERY;
         }

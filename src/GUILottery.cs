@@ -679,7 +679,7 @@ public class GUILottery : MonoBehaviour, IUIEscapeReceivor, IUIElem
             bool vipDeblocking = data.net.vip.VipLevel >= Config.shopconst.lottery_vip_cash_open_limit;
             txtVipCashRollTip.SetActiveEx(!vipDeblocking);
 
-            bool useItem = (lotteryMan.CanRollVipLotteryByItem() == Result.Success);
+            bool useItem = (lotteryMan.CanRollVipLotteryByItem(false) == Result.Success);
             bool useItemTen = (lotteryMan.CanRollVipLotteryByItem(true) == Result.Success);
             txtFreeRollOnceTime.SetTextEx(string.Empty);
             txtRollOnceCost.SetTextEx(Locale.L("mainmenu.lottery.cost", (useItem ? 1 : (vipDeblocking ? Config.shopconst.lottery_vip_cost : 1)).ToString()));
@@ -761,7 +761,7 @@ public class GUILottery : MonoBehaviour, IUIEscapeReceivor, IUIElem
         {
             // Unlike the bottom labels, the repeat cost checks whether dice can pay and shows the
             // dice price, 10 times the item count for ten draws.
-            bool useItem = (lotteryMan.CanRollByItem() == Result.Success);
+            bool useItem = (lotteryMan.CanRollByItem(false) == Result.Success);
             bool useItemTen = (lotteryMan.CanRollByItem(true) == Result.Success);
             if (lastRollIsTen)
             {
@@ -779,7 +779,7 @@ public class GUILottery : MonoBehaviour, IUIEscapeReceivor, IUIElem
         else if (cmd.lotteryType == LotteryType.LotteryType_VIP)
         {
             bool vipDeblocking = (data.net.vip.VipLevel >= Config.shopconst.lottery_vip_cash_open_limit);
-            bool useItem = (lotteryMan.CanRollVipLotteryByItem() == Result.Success);
+            bool useItem = (lotteryMan.CanRollVipLotteryByItem(false) == Result.Success);
             bool useItemTen = (lotteryMan.CanRollVipLotteryByItem(true) == Result.Success);
             if (lastRollIsTen)
             {

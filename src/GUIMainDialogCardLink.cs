@@ -329,7 +329,7 @@ public class GUIMainDialogCardLink : MonoBehaviour, IUIEscapeReceivor, IUIElem
                 confCardID = cardSuite.cards.Count() > 0 ? cardSuite.cards[0] : 0;
             }
             int soulStoneCount = Bean<ItemMan>.Instance.CountItem(cardSuite.soul_stone_item_id);
-            int soulStoneTotal = Bean<CardMan>.Instance.GetEvolveSoulStoneCount(cardSuite);
+            int soulStoneTotal = Bean<CardMan>.Instance.GetEvolveSoulStoneCount(cardSuite, Bean<CardMan>.Instance.GetSuiteRelatedNowCardIDInCardBag(cardSuite));
 
             chipbar.SetTextEx(soulStoneTotal <= 0 ? Locale.L("mainmenu.cardevolve.maxstar") : soulStoneCount + "/" + soulStoneTotal);
             // Same guard as above: zero total shows a full bar, e.g. 5 of 20 stones gives 0.25.

@@ -6,7 +6,7 @@ using System.Text;
 using UnityEngine;
 using Dravonix;
 using Dravonix.Unity;
-using Dravonix.Unity.AnimationController;
+using static Dravonix.Unity.AnimationController;
 
 /// <summary>
 /// Plays the chapter introduction for the region named in Cmd, then pops itself off the UI stack.

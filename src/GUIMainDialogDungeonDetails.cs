@@ -453,7 +453,7 @@ public class GUIMainDialogDungeonDetails : MonoBehaviour, IUIEscapeReceivor, IUI
             if (k < itemCount)
             {
                 ConfItem item = Config.Get<ConfItem>(items[k], true);
-                uiGainAwards[i].SetIcon(item != null ? IconUtils.ToDisplayIconEx(item, flags: item.needShowOldFrame() ? DisplayIconStatus.OldFrame : DisplayIconStatus.Normal) : null);
+                uiGainAwards[i].SetIcon(item != null ? IconUtils.ToDisplayIconEx(item, status: item.needShowOldFrame() ? DisplayIconStatus.OldFrame : DisplayIconStatus.Normal) : null);
                 UIEventUtils.ResetOnClick(uiGainAwards[i]);
                 UIEventUtils.OnClick(uiGainAwards[i], () => { Bean<UITipMan>.Instance.ShowIconTip(UIIconTip.ItemIconTip(item, 1), true, false, UIFollowTouchPosition.Direction.All); });
 
@@ -493,7 +493,7 @@ public class GUIMainDialogDungeonDetails : MonoBehaviour, IUIEscapeReceivor, IUI
         }
         else if (firstClearAward.item != null)
         {
-            uiClearBonusIcon.SetIcon(IconUtils.ToDisplayIconEx(firstClearAward.item, flags: firstClearAward.item.NeedShowOldFrame ? DisplayIconStatus.OldFrame : DisplayIconStatus.Normal));
+            uiClearBonusIcon.SetIcon(IconUtils.ToDisplayIconEx(firstClearAward.item, status: firstClearAward.item.NeedShowOldFrame ? DisplayIconStatus.OldFrame : DisplayIconStatus.Normal));
         }
         else
         {
@@ -577,7 +577,7 @@ public class GUIMainDialogDungeonDetails : MonoBehaviour, IUIEscapeReceivor, IUI
         // The same CanStart checks as a battle apply before a sweep. Being short of stamina leads
         // to the recovery flow instead of a failure message.
         Result canStart = Bean<DungeonMan>.Instance.CanStart(cmd.dungeon.Dungeon);
-        if (canStart == Result.OK)
+        if (canStart == Result.Success)
         {
             int cost = dungeonMan.GetDungeonEnterCostCash(cmd.dungeon.dungeonid);
             // A positive cost means today's free entries are used up. The sweep is sent only after
@@ -662,7 +662,7 @@ public class GUIMainDialogDungeonDetails : MonoBehaviour, IUIEscapeReceivor, IUI
             return;
         }
         Result canStart = Bean<DungeonMan>.Instance.CanStart(cmd.dungeon.Dungeon);
-        if (canStart == Result.OK)
+        if (canStart == Result.Success)
         {
             ConfTeamMemberReplace confTeamMemberReplace = null;
             // Team index 5 is the helper slot. That slot alone is not enough to go straight into
@@ -745,7 +745,7 @@ public class GUIMainDialogDungeonDetails : MonoBehaviour, IUIEscapeReceivor, IUI
             if (resultToBySp.Result)
             {
                 Result resultCanBuySP = Bean<RoleMan>.Instance.CanBuySp(cash);
-                if (resultCanBuySP != Result.OK)
+                if (resultCanBuySP != Result.Success)
                 {
                     // Only a cash shortage leads to another prompt. Any other failure ends the
                     // routine silently.

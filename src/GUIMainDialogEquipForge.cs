@@ -404,7 +404,7 @@ public class GUIMainDialogEquipForge : MonoBehaviour, IUIEscapeReceivor, IUIElem
                             if (matEquipIcons[index] != null)
                             {
                                 matEquipIcons[index].SetIcon(
-                                    Dravonix.Unity.IconUtils.ToDisplayIconEx(confMatItem, showCallback: () =>
+                                    Dravonix.Unity.IconUtils.ToDisplayIconEx(confMatItem, onClick: () =>
                                     {
                                         this.ChooseDownEquipMaterialListItem(confMatItem.itemid);
                                     }));
@@ -440,7 +440,7 @@ public class GUIMainDialogEquipForge : MonoBehaviour, IUIEscapeReceivor, IUIElem
                             if (matEquipIcons[index] != null)
                             {
                                 matEquipIcons[index].SetIcon(
-                                    Dravonix.Unity.IconUtils.ToDisplayIconEx(confMatItem, showCallback: () =>
+                                    Dravonix.Unity.IconUtils.ToDisplayIconEx(confMatItem, onClick: () =>
                                     {
                                         this.ChooseDownEquipMaterialListItem(confMatItem.itemid);
                                     }));
@@ -478,7 +478,7 @@ public class GUIMainDialogEquipForge : MonoBehaviour, IUIEscapeReceivor, IUIElem
             }
             else
             {
-                Bean<SceneMainMenu>.Instance.ShowEquipStoneLinkDialog(itemId);
+                Bean<SceneMainMenu>.Instance.ShowEquipStoneLinkDialog(itemId, 0, 0);
             }
         }
         else if (confItem.item_type == ConfItem.ItemType.ITEM_TYPE_EQUIP_MATERIAL)
@@ -491,7 +491,7 @@ public class GUIMainDialogEquipForge : MonoBehaviour, IUIEscapeReceivor, IUIElem
             }
             else
             {
-                Bean<SceneMainMenu>.Instance.ShowEquipStoneLinkDialog(itemId);
+                Bean<SceneMainMenu>.Instance.ShowEquipStoneLinkDialog(itemId, 0, 0);
             }
         }
     }

@@ -647,7 +647,7 @@ public class GUIMainDialogEquipInfo : MonoBehaviour, Dravonix.Unity.IUIEscapeRec
      // The AwardTracker is created before the commit so that the awards shown afterwards are the
      // ones this sale produced.
      yield return Bean<ItemMan>.Instance.CommitCardEquipSell(cmd.itemId, nowCount).Wait();
-     yield return at.ShowIfAnyAwardGot();
+     yield return at.ShowIfAnyAwardGot(string.Empty, AwardTracker.AwardTargetType.TARGET_TYPE_TOP);
      Bean<RoleMan>.Instance.BroadCastChangeEvent();
      Bean<ItemMan>.Instance.BroadCastChangeEvent();
      IconShowGoing = false;

@@ -28,12 +28,11 @@ public class GUIMainDialogIconAndInfo : MonoBehaviour, IUIEscapeReceivor, IUIEle
 			// Clicking the icon opens the card view and hides the dialog instead of returning a
 			// Result.
 			displayIcon = IconUtils.ToDisplayIconEx(card,
-				cardTitle: cardTitle,
-				gotFlag: card.GetCardFlag(),
+				overlay: cardTitle,
+				cardFlag: card.GetCardFlag(),
 				onClick: () => {
 					Bean<SceneMainMenu>.Instance.NavigatorAdvanceCardView(card);
 					Bean<SceneMainMenu>.Instance.HideDialog();
-					return true;
 				}
 			);
 		}

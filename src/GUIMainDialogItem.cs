@@ -453,10 +453,10 @@ public class GUIMainDialogItem : MonoBehaviour, IUIEscapeReceivor, IUIElem
 				)
 				.Wait();
 			
-			yield return at.ShowIfAnyAwardGot(awardDesc:string.Empty, 
+			yield return at.ShowIfAnyAwardGot(title:string.Empty, 
 				targetType:AwardTracker.AwardTargetType.TARGET_TYPE_TOP);
-			yield return ct.ShowNewCardsGot(hexColor: string.Empty);
-			yield return it.ShowNewItemsGot(hexColor: string.Empty);
+			yield return ct.ShowNewCardsGot(title: string.Empty);
+			yield return it.ShowNewItemsGot(title: string.Empty);
 			// Stop tracking before reading IsLevelUp so the comparison covers exactly the commit
 			// and award displays above.
 			lvlUp.StopTrack();
@@ -505,15 +505,9 @@ public class GUIMainDialogItem : MonoBehaviour, IUIEscapeReceivor, IUIElem
 						// A temporary card with zero experience and modifiers, built only to show
 						// the icon, level and colour for the bonus.
 						this.bonusCard = new DataCard(
-							cardid:0, 
-							sn:confGiftBonus.bonusid,
-							lv:confGiftBonus.card_level, 
-							hp_exp:0,
-							attack_exp:0,
-							speed_exp:0,
-							skill_exp:0,
-							mod_hp:0,
-							mod_attack:0);
+							serial:0, 
+							id:confGiftBonus.bonusid,
+							lv:confGiftBonus.card_level);
 
 						Icon = this.bonusCard.Icon;
 						BottomInfo = Locale.L("mainmenu.team.card.lv",this.bonusCard.lv);
@@ -652,7 +646,7 @@ public class GUIMainDialogItem : MonoBehaviour, IUIEscapeReceivor, IUIElem
 			{
 				// Shows as selected only when this icon is in the current selection.
 				return cmd.GetSelection().Any() && cmd.GetSelection().Contains(this)
-					? CardFlag.CARD_FLAG_SELECTED
+					? CardFlag.CARD_FLAG_SELECT
 						: CardFlag.CARD_FLAG_NULL;
 			}
 		}

@@ -137,7 +137,7 @@ public class GUIMainDialogItemUsePrompt : MonoBehaviour, IUIEscapeReceivor, IUIE
 				yield break;
 			}
 
-			yield return at.ShowIfAnyAwardGot(string.Empty);
+			yield return at.ShowIfAnyAwardGot(string.Empty, AwardTracker.AwardTargetType.TARGET_TYPE_TOP);
 			yield return ct.ShowNewCardsGot(string.Empty);
 			yield return it.ShowNewItemsGot(string.Empty);
 
@@ -407,7 +407,7 @@ public class GUIMainDialogItemUsePrompt : MonoBehaviour, IUIEscapeReceivor, IUIE
 
 		RenderContent ();
 
-		Bean<UIEscapeMan>.Instance.Push (this);
+		Singleton<UIEscapeMan>.Instance.Push (this);
 	}
 
 	public IEnumerator PlayAnimation(UIElemAnimation anim)
@@ -430,7 +430,7 @@ public class GUIMainDialogItemUsePrompt : MonoBehaviour, IUIEscapeReceivor, IUIE
 			cmd.IconShowGoing = false;
 		}
 
-		Bean<UIEscapeMan>.Instance.Remove(this);
+		Singleton<UIEscapeMan>.Instance.Remove(this);
 	}
 
 	public object Command

@@ -118,7 +118,7 @@ public partial class GUIMainDialogLevelUp : MonoBehaviour, IUIEscapeReceivor, IU
 		Start();
 		cmd = command as Cmd;
 		this.stack = stack;
-		Bean<UIEscapeMan>.Instance.Push(this);
+		Singleton<UIEscapeMan>.Instance.Push(this);
 
 		// With no tracker or no level-up, the dialog pops at once without being made visible.
 		if (cmd.lvTracker != null
@@ -156,6 +156,6 @@ public partial class GUIMainDialogLevelUp : MonoBehaviour, IUIEscapeReceivor, IU
 		stack = null;
 		cmd = null;
 
-		Bean<UIEscapeMan>.Instance.Remove(this);
+		Singleton<UIEscapeMan>.Instance.Remove(this);
 	}
 }

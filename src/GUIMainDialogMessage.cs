@@ -49,7 +49,7 @@ public class GUIMainDialogMessage : MonoBehaviour, IUIEscapeReceivor, IUIElem
         mGo.SetActive(true);
         this.RenderContent();
 
-		Bean<UIEscapeMan>.Instance.Push (this);
+		Singleton<UIEscapeMan>.Instance.Push (this);
 	}
 
 	/// <summary>
@@ -66,7 +66,7 @@ public class GUIMainDialogMessage : MonoBehaviour, IUIEscapeReceivor, IUIElem
 		stack = null;
 		mGo.SetActive(false);
 
-		Bean<UIEscapeMan>.Instance.Remove (this);
+		Singleton<UIEscapeMan>.Instance.Remove (this);
 	}
 
     public IEnumerator PlayAnimation(UIElemAnimation anim)

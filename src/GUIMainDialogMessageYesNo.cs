@@ -69,7 +69,7 @@ public class GUIMainDialogMessageYesNo : MonoBehaviour, IUIEscapeReceivor, IUIEl
         mGo.SetActive(true);
         this.RenderContent();
 
-		Bean<UIEscapeMan>.Instance.Push (this);
+		Singleton<UIEscapeMan>.Instance.Push (this);
 	}
 
 	public void Hide()
@@ -83,7 +83,7 @@ public class GUIMainDialogMessageYesNo : MonoBehaviour, IUIEscapeReceivor, IUIEl
 		stack = null;
 		mGo.SetActive(false);
 
-		Bean<UIEscapeMan>.Instance.Remove (this);
+		Singleton<UIEscapeMan>.Instance.Remove (this);
 	}
 
     public IEnumerator PlayAnimation(UIElemAnimation anim)

@@ -418,7 +418,7 @@ public class GUIMainDialogVipItem : UIListItem {
 		// 重复领取
 		Result resultCheck = Bean<VipMan>.Instance
 			.CanGotVipAward(lv);
-		if (resultCheck != Result.SUCCESS) {
+		if (resultCheck != Result.Success) {
 			switch (resultCheck) {
 				case Result.VipAward_NeddCharge:
 					yield return Bean<SceneMainMenu>.Instance

@@ -188,7 +188,7 @@ public class GUIMainIconTip : MonoBehaviour
         // Status 2 is the profile layout; each setter picks its own status index and fills only
         // the labels that layout shows.
         UIStatus.SetStatus(tip_panel, 2);
-        mainIcon.SetIcon(IconUtils.ToDisplayIconEx(tip.icon, cardLevel: tip.starNow, color: tip.color));
+        mainIcon.SetIcon(IconUtils.ToDisplayIconEx(tip.icon, cardStar: tip.starNow, cardColor: tip.color));
         numGo.SetActiveEx(true);
         numLabel.SetTextEx("Lv." + tip.cardLv);
         nameLabel.SetTextEx(tip.name);
@@ -205,7 +205,7 @@ public class GUIMainIconTip : MonoBehaviour
     private void SetCardIconTip(UIIconTip tip)
     {
         UIStatus.SetStatus(tip_panel, 1);
-        mainIcon.SetIcon(IconUtils.ToDisplayIconEx(tip.icon, cardLevel:tip.starNow, color: tip.color));
+        mainIcon.SetIcon(IconUtils.ToDisplayIconEx(tip.icon, cardStar: tip.starNow, cardColor: tip.color));
         numGo.SetActiveEx(true);
         numLabel.SetTextEx("Lv." + tip.cardLv);
         nameLabel.SetTextEx(tip.name);
@@ -218,7 +218,7 @@ public class GUIMainIconTip : MonoBehaviour
     private void SetItemIconTip(UIIconTip tip)
     {
         UIStatus.SetStatus(tip_panel, 0);
-        mainIcon.SetIcon(IconUtils.ToDisplayIconEx(tip.icon, cardLevel: tip.starNow, color: tip.color,
+        mainIcon.SetIcon(IconUtils.ToDisplayIconEx(tip.icon, cardStar: tip.starNow, cardColor: tip.color,
             status: tip.color != CardColor.CARD_COLOR_NULL ? DisplayIconStatus.ShowColor : DisplayIconStatus.Normal));
         numGo.SetActiveEx(true);
         numLabel.SetTextEx("x" + tip.itemNum);
@@ -228,7 +228,7 @@ public class GUIMainIconTip : MonoBehaviour
     private void SetCommonAwardIconTip(UIIconTip tip)
     {
         UIStatus.SetStatus(tip_panel, 0);
-        mainIcon.SetIcon(IconUtils.ToDisplayIconEx(tip.icon, cardLevel:tip.starNow, color: tip.color));
+        mainIcon.SetIcon(IconUtils.ToDisplayIconEx(tip.icon, cardStar: tip.starNow, cardColor: tip.color));
         numGo.SetActiveEx(true);
         numLabel.SetTextEx("x" + tip.itemNum);
         nameLabel.SetTextEx(tip.name);
@@ -237,7 +237,7 @@ public class GUIMainIconTip : MonoBehaviour
     private void SetMazeBoxIconTip(UIIconTip tip)
     {
         UIStatus.SetStatus(tip_panel, 0);
-        mainIcon.SetIcon(IconUtils.ToDisplayIconEx(tip.icon, cardLevel: tip.starNow, color: tip.color));
+        mainIcon.SetIcon(IconUtils.ToDisplayIconEx(tip.icon, cardStar: tip.starNow, cardColor: tip.color));
         numGo.SetActiveEx(true);
         numLabel.SetTextEx("x" + tip.itemNum);
         nameLabel.SetTextEx(tip.name);
@@ -265,7 +265,7 @@ public class GUIMainIconTip : MonoBehaviour
     private void SetFightCardIconTip(UIIconTip tip)
     {
         UIStatus.SetStatus(tip_panel, 3);
-        mainIcon.SetIcon(IconUtils.ToDisplayIconEx(tip.icon, cardLevel: tip.starNow, color: tip.color));
+        mainIcon.SetIcon(IconUtils.ToDisplayIconEx(tip.icon, cardStar: tip.starNow, cardColor: tip.color));
         numGo.SetActiveEx(true);
         numLabel.SetTextEx("Lv." + tip.cardLv);
         nameLabel.SetTextEx(tip.name);
@@ -322,7 +322,7 @@ public class GUIMainIconTip : MonoBehaviour
     private void SetMonsterIconTip(UIIconTip tip)
     {
         UIStatus.SetStatus(tip_panel, 4);
-        mainIcon.SetIcon(IconUtils.ToDisplayIconEx(tip.icon, cardLevel: tip.starNow, color: tip.color));
+        mainIcon.SetIcon(IconUtils.ToDisplayIconEx(tip.icon, cardStar: tip.starNow, cardColor: tip.color));
         nameLabel.SetTextEx(tip.name);
         //hp - atk
         string left = Dravonix.Locale.L("fight.hp") + "\n" + Dravonix.Locale.L("fight.atk");

@@ -249,7 +249,7 @@ public class GUIMainTopStatus : MonoBehaviour {
                     spFGSprite.spriteName = SPBG_OVER;
                 } else {
                     txtSp.SetTextEx(Locale.L("mainmenu.role.sp.recover", 
-                        gameData.net.role.SpNextRecoverSpan.FormatTimeSpanDetailByMS(), 
+                        TimeUtil.FormatTimeSpanDetailByMS(gameData.net.role.SpNextRecoverSpan), 
                         gameData.net.role.sp, gameData.net.role.SpMax));
                     spFGSprite.spriteName = SPBG_NORMAL;
                 }

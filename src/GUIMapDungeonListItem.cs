@@ -137,7 +137,7 @@ public class GUIMapDungeonListItem : UIListItem
 	{
 		uiDungeonIcon.SetIcon(
 			confDungeon.icon.ToDisplayIconEx(
-				starNO: 6,
+				cardStar: 6,
 				cardColor: confDungeon.icon_cell_type.ToCardColor()
 			)
 		);

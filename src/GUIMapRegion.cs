@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using Dravonix;
 using Dravonix.Unity;
-using Dravonix.Unity.AnimationController;
+using static Dravonix.Unity.AnimationController;
 
 [RequireComponent(typeof(Collider))]
 public class GUIMapRegion : MonoBehaviour

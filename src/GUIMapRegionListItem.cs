@@ -155,7 +155,7 @@ public class GUIMapRegionListItem : UIListItem
             Result result = Bean<DungeonMan>.Instance.CanStart(MapRegion);
             // The stage list only opens when CanStart succeeds. Otherwise, the failure reason is
             // shown to the player.
-            if(result == Result.SUCCESS)
+            if(result == Result.Success)
             {
                 uiMapList.OpenDungeonList(MapRegion);
             }

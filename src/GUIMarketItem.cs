@@ -64,7 +64,7 @@ public class GUIMarketItem : UIListItem
 		{		
 			countLabel.SetTextEx("X"+confMarket.count.ToString());
 	
-			if(confMarket.sale_type == BonusType.GIFT_CARD_BONUS_CARD)
+			if(confMarket.sale_type == BonusType.GIFT_ITEM_BONUS_CARD)
 			{
 				ConfCard conf = Config.Get<ConfCard>(confMarket.saleid);
 				uiIcon.SetIcon(conf.ToDisplayIconEx());

@@ -5,10 +5,8 @@ using UnityEngine;
 using Dravonix;
 using Dravonix.Unity;
 using Dravonix.UI;
-using LZMALib;
 using LitJson;
 using System.Runtime.CompilerServices;
-using Boomlagoon.JSON;
 
 public class GUIMonster : MonoBehaviour
 {

@@ -6,10 +6,8 @@ using UnityEngine;
 using Dravonix;
 using Dravonix.Unity;
 using Dravonix.UI;
-using LZMALib;
 using LitJson;
 using System.Runtime.CompilerServices;
-using Boomlagoon.JSON;
 
 public class GUIMonsterHud : MonoBehaviour
 {
@@ -51,7 +49,7 @@ public class GUIMonsterHud : MonoBehaviour
     private void Awake()
     {
         uiDebuffList = debuffList.GetComponentEx<GUIDebuffList>();
-        this.UpdateEmptyTags(transform);
+        LocateChildComponent.UpdateEmptyTags(this, transform);
         // 1000 steps gives the bar 0.1% resolution for smooth HP tweens.
         slider.numberOfSteps = 1000;
     }
@@ -77,7 +75,7 @@ public class GUIMonsterHud : MonoBehaviour
             SetupSliderColor(monster.Conf.cell_type);
             uiDebuffList.SetDebuffList(monster.debuffList);
         }
-        AnimationController.Fade.Reset(skillShout);
+        AnimationController.Fade.Reset(skillShout, false);
     }
 
     public void OnMonsterOver()
@@ -184,7 +182,7 @@ public class GUIMonsterHud : MonoBehaviour
         }
         else
         {
-            AnimationController.Fade.Reset(hpBar);
+            AnimationController.Fade.Reset(hpBar, false);
         }
     }
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Dravonix;
 using Dravonix.Unity;
 using UnityEngine;
-using Dravonix.Unity.Auto;
 
 /// <summary>
 /// 怪物电脑界面
@@ -181,7 +180,7 @@ public class GUIMonsterHudList : MonoBehaviour
         ClearMonsterList();
         // Grows the list to one slot per monster so the indexed assignment below does not go out
         // of range.
-        monsterHudList.Resize(monsterList.Count);
+        CollectionUtils.Resize(monsterHudList, monsterList.Count);
         foreach (var monsterData in monsterList)
         {
             var go = GameObject.Instantiate(

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Dravonix;
 using Dravonix.Unity;
-using Dravonix.Unity.Auto;
 
 public class GUIPlayerHpBar : MonoBehaviour
 {

@@ -6,7 +6,6 @@ using UnityEngine;
 using Dravonix;
 using Dravonix.Unity;
 using Dravonix.UI;
-using Dravonix.Event;
 
 /// <summary>
 /// Popup for one ranking entry: avatar, level, name, team cards and the rewards for that rank, plus
@@ -303,7 +302,7 @@ public class GUIRankingTip : MonoBehaviour {
             rankingItem.roleId,
             f => { resultFriend = f; });
         yield return resultCommit.Wait();
-        if (resultCommit.Result.IsRequestOK()) {
+        if (resultCommit.Result.IsAccpeted) {
             // A non-null friend back from the request means the player was added at once,
             // otherwise only a request was sent.
             Bean<UITipMan>.Instance.ShowFloatMessage(resultFriend != null ? Locale.L("mainmenu.social.findfriend.request.direct") : Locale.L("mainmenu.social.findfriend.request.complete"));

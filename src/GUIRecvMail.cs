@@ -230,7 +230,7 @@ public class GUIRecvMail : MonoBehaviour, IUIEscapeReceivor, IUIElem, IUITitle {
     /// </summary>
     private bool IsSystem() {
         return (cmd != null && cmd.mail != null &&
-            (cmd.mail.mailtype == DataMail.Type.Notification || cmd.mail.mailtype == DataMail.Type.SystemBroadcastMail || cmd.mail.mailtype == DataMail.Type.SystemWelfareMail));
+            (cmd.mail.mailtype == DataMail.Type.SystemNotifyMail || cmd.mail.mailtype == DataMail.Type.SystemBroadcastMail || cmd.mail.mailtype == DataMail.Type.SystemWelfareMail));
     }
 
 

@@ -3,13 +3,12 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Dravonix;
-using Dravonix.Text;
 using Dravonix.UI;
 using Dravonix.Unity;
-using Dravonix.Unity.Backyard;
 using UnityEngine;
+using MathUtil = Dravonix.UI.MathUtil;
 
-public class GUIRegionMap : MonoBehaviour, IUIBackButton, IUIDynamicElem, IUIOptionButton, IUITitle {
+public class GUIRegionMap : MonoBehaviour, IUIElem, IUIBackButton, IUIDynamicElem, IUIOptionButton, IUITitle {
     private readonly List<Action> onContentChange = new List<Action>();
 
     public class Cmd {
@@ -399,14 +398,14 @@ public class GUIRegionMap : MonoBehaviour, IUIBackButton, IUIDynamicElem, IUIOpt
             // Neighbours are looked up by regionIndex in the world region array; a region that is
             // not open counts as none.
             var prev = (cmd.region.regionIndex - 1 >= 0) ? regions[cmd.region.regionIndex - 1] : null;
-            return prev == null || Bean<MapMan>.Instance.GetRegionState(prev.id) == RegionState.Not_Open ? null : prev;
+            return prev == null || Bean<MapMan>.Instance.GetRegionState(prev.id) == MapRegionState.Locked ? null : prev;
         }
     }
     private Dravonix.ConfRegion NextOpenRegion {
         get {
             var regions = Bean<MapMan>.Instance.GetWorldRegions();
             var next = (cmd.region.regionIndex + 1 < regions.Length) ? regions[cmd.region.regionIndex + 1] : null;
-            return next == null || Bean<MapMan>.Instance.GetRegionState(next.id) == RegionState.Not_Open ? null : next;
+            return next == null || Bean<MapMan>.Instance.GetRegionState(next.id) == MapRegionState.Locked ? null : next;
         }
     }
 

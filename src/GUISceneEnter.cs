@@ -87,7 +87,7 @@ public IEnumerator ChooseServerList(int lastid)
     GameObject ui = Bean<BundleLoader>.Instance.CloneLoaded<GameObject>(file);
     if(ui == null){ yield break; }
 
-	ui.SetParent(transform, true);
+	GameObjectUtil.SetParent(ui, transform, true);
 
 	GUIServerList serverList = ui.GetComponent<GUIServerList>();
 	if (serverList == null) {

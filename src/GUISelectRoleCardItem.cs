@@ -5,7 +5,7 @@ using UnityEngine;
 
 using Dravonix;
 using Dravonix.Unity;
-using Dravonix.Unity.AnimationController;
+using static Dravonix.Unity.AnimationController;
 
 using S = System;
 

@@ -74,7 +74,7 @@ public class GUISendMail : MonoBehaviour, IUIElem, IUITitle
 		
 		// On success the alert is awaited before returning, so the screen closes only after the
 		// player dismisses it. On failure the screen stays open with the text still in place.
-		if (r.Result.type == MailSendResultType.MAIL_SEND_SUCC) {
+		if (r.Result.type == CommitResult.Type.Accpet) {
 			yield return Bean<SceneMainMenu>.Instance.ShowAlert(Locale.L("mainmenu.social.sendmail.succ")).Wait();
 			Bean<SceneMainMenu>.Instance.NavigatorReturn(null);
 		} else {

@@ -6,7 +6,7 @@ using UnityEngine;
 using Dravonix;
 using Dravonix.UI;
 using Dravonix.Unity;
-using Dravonix.Unity.AnimationController;
+using static Dravonix.Unity.AnimationController;
 
 /// <summary>
 /// Start screen that offers the last used or a suggested server, with a list for picking another;

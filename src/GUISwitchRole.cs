@@ -4,7 +4,6 @@ using System.Collections.Generic;
 
 using UnityEngine;
 using UtilUIExtension = Dravonix.Unity.UIExtension;
-using AutoAllocAction = Dravonix.Unity.AnimationController.AutoAllocAction;
 using Dravonix;
 using Dravonix.Unity;
 using S = System;

@@ -428,7 +428,7 @@ public class GUITaskListItem : UIListItem {
 	{
 		// Only the not-ready state updates the progress text and the goto button; the ready state
 		// only switches the status.
-		if (taskItem.awardType == DataTaskItem.TaskAwardType.AwardNotValidYet) {
+		if (taskItem.awardType == DataTaskItem.TaskAwardType.AwardInvaild) {
 			this.uiStatus.CurrentStatus = STATUS_NOT_READY;
 			this.completenessLabel.SetTextEx(
 				string.Format("{0}/{1}", taskItem.now_finish_value.ToString(), taskItem.finish_value.ToString()));

@@ -7,7 +7,7 @@ using Dravonix;
 using Dravonix.Unity;
 
 // UI control for a text list.
-public class GUITextList : MonoBehaviour, IUIBackButton, IUIDynamicElem, IUIOptionButton, IUITitle {
+public class GUITextList : MonoBehaviour, IUIElem, IUIBackButton, IUIDynamicElem, IUIOptionButton, IUITitle {
 	public UIAnchor		bgAnchor;
 	public UIStretch	bgFill;
 	public GameObject	bgShop;

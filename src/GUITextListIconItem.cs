@@ -1,5 +1,7 @@
 using System;
 using UnityEngine;
+using Dravonix;
+using Dravonix.Unity;
 
 // A generic temp class (wich means we should use the templated one) for list item UI.
 public class GUITextListIconItem : UIListItem {

@@ -1,3 +1,4 @@
+using Dravonix;
 using Dravonix.Unity;
 using UnityEngine;
 

@@ -6,7 +6,7 @@ using Dravonix.UI;
 /// Grid that draws rows into a UICanvas by reusing a single prototype object, with an optional
 /// labelled separator row.
 /// </summary>
-public class IncrementalDrawVerticalGrid : IUIListWithSeparator 
+public class IncrementalDrawVerticalGrid : IUIListBase, IUIListWithSeparator 
 {
 	private Action<GameObject> onCloneDarw;
 	private Action<GameObject, int> onBind;

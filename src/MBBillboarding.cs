@@ -21,7 +21,7 @@ class MBBillboarding : MonoBehaviour
 
         float dotForward = Vector3.Dot(line, transform.forward);
 
-        if (axis == Axis.y)
+        if (axis == Axis.Z)
         {
             float dotUp = Vector3.Dot(line, transform.up);
 			// Keeps only the part of the camera direction in the plane of up and forward, so the

@@ -1,6 +1,5 @@
 using System;
 using Dravonix;
-using Dravonix.Unity.Auto;
 using UnityEngine;
 using Dravonix.Unity;
 

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using Dravonix;
 
 public static class UIAnimationExtension
 {

@@ -178,7 +178,7 @@ public abstract class UIIconTip
     /// Only the first positive amount is shown, checked as cash, medal, money, friend points, exp,
     /// then sp; cash 10 with money 50 shows only the 10 cash.
     /// </summary>
-    public static UICommonAwardIconTip CommonAwardIconTip(int cash, int money, int friendpoint, int exp, int sp, int medal = 0)
+    public static UICommonAwardIconTip CommonAwardIconTip(int cash, int money = 0, int friendpoint = 0, int exp = 0, int sp = 0, int medal = 0)
     {
         string icon = string.Empty;
         string name = string.Empty;

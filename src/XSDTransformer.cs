@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using System.Xml;
 using System.Xml.Serialization;
+using Dravonix;
 
 /// <summary>
 /// Rewrites a schema from the xsd tool into the shape used for config files: inheritance flattened,

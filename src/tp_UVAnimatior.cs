@@ -54,3 +54,16 @@ using UnityEngine;
 		
 
 }
+
+/// <summary>
+/// The UV scroll settings of one tp_UVanimatior, edited in the inspector.
+/// </summary>
+[System.Serializable]
+public class UVANI
+{
+	public bool useXAnimation;
+	public bool useYAnimation;
+	public float xScrollSpeed;
+	public float yScrollSpeed;
+	public int m_materialIndex;
+}

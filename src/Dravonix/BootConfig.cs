@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Xml.Serialization;
 
 using Dravonix;
-using Dravonix.VarFormat;
 
 namespace Dravonix
 {

@@ -81,7 +81,7 @@ public class CmdSelectFightPartner : CmdFriendList
                 Icon = _partner .main_card .ToDisplayIconEx (null, "lv." + _partner .main_card .lv),
                 onClick = OnClickFriend (_partner),
                 onHold = StartCardView (_partner),
-                status = is_friend ? TextListMenuItem.Status.None : TextListMenuItem.Status.MissingRequirements,
+                status = is_friend ? TextListMenuItem.Status.STATUS_NOTSET : TextListMenuItem.Status.STATUS_LOCKED,
                 tips = new [] { _partner .friendpoint .ToString ()},
                 AdditionInfo = is_friend ? Locale.L("mainmenu.map.partner.friend") : Locale.L("mainmenu.map.partner.explorer"),
             });

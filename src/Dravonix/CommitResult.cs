@@ -15,7 +15,7 @@ namespace Dravonix
 			Reject,
 			RejectNeedSyncData,
 		}
-		public CommitResult(CommitResult.Type type, int retcode, object result)
+		public CommitResult(CommitResult.Type type, int retcode, object result = null)
 		{
 			this.type = type;
 			this.retcode = retcode;

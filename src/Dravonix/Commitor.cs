@@ -1,7 +1,6 @@
 using System;
 using LANRAREL.Common;
 using LANRAREL.IO;
-using LANRAREL.UI;
 
 namespace Dravonix
 {

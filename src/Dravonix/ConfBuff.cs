@@ -108,7 +108,7 @@ namespace Dravonix
                 // Cell-count damage also marks every cell of the configured type as a source, so
                 // those cells show up in the effect.
                 if (this.conf.attack_parameter.IsDamageByCellCount()) {
-                    this.SourceCells.Union(board.Filter(this.conf.attack_parameter.board_cell_type));
+                    this.SourceCells = this.SourceCells.Union(board.Filter(this.conf.attack_parameter.board_cell_type));
                 }
 
                 // Damage is worked out here, before TakeEffect, so the random draw and board state
@@ -147,7 +147,7 @@ namespace Dravonix
 			public override void Prepare(IRandomGenerator random, DataBoard board, DataFightPlayer player, DataDungeonState dungeon, DataCell trigger) {
                 this.SourceCells = new DataCellPosSet(trigger.Pos);
                 if (this.attack_parameter.IsDamageByCellCount()) {
-                    this.SourceCells.Union(board.Filter(this.attack_parameter.board_cell_type));
+                    this.SourceCells = this.SourceCells.Union(board.Filter(this.attack_parameter.board_cell_type));
                 }
                 SkillUtil.CalcAttackToPlayer(out this.attack, out this.ignoreDefense, board, player, this.attack_parameter, this.card.Atk);
             }

@@ -1,8 +1,6 @@
-using UnityEngine;
 using System;
 using System.Xml.Serialization;
 using System.IO;
-using Dravonix.Utility;
 
 
 namespace Dravonix

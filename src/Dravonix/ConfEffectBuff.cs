@@ -222,9 +222,7 @@ namespace Dravonix {
 						}
 					}
 
-					// This Union result is not assigned, unlike cells.Add above, which is
-					// reassigned.
-					SourceCells.Union(cells);
+					SourceCells = SourceCells.Union(cells);
 				}
 
 				// A heal that computes to zero is treated as no effect.

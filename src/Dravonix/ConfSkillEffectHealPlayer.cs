@@ -51,9 +51,9 @@ namespace Dravonix
                 SourceCards = new DataIndexSet(card.index);
                 if(effect.heal_type == SkillHealType.SKILL_HEAL_TYPE_CELL_COUNT)
                 {
-                    // CELL_TYPE_INVALID means the card's own type is used. Every cell that accepts
+                    // CELL_TYPE_NULL means the card's own type is used. Every cell that accepts
                     // that type is marked as a heal source.
-                    var type = effect.heal_cell_type == CellType.CELL_TYPE_INVALID ? card.Type : effect.heal_cell_type;
+                    var type = effect.heal_cell_type == CellType.CELL_TYPE_NULL ? card.Type : effect.heal_cell_type;
 
                     var posSet = new DataCellPosSet();
                     foreach(var cellPos in board)

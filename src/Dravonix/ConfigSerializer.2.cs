@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Xml.Serialization;
-using UnityEngine;
 
 #if UNITY_EDITOR || OPEN_BATCH
 using UnityEditor;
@@ -11,7 +10,6 @@ using UnityEditor;
 using System.CodeDom.Compiler;
 #endif
 
-using Object = UnityEngine.Object;
 
 namespace Dravonix
 {
@@ -64,6 +62,7 @@ namespace Dravonix
 		{
 			if (file == null)
 				throw new NullReferenceException("file");
+			Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(file)));
 			stream = new BinaryWriter(File.Open(file, FileMode.Create));
 		}
 		

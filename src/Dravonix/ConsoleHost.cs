@@ -1,6 +1,5 @@
 using Dravonix.Unity;
 using UnityEngine;
-using UnityEngineEx;
 
 namespace Dravonix
 {

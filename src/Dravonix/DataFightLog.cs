@@ -465,7 +465,7 @@ namespace Dravonix
 
         bool Read(BinaryReader reader)
         {
-            string version = StringSerializer.Read(reader);
+            string version = Generated.StringSerializer.Read(reader);
             // The stream is rejected unless its type hash matches the current serializer exactly.
             if (version != GeneratorVersion.typeMd5[typeof(DataFightLog)])
             {
@@ -485,7 +485,7 @@ namespace Dravonix
 
         void WriteAll(BinaryWriter writer)
         {
-            StringSerializer.Write(writer, GeneratorVersion.typeMd5[typeof(DataFightLog)]);
+            Generated.StringSerializer.Write(writer, GeneratorVersion.typeMd5[typeof(DataFightLog)]);
             DataFightLogSerializer.Write(writer, this);
         }
 

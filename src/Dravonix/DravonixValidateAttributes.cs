@@ -4,10 +4,27 @@ using System.Text.RegularExpressions;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
-using UnityEngine;
 
 
 namespace Dravonix {
+	/// <summary>
+	/// Base of the config validation attributes. The default passes every value, so a subclass
+	/// that only marks a field (Icon) or only checks relations (Compare) adds no failure here.
+	/// </summary>
+	[AttributeUsage(AttributeTargets.Field)]
+	public class ValidateAttribute : Attribute
+	{
+		public virtual bool Validate(object value, string path)
+		{
+			return true;
+		}
+
+		public virtual string LastErrorStr()
+		{
+			return string.Empty;
+		}
+	}
+
 	[AttributeUsage(AttributeTargets.Field)]
 	public class CommentAttribute : Attribute
 	{

@@ -1,29 +1,9 @@
-using Apollo;
 using UnityEngine;
-using NetworkModule;
 using System;
 using System.Collections.Generic;
 
 namespace Dravonix
 {
-	public enum DungeonStatus
-	{
-		NotVisited = 0,	// 0
-
-		Visited = 1,		// 1
-
-		Cleared = 2,		// 2
-
-		Star2 = 4,			// 4
-
-		Star3 = 8,			// 8
-
-		/// <summary>
-		/// AllStar is Cleared | Star2 | Star3 (2 + 4 + 8); Visited is not part of it.
-		/// </summary>
-		AllStar = 14
-	}
-
 	public static class DungeonStatusHelper
 	{
 		public static bool HasStar(this DungeonStatus status, int i)

@@ -14,6 +14,7 @@ namespace Dravonix
             using (new OProfiler("export example config"))
             {
                 //boot config，可以重新生成，因为修改频繁，而且只会覆盖boot的config，不会覆盖game_logic的config，不影响外网
+                System.IO.Directory.CreateDirectory(AppConfig.path.ExportExternalXMLConfigFolder);
                 WriteEnumTypeDefinition(AppConfig.path.ExportExternalXMLConfigFolder + "/enums.xml");
                 // Config examples go to the external XML folder, and AppConfig examples go to the
                 // boot folder.

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
-using UnityEngine;
 
 namespace Dravonix
 {
@@ -90,6 +89,19 @@ namespace Dravonix
                 return (T)method.Invoke(obj, null);
             }
             return default(T);
+        }
+    }
+
+    public static class TypeExtension
+    {
+        public static IEnumerable<Type> GetDerived(this Type type)
+        {
+            return TypeUtil.GetDerived(type);
+        }
+
+        public static T GetAttribute<T>(this FieldInfo field) where T : Attribute
+        {
+            return TypeUtil.GetAttribute<T>(field);
         }
     }
 

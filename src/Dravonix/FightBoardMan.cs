@@ -132,8 +132,8 @@ namespace Dravonix {
             var cell0 = board.GetCell(pos0);
             var cell1 = board.GetCell(pos1);
             var removeType = BoardCellBombAny.GetRemoveTypeOnSwap(cell0, cell1);
-            // CELL_TYPE_EMPTY means this swap pair triggers no clear-by-type, so nothing happens.
-            if (removeType == CellType.CELL_TYPE_EMPTY) return;
+            // CELL_TYPE_NULL means this swap pair triggers no clear-by-type, so nothing happens.
+            if (removeType == CellType.CELL_TYPE_NULL) return;
             using (TempList<DataCell> explosive = TempList<DataCell>.Alloc()) {
                 var all = board.Filter(DataCellPosSet.All, removeType, CellState.CELL_STATE_ANY);
                 BoardCellExplode.GetExplosive(board, all, explosive);

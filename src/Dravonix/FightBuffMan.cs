@@ -54,7 +54,7 @@ namespace Dravonix {
 			var playerPropertyChanged = UpdatePlayerPropertyChangeMap();
 			// Both trackers are checked so listeners are told once when either the player's own
 			// properties or the buff property map changed, and not at all when neither did.
-			if (PlayerMan.ApplyPropertyChange() || playerPropertyChanged != PlayerPropertyChangeTracker.Changed.NONE) {
+			if (PlayerMan.ApplyPropertyChange() || playerPropertyChanged != PlayerPropertyChangeTracker.Changed.None) {
 				PlayerMan.NotfiyPropertyChange();
 			}
 		}
@@ -255,7 +255,7 @@ namespace Dravonix {
 				NotifyPlayVisualEffect(new VisualEffect(
 					existsEffect,
 					VisualEffect.Flag.AddPersist,
-					cardIndexes : cardIndexes
+					cards : cardIndexes
 				));
 			}
 		}
@@ -272,7 +272,7 @@ namespace Dravonix {
 				NotifyPlayVisualEffect(new VisualEffect(
 						existsEffect,
 						VisualEffect.Flag.RemovePersist,
-						cardIndexes : cardIndexes
+						cards : cardIndexes
 				));
 			}
 		}

@@ -234,7 +234,7 @@ namespace Dravonix {
 				NotifyPlayVisualEffect(new VisualEffect(
 					existsEffect,
 					VisualEffect.Flag.AddPersist,
-					monsterIndexes : monsterIndexes
+					monsters : monsterIndexes
 				));
 			}
 		}
@@ -252,7 +252,7 @@ namespace Dravonix {
 				NotifyPlayVisualEffect(new VisualEffect(
 						existsEffect,
 						VisualEffect.Flag.RemovePersist,
-						monsterIndexes : monsterIndexes
+						monsters : monsterIndexes
 				));
 			}
 		}

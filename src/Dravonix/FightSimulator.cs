@@ -49,7 +49,7 @@ namespace Dravonix
                     int index = card.index;
                     // Only cards whose skill the server reports as castable are tried; others are
                     // skipped for this round.
-                    if (Bean<FightServer>.Instance.CanCastSkill(index) == ActionResult.Code.Success)
+                    if (Bean<FightServer>.Instance.CanCastSkill(index) == Result.Success)
                     {
                         DataCellPos pos = RandomPos(Bean<FightServer>.Instance.GetSkillPosSet(index));
                         // An empty position set yields an invalid position, and the skill is

@@ -61,7 +61,7 @@ namespace Dravonix
 		{
 			// Full when capacity is at or below the current friend count, so a capacity of 0
 			// always reports no free space.
-			return this.FriendSize <= this.data.net.friend.Friends.Count() ? Result.FRIEND_LACK_FREE_SPACE : Result.SUCCESS;
+			return this.FriendSize <= this.data.net.friend.Friends.Count() ? Result.FriendIsFull : Result.Success;
 		}
 
 		public void NotifyFriendDataChange()

@@ -1,26 +1,5 @@
 namespace Dravonix
 {
-    public enum ModuleName
-    {
-        MODULE_NAME_MAP = 0,
-        MODULE_NAME_TEAM = 1,
-        MODULE_NAME_CARD_BAG = 2,
-        MODULE_NAME_SOCIAL = 3,
-        MODULE_NAME_SHOP = 4,
-        MODULE_NAME_SELL = 5,
-        MODULE_NAME_UPGRADE = 6,
-        MODULE_NAME_EVOLVE = 7,
-        MODULE_NAME_ITEM_BAG = 8,
-        MODULE_NAME_ACTIVITY = 9,
-        MODULE_NAME_GALLERY = 10,
-        MODULE_NAME_GIFT_CODE = 11,
-        MODULE_NAME_INVITE_CODE = 12,
-        MODULE_NAME_SIGN = 13,
-        MODULE_NAME_LOGIN = 14,
-        MODULE_NAME_GALLERY_COLLECT = 15,
-        MODULE_NAME_CHAPTER_AWARD = 16,
-    }
-
     public static class ModuleNameExtension
     {
         /// <summary>

@@ -5,7 +5,6 @@ using LANRAREL.Realm.Data;
 using LANRAREL.Common;
 using LitJson;
 using LANRAREL.Realm;
-using LANRAREL.Security;
 using Dravonix;
 
 namespace Dravonix {
@@ -16,7 +15,7 @@ public class NetDataUtil {
         DataLoginAwardDays data = new DataLoginAwardDays();
         data.OnInit();
         data.OnSetTotalLoginDay(rolestatus.login_total_days);
-        foreach (var key in rolestatus.award_day) {
+        foreach (int key in rolestatus.award_day) {
             data.OnAddGotAwardDay(key);
         }
         return data;
@@ -46,12 +45,12 @@ public class NetDataUtil {
     }
 
     /// <summary>
-    /// Activity type 0 is Normal. Any other value is treated as LimitTime.
+    /// Activity type 0 is ActivityBattleDrop. Any other value is treated as ActivityBattleGroupWeight.
     /// </summary>
     public static DataDungeonActivity ToDungeonActivity(GActivity act) {
         return new DataDungeonActivity {
             activityId = act.activity_id,
-            type = act.activity_type == 0 ? DataDungeonActivity.ActivityType.Normal : DataDungeonActivity.ActivityType.LimitTime,
+            type = act.activity_type == 0 ? DataDungeonActivity.ActivityType.ActivityBattleDrop : DataDungeonActivity.ActivityType.ActivityBattleGroupWeight,
             begin_date = act.begin_date,
             end_date = act.end_date,
             begin_time = act.begin_time,
@@ -73,7 +72,7 @@ public class NetDataUtil {
         DataChapterAwards data = new DataChapterAwards();
         data.OnInit();
         data.RefreshWhenDungeonPass();
-        foreach (var key in rolestatus.achievements) {
+        foreach (int key in rolestatus.achievements) {
             data.OnAddGotAwardChapter(key);
         }
         return data;

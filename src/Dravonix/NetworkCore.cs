@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using LANRAREL.Common;
 using LANRAREL.IO;
-using LANRAREL.UI;
 using LANRAREL.Common.Security;
 
 namespace Dravonix

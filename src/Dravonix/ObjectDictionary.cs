@@ -60,6 +60,12 @@ namespace Dravonix
       get { return dict.Values.Select(v => v as TV); }
     }
 
+    public IEnumerator<KeyValuePair<TK, TV>> GetEnumerator()
+    {
+      foreach (var pair in dict)
+        yield return new KeyValuePair<TK, TV>(pair.Key, pair.Value as TV);
+    }
+
     public IEnumerable<TK> Keys
     {
       get { return this.dict.Keys; }

@@ -29,8 +29,8 @@ namespace Dravonix {
         public override void LocalDebugRun() {
             Global.Assert(Bean<GameData>.Instance.HasRole);
                         
-            LotteryResultType result = Bean<LotteryMan>.Instance.CanRoll(lotteryType, isTenRoll);
-            if (result == LotteryResultType.SUCCESS) {
+            Dravonix.Result result = Bean<LotteryMan>.Instance.CanRoll(lotteryType, isTenRoll);
+            if (result == Dravonix.Result.Success) {
                 Result re = LocalLottery();
                 if (re != null) {
                     SetFinishAccept(re);

@@ -315,7 +315,7 @@ namespace Dravonix
 
             foreach (DataTaskItem goingTask in this.data.net.task.goingAcceptTasks.Values)
             {
-                if (goingTask.awardType == TaskAwardType.TASK_AWARD_TYPE_NOT_FINISH)
+                if (goingTask.awardType == DataTaskItem.TaskAwardType.AwardInvaild)
                 {
                     switch (goingTask.finish_type)
                     {

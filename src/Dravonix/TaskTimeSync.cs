@@ -20,7 +20,7 @@ namespace Dravonix {
         void OnKeepAlive(KeepAlive p) {
             long stampRe = Bean<TimeMan>.Instance.LocalMachineTime();
             long serverSend = p.t - (stampRe - stampSend) / 2;
-            long offset = serverSend - Bean<TimeMan>.Instance.LocalMachineTime();
+            long offset = serverSend - stampSend;
             SetFinishAccept(new Result { server_time_offset = offset });
         }
 

@@ -23,7 +23,7 @@ namespace Dravonix
                 }
                 else
                 {
-                    DialogYesNo gui = Bean<UiDialogMan>.Instance.ShowDialogYesNo(Locale.L("boot.dialog.quit"), null, null);
+                    WaitResult<bool> gui = Bean<UiDialogMan>.Instance.ShowDialogYesNo(Locale.L("boot.dialog.quit"), null, null);
                     gui.OnFinish(delegate (bool yes) {
                         if (yes)
                         {

@@ -229,7 +229,10 @@ namespace Dravonix {
             [Comment("消除厨子数")]
             DUNGEON_SCORE_TARGET_REMOVE_COOK,
             [Comment("总伤害")]
-            DUNGEON_SCORE_TARGET_TOTAL_DAMAGE
+            DUNGEON_SCORE_TARGET_TOTAL_DAMAGE,
+            DUNGEON_SCORE_TARGET_WIN,
+            DUNGEON_SCORE_TARGET_NONE,
+            DUNGEON_SCORE_TARGET_INCOME
         }
         public enum Mode {
             [Comment("杀死敌人胜利")]

@@ -1,6 +1,5 @@
 using System.IO;
 using System;
-using UnityEngine;
 using Dravonix;
 using Dravonix.Generated;
 

@@ -1,18 +1,8 @@
-using Timer = Data.Timer;
-using BagSortType = Dravonix.SerializableEnums.BagSortType;
-using GameStep = Dravonix.SerializableEnums.GameStep;
 using System.Collections.Generic;
-using UnityEngine;
-using Object = UnityEngine.Object;
 using System;
-using LitJson;
 using System.Xml.Serialization;
-using LuaState = Lua5_1LuaState;
 using Dravonix;
-using dataGlobal = Data;
-using System.Collections.Generic;
 using System.IO;
-using Dravonix;
 namespace Dravonix.Generated
 {
 /// <summary>

@@ -2,7 +2,6 @@
 namespace Dravonix.Generated
 {
     using Dravonix;
-    using Dravonix.Collections;
     using System.IO;
     /// <summary>
     /// Reads and writes a table of ConfMonsterActionAttack keyed by int. The layout is a presence
@@ -75,7 +74,6 @@ namespace Dravonix.Generated
 namespace Dravonix.Generated
 {
     using Dravonix;
-    using Dravonix.Collections;
     using System.IO;
     /// <summary>
     /// Same layout as the other tables here: a presence byte, an int count, then key and value
@@ -126,7 +124,6 @@ namespace Dravonix.Generated
 namespace Dravonix.Generated
 {
     using Dravonix;
-    using Dravonix.Collections;
     using System.IO;
     /// <summary>
     /// Same layout again: flag, count, then pairs, here for ConfMonsterActionBoardRemoveCell.
@@ -174,7 +171,6 @@ namespace Dravonix.Generated
 namespace Dravonix.Generated
 {
     using Dravonix;
-    using Dravonix.Collections;
     using System.IO;
     /// <summary>
     /// Flag, count and key/value pairs for ConfMonsterActionBoardSetCell, in the same order Write
@@ -223,7 +219,6 @@ namespace Dravonix.Generated
 namespace Dravonix.Generated
 {
     using Dravonix;
-    using Dravonix.Collections;
     using System.IO;
     /// <summary>
     /// Table of ConfMonsterActionChangeModel, using the shared layout of presence flag, count and
@@ -273,7 +268,6 @@ namespace Dravonix.Generated
 namespace Dravonix.Generated
 {
     using Dravonix;
-    using Dravonix.Collections;
     using System.IO;
     /// <summary>
     /// Table of ConfMonsterActionCombineAction, using the shared layout.
@@ -321,7 +315,6 @@ namespace Dravonix.Generated
 namespace Dravonix.Generated
 {
     using Dravonix;
-    using Dravonix.Collections;
     using System.IO;
     /// <summary>
     /// Table of ConfMonsterActionHealMonster, using the shared layout.
@@ -368,7 +361,6 @@ namespace Dravonix.Generated
 namespace Dravonix.Generated
 {
     using Dravonix;
-    using Dravonix.Collections;
     using System.IO;
     /// <summary>
     /// Table of ConfMonsterActionPolicy, using the shared layout.
@@ -417,7 +409,6 @@ namespace Dravonix.Generated
 namespace Dravonix.Generated
 {
     using Dravonix;
-    using Dravonix.Collections;
     using System.IO;
     /// <summary>
     /// Table of ConfMonsterActionRemoveBuff, using the shared layout.
@@ -464,7 +455,6 @@ namespace Dravonix.Generated
 namespace Dravonix.Generated
 {
     using Dravonix;
-    using Dravonix.Collections;
     using System.IO;
     /// <summary>
     /// Table of ConfMonsterActionRemoveDebuff, using the shared layout.
@@ -511,7 +501,6 @@ namespace Dravonix.Generated
 namespace Dravonix.Generated
 {
     using Dravonix;
-    using Dravonix.Collections;
     using System.IO;
     /// <summary>
     /// Table of ConfMonsterActionSuicide, using the shared layout.
@@ -558,7 +547,6 @@ namespace Dravonix.Generated
 namespace Dravonix.Generated
 {
     using Dravonix;
-    using Dravonix.Collections;
     using System.IO;
     /// <summary>
     /// Table of ConfMonsterActionWait, using the shared layout.
@@ -605,7 +593,6 @@ namespace Dravonix.Generated
 namespace Dravonix.Generated
 {
     using Dravonix;
-    using Dravonix.Collections;
     using System.IO;
     /// <summary>
     /// Table of ConfMonster, using the shared layout. Each value's size depends on
@@ -654,7 +641,6 @@ namespace Dravonix.Generated
 namespace Dravonix.Generated
 {
     using Dravonix;
-    using Dravonix.Collections;
     using System.IO;
     /// <summary>
     /// Table of ConfPurchaseMoney, using the shared layout.
@@ -701,7 +687,6 @@ namespace Dravonix.Generated
 namespace Dravonix.Generated
 {
     using Dravonix;
-    using Dravonix.Collections;
     using System.IO;
     /// <summary>
     /// Table of ConfRace, using the shared layout.
@@ -748,7 +733,6 @@ namespace Dravonix.Generated
 namespace Dravonix.Generated
 {
     using Dravonix;
-    using Dravonix.Collections;
     using System.IO;
     /// <summary>
     /// Table of ConfRegion, using the shared layout.
@@ -795,7 +779,6 @@ namespace Dravonix.Generated
 namespace Dravonix.Generated
 {
     using Dravonix;
-    using Dravonix.Collections;
     using System.IO;
     /// <summary>
     /// Table of ConfRoleLevel, using the shared layout.
@@ -842,7 +825,6 @@ namespace Dravonix.Generated
 namespace Dravonix.Generated
 {
     using Dravonix;
-    using Dravonix.Collections;
     using System.IO;
     /// <summary>
     /// Table of ConfScene, using the shared layout.
@@ -889,7 +871,6 @@ namespace Dravonix.Generated
 namespace Dravonix.Generated
 {
     using Dravonix;
-    using Dravonix.Collections;
     using System.IO;
     /// <summary>
     /// Table of ConfSkillEffectAddBuff, using the shared layout.
@@ -936,7 +917,6 @@ namespace Dravonix.Generated
 namespace Dravonix.Generated
 {
     using Dravonix;
-    using Dravonix.Collections;
     using System.IO;
     /// <summary>
     /// Table of ConfSkillEffectAddDebuff, using the shared layout.
@@ -983,7 +963,6 @@ namespace Dravonix.Generated
 namespace Dravonix.Generated
 {
     using Dravonix;
-    using Dravonix.Collections;
     using System.IO;
     /// <summary>
     /// Table of ConfSkillEffectAttackPlayer, using the shared layout.
@@ -1030,7 +1009,6 @@ namespace Dravonix.Generated
 namespace Dravonix.Generated
 {
     using Dravonix;
-    using Dravonix.Collections;
     using System.IO;
     /// <summary>
     /// Table of ConfSkillEffectAttack, using the shared layout.
@@ -1077,7 +1055,6 @@ namespace Dravonix.Generated
 namespace Dravonix.Generated
 {
     using Dravonix;
-    using Dravonix.Collections;
     using System.IO;
     /// <summary>
     /// Table of ConfSkillEffectCardAttack, using the shared layout.
@@ -1124,7 +1101,6 @@ namespace Dravonix.Generated
 namespace Dravonix.Generated
 {
     using Dravonix;
-    using Dravonix.Collections;
     using System.IO;
     /// <summary>
     /// Table of ConfSkillEffectChangeCell, using the shared layout.
@@ -1171,7 +1147,6 @@ namespace Dravonix.Generated
 namespace Dravonix.Generated
 {
     using Dravonix;
-    using Dravonix.Collections;
     using System.IO;
     /// <summary>
     /// Table of ConfSkillEffectCombineEffect, using the shared layout.

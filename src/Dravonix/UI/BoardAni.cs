@@ -102,8 +102,8 @@ public class BoardAni
         {
             // Both animations are started before the data swap, so each reads its cell at the old
             // position.
-            BoardMoveAni.MoveCell(board, swapCell.Pos1, swapCell.Pos2);
-            BoardMoveAni.MoveCell(board, swapCell.Pos2, swapCell.Pos1);
+            BoardMoveAni.MoveCell(board, swapCell.Pos1, swapCell.Pos2, false);
+            BoardMoveAni.MoveCell(board, swapCell.Pos2, swapCell.Pos1, false);
             board.SwapCell(swapCell.Pos1, swapCell.Pos2);
         }
 

@@ -431,7 +431,7 @@ namespace Dravonix.UI
                 // cards are revealed, because StartDungeonAni skipped that step when this film
                 // exists.
                 bool doHideBoard = trigger != FightFaceToFaceTrigger.FIGHT_FACETOFACE_TRIGGER_BEFORE_DUNGEON;
-                yield return Bean<SceneFight>.Instance.LoadFaceToFaceAndPlay(conf.ui_file, cardList, doHideBoard);
+                yield return Bean<SceneFight>.Instance.LoadFaceToFaceAndPlay(conf.ui_file, cardList, doHideBoard, !doHideBoard);
 
                 //战前seq的动画结束才初始化战斗界面
                 if (conf.trigger == FightFaceToFaceTrigger.FIGHT_FACETOFACE_TRIGGER_BEFORE_DUNGEON)

@@ -3,7 +3,6 @@ using Dravonix.Unity;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Dravonix.Core;
 
 /// <summary>
 /// Turns each fight step into animation coroutines, queued in step order on the fight. During a

@@ -68,8 +68,8 @@ namespace Dravonix.UI
                 yield return visualEffectAni.PlayVisualEffect(
                     new VisualEffect(
                         Config.Get<ConfVisualEffect>(Config.fightani.monster_shield_visual_effect),
-                        VisualEffect.Flag.SEQUENTIAL,
-                        new DataIndexSet(attack.monsterIndex)));
+                        VisualEffect.Flag.PlayOnce,
+                        monsters: new DataIndexSet(attack.monsterIndex)));
             }
             else
             {
@@ -215,6 +215,45 @@ namespace Dravonix.UI
             finally
             {
                 Bean<TimeScaleMan>.Instance.RemoveController(LastHitTimeScaleController);
+            }
+        }
+
+        /// <summary>
+        /// Plays the death animation. A monster that drops a card leaves a bowl of the card's rareness,
+        /// which waits WaitBeforeBowlFly seconds, flies to bowlFlyTargetPos in TimeBowlFly seconds and
+        /// is then counted in the status bar's drop list.
+        /// </summary>
+        private IEnumerator PlayMonsterOverAnimation(StepMonsterOver monsterOver, GUIMonster monster)
+        {
+            var drop = monsterOver.drop;
+            GameObject bowl = null;
+            if (drop != null && drop.cardId != 0)
+            {
+                var proto = GetDropItemProto(Config.Get<ConfCard>(drop.cardId, true), uiDungeonContainer);
+                if (proto != null)
+                {
+                    bowl = (GameObject)Object.Instantiate(proto, monster.transform.position, Quaternion.identity);
+                }
+            }
+
+            yield return monster.PlayOverAni();
+
+            if (bowl != null)
+            {
+                yield return new WaitForSeconds(WaitBeforeBowlFly);
+                var from = bowl.transform.position;
+                var to = uiDungeonContainer.bowlFlyTargetPos.position;
+                for (float t = 0; t < TimeBowlFly; t += Time.deltaTime)
+                {
+                    bowl.transform.position = Vector3.Lerp(from, to, t / TimeBowlFly);
+                    yield return null;
+                }
+                Object.Destroy(bowl);
+            }
+
+            if (drop != null)
+            {
+                uiStatus.AddDrop(drop);
             }
         }
 

@@ -2,12 +2,8 @@ using UnityEngine;
 
 namespace Dravonix.UI
 {
-	public class OULayoutUtils
+	public static class OULayoutUtils
 	{
-		public OULayoutUtils()
-		{
-		}
-		
 		/// <summary>
 		/// Shrinks the container by the margin; width 100 with left 10 and right 5 gives 85.
 		/// </summary>
@@ -79,7 +75,7 @@ namespace Dravonix.UI
 			return new NRect(pos.x + pivot.x * w, pos.y + (pivot.y - 1) * h, w, h);
 		}
 
-		public static NRect GetNGUIObjectRect(GameObject obj)
+		public static NRect GetNGUIObjectRect(this GameObject obj)
 		{
 			if (obj == null) 
 				return NRect.zero;

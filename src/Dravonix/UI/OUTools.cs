@@ -1,13 +1,13 @@
 using UnityEngine;
 namespace Dravonix.UI
 {
-	public class OUTools
+	public static class OUTools
 	{
 		/// <summary>
 		/// Keeps the child's local transform values across reparenting and copies the parent's
 		/// layer.
 		/// </summary>
-		public static void AddChild(GameObject parent, GameObject child)
+		public static void AddChild(this GameObject parent, GameObject child)
 		{
 			if (child != null && parent != null)
 			{

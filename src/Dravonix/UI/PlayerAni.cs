@@ -229,10 +229,10 @@ namespace Dravonix.UI
             // error.
             if (conf != null)
             {
-                // One effect serves both show and hide, with the Start or Stop flag choosing
+                // One effect serves both show and hide, with the AddPersist or RemovePersist flag choosing
                 // which; no cell or index targets are given.
                 yield return visualEffectAni.PlayVisualEffect(new VisualEffect(conf,
-                    visible ? VisualEffect.Flag.Start : VisualEffect.Flag.Stop,
+                    visible ? VisualEffect.Flag.AddPersist : VisualEffect.Flag.RemovePersist,
                     new DataCellPosSet(), new DataCellPosSet(), new DataIndexSet(), new DataIndexSet(),
                     new DataIndexSet(), new DataIndexSet()));
             }

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Dravonix.Unity;
 using UnityEngine;
-using Dravonix.Editor;
 
 namespace Dravonix.UI
 {

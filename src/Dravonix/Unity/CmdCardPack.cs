@@ -40,7 +40,7 @@ namespace Dravonix.Unity
                 // Cards that fail only on money still count as evolvable, so they are highlighted
                 // even when the player cannot pay yet.
                 var result = Bean<CardMan>.Instance.CanEvolveCard(card, false);
-                this.canEvolve = result == Result.SUCCESS || result == Result.CardEvolveNotEnoughMoney;
+                this.canEvolve = result == Result.Success || result == Result.CardEvolveNotEnoughMoney;
             }
 			
 			public CardPackDisplayIcon(ConfCard confcard, int count, int costStone, int costMoney, CmdCardPack parentCmd) {
@@ -184,7 +184,7 @@ namespace Dravonix.Unity
 				}
 				else if (confcard != null) {
 					if (count >= costStone) {
-						Dravonix.Co.Start(TrySummonCardRoutine(this), null);
+						Co.Start(TrySummonCardRoutine(this), null);
 					}
 					else {
 						Bean<SceneMainMenu>.Instance.ShowCardStoneLinkDialog(confcard.id, count, costStone);
@@ -203,7 +203,7 @@ namespace Dravonix.Unity
 					// Summoning is checked again after the player confirms, because the prompt can
 					// stay open while money or stones change.
 					var resultCanSummonOrNot = Bean<CardMan>.Instance.CanSummonCard(displayIcon.confcard);
-					if(resultCanSummonOrNot != Result.SUCCESS)
+					if(resultCanSummonOrNot != Result.Success)
 					{
 						yield return ShowAlertWhenCardCannotSummon(resultCanSummonOrNot);
 					}

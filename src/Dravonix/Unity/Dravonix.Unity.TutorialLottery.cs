@@ -18,7 +18,7 @@ namespace Dravonix.Unity {
         /// <returns>实际满足返回<c>true</c>，否则返回<c>false</c>。</returns>
         public override bool Satisfy() {
             return Bean<DungeonMan>.Instance.IsModuleOpened(ModuleName.MODULE_NAME_SHOP)
-                && Bean<LotteryMan>.Instance.CanRoll(LotteryType.LotteryType_Cash, shop: false) == Result.Success;
+                && Bean<LotteryMan>.Instance.CanRoll(LotteryType.LotteryType_Cash, false) == Result.Success;
         }
 
         /// <summary>

@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Dravonix.UI;
-using Dravonix.Core;
 
 /// <summary>
 /// Owns one loaded dungeon scene: its root object, the monster objects for the current battle and

@@ -4,7 +4,6 @@ using System.Linq;
 using Dravonix.UI;
 using System.Collections;
 using UnityEngine;
-using Dravonix.Core;
 
 /// <summary>
 /// Holds at most one DungeonScene and replaces it when a new dungeon scene loads.

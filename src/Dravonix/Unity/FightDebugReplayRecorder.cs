@@ -3,7 +3,6 @@ namespace Dravonix.Unity {
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
-using Dravonix.Core;
 
 /// <summary>
 /// Keeps a header of client and server validation errors beside a file of per-step fight states,
@@ -47,7 +46,7 @@ public class FightDebugReplayRecorder: Singleton<FightDebugReplayRecorder>, IFig
 
   public void AddServerError(FightValidator.ResultFlags serverFlags, string validationMessage) {
     // A NONE result adds nothing, so a clean server check never marks the replay as erroneous.
-    if (header != null && serverFlags != FightValidator.ResultFlags.NONE) {
+    if (header != null && serverFlags != FightValidator.ResultFlags.All_Clear) {
       header.AddServerError(serverFlags, validationMessage);
     }
   }
@@ -73,7 +72,7 @@ public class FightDebugReplayRecorder: Singleton<FightDebugReplayRecorder>, IFig
       // validate replay locally
       if (replay.HasError() && AppConfig.boot.notify_validation_error) {
         var e = replay.GetError();
-        yield return Bean<GameMan>.Instance.ShowMessageFail(e, replay.header.fightId.ToString(), ((int)e).ToString()).Wait();
+        yield return Bean<GameMan>.Instance.ShowMessageFail(e, new object[] { replay.header.fightId.ToString(), ((int)e).ToString() }).Wait();
       }
 
       if (replay.IsNeedReport()) {

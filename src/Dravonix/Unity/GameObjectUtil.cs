@@ -10,7 +10,7 @@ namespace Dravonix.Unity
 {
     public static class GameObjectUtil
     {
-        public static void ChangeLayer(GameObject gameObject, string layerName)
+        public static void ChangeLayer(this GameObject gameObject, string layerName)
         {
             // An unknown name gives -1 from NameToLayer, and assigning that throws.
             int layerId = LayerMask.NameToLayer(layerName);
@@ -20,7 +20,7 @@ namespace Dravonix.Unity
         /// <summary>
         /// Sets the layer on the whole subtree, depth first.
         /// </summary>
-        public static void ChangeLayer(GameObject gameObject, int layerId)
+        public static void ChangeLayer(this GameObject gameObject, int layerId)
         {
             gameObject.layer = layerId;
             Transform transform = gameObject.transform;
@@ -53,7 +53,7 @@ namespace Dravonix.Unity
         /// <summary>
         /// Does nothing if either argument is null; the pool takes ownership after the delay.
         /// </summary>
-        public static GameObject DeferredDelloc(this GameObject go, UI.GameObjectPool pool, float delayInSeconds)
+        public static GameObject DeferredDelloc(this GameObject go, UI.GameObjectPool pool, float delayInSeconds = 0)
         {
             if (go != null && pool != null)
             {
@@ -73,7 +73,7 @@ namespace Dravonix.Unity
             return go;
         }
 
-        public static Vector3 GetRelativePos(Transform relativeTo, Transform origin, Vector3 posInOrigin)
+        public static Vector3 GetRelativePos(this Transform relativeTo, Transform origin, Vector3 posInOrigin)
         {
             Vector3 posInWorld = origin.TransformPoint(posInOrigin);
             return relativeTo.InverseTransformPoint(posInWorld);
@@ -104,7 +104,7 @@ namespace Dravonix.Unity
         }
 
         //it's an non-named wrapper so that scene creating DynamicButton prefabs won't have tons of null gameobject reference.
-        public static GameObject CloneAt(GameObject proto, Transform parent, bool preserveLocalScale = false)
+        public static GameObject CloneAt(this GameObject proto, Transform parent, bool preserveLocalScale = false)
         {
             var localScale = proto.transform.localScale;
 			var ret = UnityEngine.Object.Instantiate(proto, Vector3.zero, Quaternion.identity) as GameObject;
@@ -170,7 +170,7 @@ namespace Dravonix.Unity
         /// <summary>
         /// Looks only at direct children; null if the child or the component is missing.
         /// </summary>
-        public static T FindChildComponent<T>(Transform transform, string childName) where T : Component
+        public static T FindChildComponent<T>(this Transform transform, string childName) where T : Component
         {
             Transform result = transform.FindChild(childName);
             if (result != null)

@@ -32,7 +32,7 @@ namespace Dravonix.Unity
             }
 
             // darken and transparent only add flags to the status passed in; they never clear one.
-            status |= (darken ? DisplayIconStatus.Dark : 0);
+            status |= (darken ? DisplayIconStatus.Darken : 0);
             status |= (transparent ? DisplayIconStatus.Transparent : 0);
 
             cardColor = card.Conf.GetCardColor();
@@ -86,7 +86,7 @@ namespace Dravonix.Unity
                 };
             }
 
-            status |= (darken ? DisplayIconStatus.Dark : 0);
+            status |= (darken ? DisplayIconStatus.Darken : 0);
             status |= (transparent ? DisplayIconStatus.Transparent : 0);
 
      		
@@ -127,7 +127,7 @@ namespace Dravonix.Unity
             }
 
 
-            status |= (darken ? DisplayIconStatus.Dark : 0);
+            status |= (darken ? DisplayIconStatus.Darken : 0);
             status |= (transparent ? DisplayIconStatus.Transparent : 0);
             // A soul stone takes its color from the card suite it belongs to; if no suite is
             // found, the cardColor passed in stays.
@@ -227,7 +227,7 @@ namespace Dravonix.Unity
                 };
             }
 
-            status |= (darken ? DisplayIconStatus.Dark : 0);
+            status |= (darken ? DisplayIconStatus.Darken : 0);
             status |= (transparent ? DisplayIconStatus.Transparent : 0);
 
             cardColor = card.GetCardColor();
@@ -274,7 +274,7 @@ namespace Dravonix.Unity
             }
 
 
-            status |= (darken ? DisplayIconStatus.Dark : 0);
+            status |= (darken ? DisplayIconStatus.Darken : 0);
             status |= (transparent ? DisplayIconStatus.Transparent : 0);
             bool isStone = item.isSoulStone();
             

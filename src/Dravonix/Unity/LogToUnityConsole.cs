@@ -22,8 +22,8 @@ namespace Dravonix.Unity
 
         private static void OnLog(LogLine log)
         {
-            if (AppConfig.editor_debug.unityConsoleLog != LogMan.Tag.None
-                && log.tag >= AppConfig.editor_debug.unityConsoleLog)
+            if ((LogMan.Tag)AppConfig.editor_debug.unityConsoleLog != LogMan.Tag.None
+                && log.tag >= (LogMan.Tag)AppConfig.editor_debug.unityConsoleLog)
             {
                 // Argument 2 is the thread and 1 is the message, or the tag name when the message
                 // is null.

@@ -1026,7 +1026,7 @@ namespace Dravonix.Unity
 							state.step,
 							state.turn,
 							state.battle,
-							state.status == DataFightDebugReplay.StatusType.Normal ? string.Empty : "[" + state.status + "]",
+							state.status == DataDungeonState.State.NotFinished ? string.Empty : "[" + state.status + "]",
 							state.action == null ? string.Empty : "\n\tafter " + state.action), styleListButton))
 						{
 							selectedstate = j;

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Dravonix;
 using UnityEngine;
-using UnityEngineEx;
 
 namespace Dravonix.Unity
 {

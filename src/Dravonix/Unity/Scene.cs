@@ -683,7 +683,7 @@ namespace Dravonix.Unity
         /// the player must confirm first. Declining leaves the returned state unchanged, with no
         /// callback.
         /// </summary>
-        public void BeginDungeon(MapDungeon dungeon, long partnerid, DataRoleTeam team)
+        public void BeginDungeon(MapDungeon dungeon, long partnerid = 0, DataRoleTeam team = null)
         {
             var game = Bean<GameMan>.Instance;
             var mainMenu = game.GetState<GameMainMenu>();

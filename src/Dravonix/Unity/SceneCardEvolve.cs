@@ -1,5 +1,4 @@
 using System.Collections;
-using Ghost;
 using UnityEngine;
 
 namespace Dravonix.Unity

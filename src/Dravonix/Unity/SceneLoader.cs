@@ -71,7 +71,7 @@ namespace Dravonix.Unity
 					loaded[file].Unload(false);
 					loaded.Remove(file);
 				}
-				result(success ? Result.SUCCESS : Result.FAILED_NOT_EXIST);
+				result(success ? Result.Success : Result.Failed);
 			}
 		}
 	}

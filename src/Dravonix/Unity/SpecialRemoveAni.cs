@@ -79,7 +79,7 @@ namespace Dravonix.Unity
                             ShowChainBoltEffect(gfxLayer, sourcePos, dest);
                             // The spot burst lands 0.2 s later, when the bolt arrives; it is not
                             // awaited.
-                            Co.DelayedCall(() => PlayChainBoltSpotEffect(gfxLayer, dest), 0.2f);
+                            Co.DeferredCall(() => PlayChainBoltSpotEffect(gfxLayer, dest), 0.2f);
                             tmp.Add(cellPos);
                             chainer++;
                         }
@@ -95,7 +95,7 @@ namespace Dravonix.Unity
                     }
                 }
 
-                audio.PlayThunderBolt();
+                audio.PlayChain();
                 // Runs every round, even when no cells were struck, so falling tiles and new tiles
                 // settle after each strike.
                 var gotNew = board.SettleAndGiveBirth();
@@ -153,10 +153,7 @@ namespace Dravonix.Unity
 
                             // Unlike the scatter version, each target's spot effect is awaited in
                             // turn, so bolts land one after another.
-                            using (var co = Co.PauseableStart(ShowChainBoltSpotEffect(gfxLayer, dest), null))
-                            {
-                                yield return co.Result;
-                            }
+                            yield return ShowChainBoltSpotEffect(gfxLayer, dest);
 
                             tmp.Add(cellPos);
                             chainer++;
@@ -170,7 +167,7 @@ namespace Dravonix.Unity
                     }
                 }
 
-                audio.PlayThunderBolt();
+                audio.PlayChain();
                 var newlyGotCellPoses = board.SettleAndGiveBirth();
                 cells = newlyGotCellPoses.Item1;
 

@@ -15,7 +15,7 @@ namespace Dravonix.Unity {
         public override bool Satisfy()
         {
             if (Bean<DungeonMan>.Instance.IsModuleOpened(ModuleName.MODULE_NAME_SHOP) == false ||
-                Bean<LotteryMan>.Instance.CanRoll(LotteryType.LotteryType_Cash, true) != Result.SUCCESS)
+                Bean<LotteryMan>.Instance.CanRoll(LotteryType.LotteryType_Cash, true) != Result.Success)
             {
                 return false;
             }

@@ -147,7 +147,7 @@ namespace Dravonix.Unity
             var confForge = Config.Get<ConfItem>(cmdForge.topEquipIdList[cmdForge.topEquipIdList.Count - 1], false);
             var result = Bean<CardMan>.Instance.CanEquipForgeable(confForge.itemid);
 
-            if (result == Result.SUCCESS)
+            if (result == Result.Success)
             {
                 Tutorial.ShowArrowAt(TutorialMan.GetBounds(dialogForge.btnForge.transform, true), true);
             }

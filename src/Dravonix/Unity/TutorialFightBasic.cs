@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Linq;
 using UnityEngine;
-using Dravonix.Chop;
 
 namespace Dravonix.Unity
 {

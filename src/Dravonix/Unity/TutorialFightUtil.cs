@@ -50,7 +50,7 @@ namespace Dravonix.Unity
             return bounds;
         }
 
-        public static Bounds GetCellBounds(GUIFight gui, DataCellPos[] pos)
+        public static Bounds GetCellBounds(GUIFight gui, params DataCellPos[] pos)
         {
             // One box enclosing every given cell.
             return TutorialMan.GetBounds(pos.Select(p => gui.uiBoard.GetCell(p).mTrans).ToArray(), true, true);

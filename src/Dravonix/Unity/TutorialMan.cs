@@ -537,9 +537,31 @@ namespace Dravonix.Unity
 		Co.Breaker currentTutorial;
 		ConfTutorial playingTutorial;
 
-		public static Bounds GetBounds(Transform obj, bool includeWidgets = true, bool includeColliders = true)
+		/// <summary>
+		/// A fixed axis (fixX, fixY) takes its extent from the object's colliders alone, the touch
+		/// area, so art drawn outside a button does not widen the hole or move the arrow on it.
+		/// </summary>
+		public static Bounds GetBounds(Transform obj, bool includeWidgets = true, bool includeColliders = true, bool fixX = false, bool fixY = false)
 		{
-			return GetBounds(new[] { obj }, includeWidgets, includeColliders);
+			var bounds = GetBounds(new[] { obj }, includeWidgets, includeColliders);
+			var touch = (fixX || fixY) ? GetBounds(new[] { obj }, false, true) : default(Bounds);
+			if (touch.size == Vector3.zero)
+			{
+				return bounds;
+			}
+			Vector3 min = bounds.min, max = bounds.max;
+			if (fixX)
+			{
+				min.x = touch.min.x;
+				max.x = touch.max.x;
+			}
+			if (fixY)
+			{
+				min.y = touch.min.y;
+				max.y = touch.max.y;
+			}
+			bounds.SetMinMax(min, max);
+			return bounds;
 		}
 
 		/// <summary>

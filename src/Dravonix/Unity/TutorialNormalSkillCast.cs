@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using Dravonix.Chop;
 
 namespace Dravonix.Unity
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Linq;
 using Dravonix.Unity;
-using Dravonix.Chop;
 
 namespace Dravonix.Unity
 {

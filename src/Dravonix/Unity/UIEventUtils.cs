@@ -6,9 +6,9 @@ namespace Dravonix.Unity
 	/// Static helpers that add or clear NGUI listener delegates; each On* call appends a new
 	/// handler, so calling it twice runs the action twice.
 	/// </summary>
-	public class UIEventUtils
+	public static class UIEventUtils
 	{
-		public static void ForwardAll(UnityEngine.GameObject sender, UnityEngine.GameObject receiver)
+		public static void ForwardAll(this UnityEngine.GameObject sender, UnityEngine.GameObject receiver)
 		{
 			// Reuses an existing UIForwardEvents on the sender so repeated calls only retarget it
 			// instead of stacking components.
@@ -30,14 +30,14 @@ namespace Dravonix.Unity
 		/// The Reset* helpers null the whole delegate, dropping every handler attached to that
 		/// event, not just ones added here.
 		/// </summary>
-		public static void ResetOnClick(UnityEngine.Component obj)
+		public static void ResetOnClick(this UnityEngine.Component obj)
 		{
 			if (obj != null) {
 				UIEventListener.Get(obj.gameObject).onClick = null;
 			}
 		}
 		
-		public static void ResetOnClick(UnityEngine.GameObject obj)
+		public static void ResetOnClick(this UnityEngine.GameObject obj)
 		{
 			if(obj != null)
 			{
@@ -45,14 +45,14 @@ namespace Dravonix.Unity
 			}
 		}
 		
-		public static void ResetOnHoldHover(UnityEngine.Component obj)
+		public static void ResetOnHoldHover(this UnityEngine.Component obj)
 		{
 			if (obj != null) {
 				UIHoldEventListener.Get(obj.gameObject).onHoldHover = null;
 			}
 		}
 		
-		public static void ResetOnHoldHover(UnityEngine.GameObject obj)
+		public static void ResetOnHoldHover(this UnityEngine.GameObject obj)
 		{
 			if(obj != null)
 			{
@@ -60,7 +60,7 @@ namespace Dravonix.Unity
 			}
 		}
 		
-		public static void ResetOnPress(UnityEngine.Component obj)
+		public static void ResetOnPress(this UnityEngine.Component obj)
 		{
 			if(obj != null)
 			{
@@ -68,7 +68,7 @@ namespace Dravonix.Unity
 			}
 		}
 		
-		public static void ResetOnPress(UnityEngine.GameObject obj)
+		public static void ResetOnPress(this UnityEngine.GameObject obj)
 		{
 			if(obj != null)
 			{
@@ -76,7 +76,7 @@ namespace Dravonix.Unity
 			}
 		}
 		
-		public static void ResetOnDrag(UnityEngine.Component obj)
+		public static void ResetOnDrag(this UnityEngine.Component obj)
 		{
 			if(obj != null)
 			{
@@ -84,14 +84,14 @@ namespace Dravonix.Unity
 			}
 		}
 
-		public static void ResetOnSelect(UnityEngine.Component obj)
+		public static void ResetOnSelect(this UnityEngine.Component obj)
 		{
 			if (obj != null) {
 				UIEventListener.Get(obj.gameObject).onSelect = null;
 			}
 		}
 		
-		public static void OnClick(UnityEngine.Component obj, Action action)
+		public static void OnClick(this UnityEngine.Component obj, Action action)
 		{
 			if(obj != null)
 			{
@@ -101,7 +101,7 @@ namespace Dravonix.Unity
 			}
 		}
 		
-		public static void OnClick(UnityEngine.GameObject obj, Action action)
+		public static void OnClick(this UnityEngine.GameObject obj, Action action)
 		{
 			if(obj != null)
 			{
@@ -109,7 +109,7 @@ namespace Dravonix.Unity
 			}
 		}
 
-		public static void OnPress(UnityEngine.Component[] compList, Action act)
+		public static void OnPress(this UnityEngine.Component[] compList, Action act)
 		{
 			if(compList != null)
 			{
@@ -127,12 +127,12 @@ namespace Dravonix.Unity
 		/// Unlike OnClick, these overloads have no null check, so a null component or object
 		/// throws.
 		/// </summary>
-		public static void OnSelect(UnityEngine.Component comp, Action act)
+		public static void OnSelect(this UnityEngine.Component comp, Action act)
 		{
 			OnSelect(comp.gameObject, act);
 		}
 
-		public static void OnSelect(UnityEngine.GameObject obj,Action act)
+		public static void OnSelect(this UnityEngine.GameObject obj,Action act)
 		{
 			UIEventListener.Get(obj).onSelect += (go, selected)=>
 			{
@@ -146,12 +146,12 @@ namespace Dravonix.Unity
 			};
 		}
 		
-		public static void OnPress(UnityEngine.Component comp, Action act)
+		public static void OnPress(this UnityEngine.Component comp, Action act)
 		{
 			OnPress(comp.gameObject, act);
 		}
 
-		public static void OnPress(UnityEngine.GameObject obj,Action act)
+		public static void OnPress(this UnityEngine.GameObject obj,Action act)
 		{
 			// Fires only on press-down; OnRelease below fires on the matching release through the
 			// same onPress event.
@@ -164,12 +164,12 @@ namespace Dravonix.Unity
 			};
 		}
 
-		public static void OnRelease(UnityEngine.Component comp, Action act)
+		public static void OnRelease(this UnityEngine.Component comp, Action act)
 		{
 			OnRelease(comp.gameObject, act);
 		}
 
-		public static void OnRelease(UnityEngine.GameObject obj,Action act)
+		public static void OnRelease(this UnityEngine.GameObject obj,Action act)
 		{
 			UIEventListener.Get(obj.gameObject).onPress+= (go, pressed)=>
 			{
@@ -180,7 +180,7 @@ namespace Dravonix.Unity
 			};
 		}
 
-		public static void OnPress(UnityEngine.Component obj, Action<bool> action)
+		public static void OnPress(this UnityEngine.Component obj, Action<bool> action)
 		{
 			if(obj != null)
 			{
@@ -188,7 +188,7 @@ namespace Dravonix.Unity
 			}
 		}
 		
-		public static void OnPress(UnityEngine.GameObject obj, Action<bool> action)
+		public static void OnPress(this UnityEngine.GameObject obj, Action<bool> action)
 		{
 			if(obj != null)
 			{
@@ -196,7 +196,7 @@ namespace Dravonix.Unity
 			}
 		}
 		
-		public static void OnDrag(UnityEngine.GameObject obj, Action<UnityEngine.Vector2> action)
+		public static void OnDrag(this UnityEngine.GameObject obj, Action<UnityEngine.Vector2> action)
 		{
 			if(obj != null)
 			{
@@ -204,12 +204,12 @@ namespace Dravonix.Unity
 			}
 		}
 		
-		public static void OnDrag(UnityEngine.Component obj, Action<UnityEngine.Vector2> action)
+		public static void OnDrag(this UnityEngine.Component obj, Action<UnityEngine.Vector2> action)
 		{
 			OnDrag(obj.gameObject, action);
 		}
 		
-		public static void OnDrop(UnityEngine.GameObject obj, Action<UnityEngine.GameObject> action)
+		public static void OnDrop(this UnityEngine.GameObject obj, Action<UnityEngine.GameObject> action)
 		{
 			if(obj != null)
 			{
@@ -217,7 +217,7 @@ namespace Dravonix.Unity
 			}
 		}
 
-		public static void OnHold(UnityEngine.GameObject obj, Action callback)
+		public static void OnHold(this UnityEngine.GameObject obj, Action callback)
 		{
 			if(obj != null && callback != null)
 			{
@@ -225,7 +225,7 @@ namespace Dravonix.Unity
 			}
 		}
 
-		public static void OnHold(UnityEngine.Component obj, Action callback)
+		public static void OnHold(this UnityEngine.Component obj, Action callback)
 		{
 			if(obj != null && callback != null)
 			{
@@ -233,7 +233,7 @@ namespace Dravonix.Unity
 			}
 		}
 
-		public static void OnHoldHover(UnityEngine.Component[] compList, Action<bool> callback)
+		public static void OnHoldHover(this UnityEngine.Component[] compList, Action<bool> callback)
 		{
 			if(compList != null && callback != null)
 			{
@@ -247,7 +247,7 @@ namespace Dravonix.Unity
 			}
 		}
 
-		public static void OnHoldHover(UnityEngine.Component obj, Action<bool> callback)
+		public static void OnHoldHover(this UnityEngine.Component obj, Action<bool> callback)
 		{
 			if(obj != null && callback != null)
 			{
@@ -255,7 +255,7 @@ namespace Dravonix.Unity
 			}
 		}
 
-		public static void OnHoldHover(UnityEngine.GameObject obj, Action<bool> callback)
+		public static void OnHoldHover(this UnityEngine.GameObject obj, Action<bool> callback)
 		{
 			if(obj != null && callback != null)
 			{
@@ -266,7 +266,7 @@ namespace Dravonix.Unity
 		/// <summary>
 		/// 监听悬浮提示
 		/// </summary>
-		public static void OnHoldTip(UnityEngine.GameObject obj, Action<bool> callback)
+		public static void OnHoldTip(this UnityEngine.GameObject obj, Action<bool> callback)
 		{
 			if(obj == null || callback == null)
 			{
@@ -294,7 +294,7 @@ namespace Dravonix.Unity
 		/// 需要根据模块解锁状态限制调用的回调函数，例如：子界面按钮
 		/// </summary>
 		/// <param name="disableTipFunc">传入null则使用默认提示，非空则使用传入的函数</param>
-		public static void OnAccessLimitedClick(UnityEngine.Component obj, ModuleName module, Action action, Action disableTipFunc = null)
+		public static void OnAccessLimitedClick(this UnityEngine.Component obj, ModuleName module, Action action, Action disableTipFunc = null)
 		{
 			OnAccessLimitedClick(obj, () => Bean<DungeonMan>.Instance.IsModuleOpened(module), action, disableTipFunc);
 		}
@@ -303,7 +303,7 @@ namespace Dravonix.Unity
 		/// A null enableFunc counts as locked, so the click falls through to the tip instead of
 		/// running the action.
 		/// </summary>
-		public static void OnAccessLimitedClick(UnityEngine.Component obj, Func<bool> enableFunc, Action action, Action disableTipFunc = null)
+		public static void OnAccessLimitedClick(this UnityEngine.Component obj, Func<bool> enableFunc, Action action, Action disableTipFunc = null)
 		{
 			OnClick(obj, () =>
 			{
@@ -331,7 +331,7 @@ namespace Dravonix.Unity
 		/// 需要根据模块解锁状态限制调用的回调函数，例如：子界面按钮
 		/// </summary>
 		/// <param name="disableTipFunc">传入null则使用默认提示，非空则使用传入的函数</param>
-		public static void OnAccessLimitedSelect(UnityEngine.Component obj, ModuleName module, Action action, Action disableTipFunc = null)
+		public static void OnAccessLimitedSelect(this UnityEngine.Component obj, ModuleName module, Action action, Action disableTipFunc = null)
 		{
 			OnAccessLimitedSelect(obj, () => Bean<DungeonMan>.Instance.IsModuleOpened(module), action, disableTipFunc);
 		}
@@ -340,7 +340,7 @@ namespace Dravonix.Unity
 		/// Same gating as OnAccessLimitedClick, triggered through OnSelect, which clears the UI
 		/// selection before checking.
 		/// </summary>
-		public static void OnAccessLimitedSelect(UnityEngine.Component obj, Func<bool> enableFunc, Action action, Action disableTipFunc = null)
+		public static void OnAccessLimitedSelect(this UnityEngine.Component obj, Func<bool> enableFunc, Action action, Action disableTipFunc = null)
 		{
 			OnSelect(obj, () =>
 			{

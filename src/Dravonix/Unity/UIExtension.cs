@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Dravonix.Unity.Information;
 using UnityEngine;
 
 namespace Dravonix.Unity
@@ -243,6 +242,14 @@ namespace Dravonix.Unity
             {
                 sprite.atlas = atlas;
             }
+        }
+
+        /// <summary>
+        /// Swaps the atlas material (asset injection) without rebuilding the widgets that use it.
+        /// </summary>
+        public static void SetMaterialWithoutMarkedDirty(this UIAtlas atlas, Material material)
+        {
+            atlas.spriteMaterial = material;
         }
 
         /// <summary>

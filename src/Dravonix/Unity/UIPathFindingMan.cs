@@ -51,7 +51,7 @@ namespace Dravonix.Unity
                     if (region != null)
                     {
                         // Inactive regions are reported as unopened rather than opening their map.
-                        if (Bean<MapMan>.Instance.GetRegionState(region.regionid) == MapPoiItemState.MapPoiItemState_Inactive)
+                        if (Bean<MapMan>.Instance.GetRegionState(region.regionid) == MapRegionState.Locked)
                         {
                             Bean<UITipMan>.Instance.ShowFloatMessage(Locale.L("mainmenu.task.region.unopened"));
                             return;

@@ -89,7 +89,7 @@ namespace Dravonix.Unity
 			{
 				var r = Result.None;
 				yield return loader.LoadAdditive(file, delegate(Result o){ r = o; });
-				if (r != Result.OK)
+				if (r != Result.Success)
 				{
 					// On failure the entry is removed so a later call can retry the load.
 					scenes.Remove(file);

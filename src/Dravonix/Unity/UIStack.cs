@@ -180,7 +180,7 @@ namespace Dravonix.Unity
 		/// </summary>
 		/// <returns><c>true</c>, if and show was poped, <c>false</c> otherwise.</returns>
 		/// <param name="result">Result.</param>
-		public bool PopAndReturn(object result, bool immediate = false, WaitResult waitAnimation = null)
+		public bool PopAndReturn(object result = null, bool immediate = false, WaitResult waitAnimation = null)
 		{
 			if (this.factory == null || cmdStack.Count == 0)
 			{

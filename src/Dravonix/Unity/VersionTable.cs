@@ -109,6 +109,14 @@ namespace Dravonix.Unity {
 			return true;
 		}
 
+		/// <summary>
+		/// -1 when the line is not a number, which ReadTable takes as a broken header.
+		/// </summary>
+		private static int ReadInt(string line) {
+			int value;
+			return int.TryParse(line.Trim(), out value) ? value : -1;
+		}
+
 		private void Clear() {
 			version = null;
 			count = 0;

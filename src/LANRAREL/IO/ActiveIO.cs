@@ -72,10 +72,12 @@ namespace LANRAREL.IO
       }catch(Exception e)
       { 
         Dravonix.LogMan.Log(e, new object[] {});
+        closed = true;
         if(socket!=null)
         {
           socket.Close();
         }
+        session.OnClose();
       }
     }
 

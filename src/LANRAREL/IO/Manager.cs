@@ -95,7 +95,7 @@ namespace LANRAREL.IO
       }
     }
 
-    internal bool SetISecurity(Session session, Security.Type type, Octets key)
+    protected internal bool SetISecurity(Session session, Security.Type type, Octets key)
     {
       if(!set.Contains(session))
         return false;
@@ -103,7 +103,7 @@ namespace LANRAREL.IO
       return true;
     }
 
-    internal bool SetOSecurity(Session session, Security.Type type, Octets key)
+    protected internal bool SetOSecurity(Session session, Security.Type type, Octets key)
     {
       if(!set.Contains(session))
         return false;

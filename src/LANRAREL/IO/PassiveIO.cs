@@ -59,9 +59,18 @@ namespace LANRAREL.IO
       }
     } 
 
+    /// <summary>
+    /// Listens at the session's manager's HostName (a literal IP address) and Port, and hands
+    /// each accepted connection a clone of assoc_session. Polling runs once PollIO.Init is called.
+    /// </summary>
     public static PassiveIO Open(NetSession assoc_session)
     {
-      return null;
+      Session session = (Session)assoc_session;
+      Socket ssc = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+      ssc.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
+      ssc.Bind(new System.Net.IPEndPoint(System.Net.IPAddress.Parse(session.GetHostName()), session.GetPort()));
+      ssc.Listen(16);
+      return (PassiveIO)PollIO.register(new PassiveIO(ssc, assoc_session, Type.STREAM));
     } 
 
   }

@@ -64,11 +64,11 @@ namespace LANRAREL.IO {
 		internal override void OnRecv() {
 			timestamp = WatchDog.GetTime ();
 			timer.Reset();
+			try {
 			Octets temp = Input();
 			ism.insert(ism.size(), temp);
 			// The input buffer is emptied after copying so the same bytes are not appended twice.
 			temp.clear();
-			try {
 				Protocol proto;
 				while ((proto = Protocol.Decode(ism)) != null) {
 					DispatchToManager(manager, proto);

@@ -9,6 +9,12 @@ namespace LANRAREL.IO {
 		internal Session	session;
 		internal int 		checked_size = 0;
 		internal bool		check_policy = true;
+		/// <summary>
+		/// A stream of no session, for decoding outside a Session; the policy checks that need a
+		/// session are skipped.
+		/// </summary>
+		public Stream() {
+		}
 		internal Stream(Session s) {
 			session = s;
 		}

@@ -2,7 +2,6 @@ using LitJson;
 using LANRAREL;
 using LANRAREL.Common;
 using LANRAREL.IO;
-using LZMALib;
 using LANRAREL.Realm.Data;
 
 namespace LANRAREL.Realm

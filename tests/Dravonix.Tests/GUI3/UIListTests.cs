@@ -1,0 +1,70 @@
+using System.Collections.Generic;
+using System.Linq;
+using Dravonix.UI;
+using UnityEngine;
+using Xunit;
+
+namespace Dravonix.Tests.GUI3
+{
+    /// <summary>
+    /// Stands in for a row prefab's script: remembers what the list bound to it.
+    /// </summary>
+    public class RowProbe : UIListItem
+    {
+        public object bound;
+        public override void DataUpdate(object dataItem) { bound = dataItem; }
+    }
+
+    [Collection("Boot")]
+    public class UIListTests
+    {
+        // A vertical list in a 200x300 clip window with 100 high rows: only the rows in the window
+        // get a pooled row, stacked downwards; scrolling frees the rows that left and reuses them.
+        [Fact]
+        public void VerticalListBindsTheRowsInItsWindowAndRecyclesThemOnScroll()
+        {
+            EngineLoop.Reset();
+            Debug.Quiet = true;
+            var root = new GameObject("listArea");
+            var listGo = new GameObject("serverList");
+            listGo.transform.parent = root.transform;
+            var panel = listGo.AddComponent<UIPanel>();
+            panel.clipRange = new Vector4(0, 0, 200, 300);
+            var row = new GameObject("row");
+            row.transform.parent = listGo.transform;
+            var bg = new GameObject("bg");
+            bg.transform.parent = row.transform;
+            bg.transform.localScale = new Vector3(200, 100, 1);
+            bg.AddComponent<UISprite>().pivot = UIWidget.Pivot.Center;
+            row.AddComponent<RowProbe>();
+            var list = listGo.AddComponent<UIList>();
+            list.type = UIList.Type.VerticalList;
+            list.item = row;
+            list.padding = new Margin();
+
+            list.SetData(new ListProvider(Enumerable.Range(0, 10).Select(i => (object)("server" + i)).ToList()));
+            EngineLoop.Step();
+
+            var shown = Rows(listGo, row);
+            Assert.Equal(new object[] { "server0", "server1", "server2", "server3" }, shown.Select(r => r.bound));
+            Assert.Equal(new float[] { 100, 0, -100, -200 }, shown.Select(r => r.transform.localPosition.y));
+            Assert.Equal(700, list.ScrollMax);
+
+            list.Scroll = 250;
+            for (int i = 0; i < 4; i++) EngineLoop.Step();
+
+            shown = Rows(listGo, row);
+            Assert.Equal(new object[] { "server2", "server3", "server4", "server5" }, shown.Select(r => r.bound));
+            Assert.Equal(new float[] { -100, -200, -300, -400 }, shown.Select(r => r.transform.localPosition.y));
+            Assert.Equal(4, listGo.GetComponentsInChildren<RowProbe>(true).Count(r => r.gameObject != row));
+            Assert.Equal(250f, listGo.transform.localPosition.y);
+        }
+
+        static List<RowProbe> Rows(GameObject list, GameObject prototype)
+        {
+            return list.GetComponentsInChildren<RowProbe>()
+                .Where(r => r.gameObject != prototype)
+                .OrderByDescending(r => r.transform.localPosition.y).ToList();
+        }
+    }
+}
