@@ -1,1 +1,0 @@
-[System.Serializable] public class UVANI { public bool useXAnimation, useYAnimation; public float xScrollSpeed, yScrollSpeed; public int m_materialIndex; }
