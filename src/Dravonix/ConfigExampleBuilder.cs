@@ -9,12 +9,13 @@ namespace Dravonix
 {
     /// <summary>
     /// Fills the config's static tables with example values so that writing them shows every
-    /// field: one row per table (its key field set to the row's key 1), one item per list and
-    /// array, one instance of each XmlInclude subtype in lists of a polymorphic type.
+    /// field: one row per table (its key field set to the row's key, counted up from 1 so that
+    /// sub-tables sharing a base map do not clash), one item per list and array, one instance of
+    /// each XmlInclude subtype in lists of a polymorphic type.
     /// </summary>
     public static class ConfigExampleBuilder
     {
-        private const int ExampleKey = 1;
+        private static int nextKey;
 
         /// <summary>
         /// The [OData] static fields that have an XML file, i.e. not [NonXML].
@@ -27,6 +28,7 @@ namespace Dravonix
 
         public static void SetStaticFieldsWithExample(IEnumerable<FieldInfo> fields)
         {
+            nextKey = 1;
             foreach (var field in fields)
             {
                 var odata = TypeUtil.GetAttribute<ODataAttribute>(field);
@@ -114,7 +116,7 @@ namespace Dravonix
         {
             Type keyType = TypeUtil.GetDictionaryKeyType(type), valueType = TypeUtil.GetDictionaryValueType(type);
             var dict = Activator.CreateInstance(type);
-            object k = keyType == typeof(int) ? ExampleKey : Example(keyType, "id", path);
+            object k = keyType == typeof(int) ? nextKey++ : Example(keyType, "id", path);
             object v = Example(valueType, "id", path);
             if (k == null || v == null)
                 return dict;
@@ -123,7 +125,7 @@ namespace Dravonix
                 // Rows are stored without their key, which comes back from the row's key field.
                 var keyField = valueType.GetField(key);
                 if (keyField != null && keyField.FieldType == typeof(int))
-                    keyField.SetValue(v, ExampleKey);
+                    keyField.SetValue(v, k);
                 else if (keyField != null && keyField.FieldType.IsEnum)
                     k = Convert.ToInt32(keyField.GetValue(v));
             }

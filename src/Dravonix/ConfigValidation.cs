@@ -37,14 +37,15 @@ namespace Dravonix {
         /// "/item/1001/reward". The field's own Validate attributes run after that, on its value.
         /// </summary>
         private void ValidateConfigField(FieldInfo field, object parent, string path = "") {
-            if (TypeUtil.IsSubclassOfDictionary(field.FieldType)) {
+            if (TypeUtil.IsSubclassOfDictionary(field.FieldType) || TypeUtil.IsSubclassOfObjectDictionary(field.FieldType)) {
                 var valueType = TypeUtil.GetDictionaryValueType(field.FieldType);
-                var value = field.GetValue(parent) as IDictionary;
+                var value = field.GetValue(parent);
 
                 // may be null if extra value type instance (threads) is stored in config, for instance 无名的雕像
                 if (value == null)
                     return;
-                foreach (DictionaryEntry pair in value) {
+                var pair = value is IDictionary ? ((IDictionary)value).GetEnumerator() : ((IObjectDictionary)value).GetEnumerator();
+                while (pair.MoveNext()) {
                     ValidateConfigClass(valueType, pair.Value, path + "/" + field.Name + "/" + pair.Key);
                 }
             }

@@ -61,7 +61,7 @@ namespace Dravonix
       var dir = Path.GetDirectoryName(file);
       var name = Path.GetFileName(file);
 
-			if (dir == null)
+			if (dir == null || !Directory.Exists(dir))
 			{
         return null;
       }

@@ -42,7 +42,7 @@ namespace Dravonix
 
     IDictionaryEnumerator IObjectDictionary.GetEnumerator()
     {
-      return dict.GetEnumerator();
+      return ((IDictionary)dict).GetEnumerator();
     }
 
     public bool ContainsKey(TK key)

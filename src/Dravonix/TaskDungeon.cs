@@ -55,6 +55,8 @@ namespace Dravonix
 				win = win,
 				status = fightresult.status | Bean<GameData>.Instance.net.dungeons.GetDungeonStatus(dungeonid),
 				canGetFirstClearAward = (fightresult.status & Dravonix.DungeonStatus.AllStar) == Dravonix.DungeonStatus.AllStar, 
+				rank = new GRank(),
+				nextRank = new GRank(),
 				validationSuccess = true
 			};
 
@@ -212,7 +214,7 @@ namespace Dravonix
 
 			// Offline stamina: the final cost is taken from the current sp. When sp was full, the
 			// regen clock starts now rather than at the stored time.
-			SetFinishAccept(new Result() { dungeon = ret, friend = createParam.partner, 
+			SetFinishAccept(new Result() { dungeon = ret, team = createParam.team, friend = createParam.partner, 
 				sp_now = data.net.role.sp - dungeon.CalculateFinalSpCost(conf), 
 				last_sp_update = data.net.role.IsSpFull ? Bean<TimeMan>.Instance.CurTime() : data.net.role.last_sp_update});
 		}

@@ -27,6 +27,9 @@ namespace Dravonix {
             dataCopy.items = new DataItemSystem();
             dataCopy.friend = new DataFriendList();
             dataCopy.mails = new DataMailSystem();
+            dataCopy.task = NetDataUtil.ToTaskData(new LANRAREL.Realm.Data.GRoleStatus());
+            dataCopy.vip = NetDataUtil.ToVipData(new LANRAREL.Realm.Data.GRoleStatus());
+            dataCopy.chapterawards = NetDataUtil.ToChapterAwardsData(new LANRAREL.Realm.Data.GRoleStatus());
 
             SetFinishAccept(new Result { data = dataCopy });
         }

@@ -34,6 +34,7 @@ namespace Dravonix.GameServer
 		{
 			public string identity;
 			public Octets nonce;
+			public bool debugApplied;
 		}
 
 		readonly object mutex = new object();
@@ -41,6 +42,7 @@ namespace Dravonix.GameServer
 		readonly Dictionary<Session, Link> links = new Dictionary<Session, Link>();
 		readonly int serverid;
 		long nextUserid = 10000;
+		bool stopped;
 
 		/// <summary>
 		/// Usage: GameServer PORT [DATA_FOLDER]. Reads DATA_FOLDER/config (default "data") as the game reads it and
@@ -70,6 +72,22 @@ namespace Dravonix.GameServer
 			PassiveIO.Open(new Session(server));
 			PollIO.Init();
 			return server;
+		}
+
+		/// <summary>
+		/// Closes every connection and refuses new ones. The listening socket stays with LANRAREL's poll loop,
+		/// which offers no way to drop one listener, until the process ends.
+		/// </summary>
+		public void Stop()
+		{
+			List<Session> open;
+			lock (mutex)
+			{
+				stopped = true;
+				open = new List<Session>(links.Keys);
+			}
+			foreach (Session s in open)
+				Close(s);
 		}
 
 		GameServer(int serverid)
@@ -113,7 +131,14 @@ namespace Dravonix.GameServer
 		{
 			Link link = new Link { nonce = RandomOctets(16) };
 			lock (mutex)
+			{
+				if (stopped)
+				{
+					Close(s);
+					return;
+				}
 				links[s] = link;
+			}
 			SetOSecurity(s, Security.Type.CompressArc4, null);
 			SetISecurity(s, Security.Type.DecompressArc4, null);
 			Send(s, new Challenge { version = 1, nonce = link.nonce });
@@ -168,11 +193,23 @@ namespace Dravonix.GameServer
 				Send(s, new OnlineAnnounce { userid = account.userid, zoneid = serverid, serverid = serverid, target = 0 });
 				return;
 			}
-			if (p is CommitBegin || p is CommitEnd || p is BattleSynchronize)
+			if (p is CommitBegin || p is BattleSynchronize)
 				return;
-			Protocol answer;
+			Protocol answer = null;
 			lock (mutex)
-				answer = Answer(AccountOf(link.identity), p);
+			{
+				Account account = AccountOf(link.identity);
+				if (p is DebugCommand)
+					link.debugApplied = Debug(account, (DebugCommand)p);
+				else if (p is CommitEnd && link.debugApplied)
+				{
+					// One commit may carry several debug commands: their one answer goes at its end.
+					link.debugApplied = false;
+					answer = new DebugCommand_Re { roledata = (GRoleData)account.role.Clone() };
+				}
+				else if (!(p is CommitEnd))
+					answer = Answer(account, p);
+			}
 			if (answer != null)
 				Send(s, answer);
 		}
@@ -249,7 +286,94 @@ namespace Dravonix.GameServer
 				a.role.rolestatus.tutorial = (Octets)((TutorialSet)p).tutorial.Clone();
 			if (p is Billing)
 				return new Billing_Re { retcode = RETCODE_NO_PAY_RECORD };
+			if (p is CardUpgrade && a.role != null)
+			{
+				CardUpgrade req = (CardUpgrade)p;
+				GCard card = a.role.rolecardpocket.cards.Find(c => c.uuid == req.main_id.uuid);
+				if (card == null)
+					return new CardUpgrade_Re { retcode = RETCODE_FAILED };
+				card.card_exp += req.money;
+				a.role.rolestatus.money -= req.money;
+				return new CardUpgrade_Re { main_card = (GCard)card.Clone(), money = req.money };
+			}
+			if (p is CardLottery && a.role != null)
+			{
+				CardLottery req = (CardLottery)p;
+				CardLottery_Re re = new CardLottery_Re { key = req.key };
+				List<int> cardids = new List<int>(Config.cards.Keys);
+				for (int i = 0; i < req.count && cardids.Count > 0; i++)
+					re.cards.Add((GCard)AddCard(a, cardids[new System.Random().Next(cardids.Count)]).Clone());
+				return re;
+			}
+			if (p is ItemUse && a.role != null)
+			{
+				ItemUse_Re re = new ItemUse_Re();
+				foreach (GUseItem use in ((ItemUse)p).items)
+				{
+					AddItem(a, use.itemid, -use.count);
+					re.useitems.Add((GUseItem)use.Clone());
+				}
+				return re;
+			}
+			if (p is TaskAccept)
+			{
+				TaskAccept_Re re = new TaskAccept_Re();
+				foreach (int id in ((TaskAccept)p).id)
+					re.tasks.Add(new GTask { task_id = id });
+				return re;
+			}
+			if (p is TaskFinish)
+			{
+				TaskFinish_Re re = new TaskFinish_Re();
+				foreach (int id in ((TaskFinish)p).id)
+					re.tasks.Add(new GTask { task_id = id });
+				return re;
+			}
 			return PlainAnswer(p);
+		}
+
+		static GCard AddCard(Account a, int cardid)
+		{
+			long serial = DataCardSystem.INIT_LOCAL_SERIAL;
+			foreach (GCard c in a.role.rolecardpocket.cards)
+				serial = Math.Max(serial, c.uuid + 1);
+			GCard card = new GCard { uuid = serial, cardid = cardid, card_level = 1 };
+			a.role.rolecardpocket.cards.Add(card);
+			return card;
+		}
+
+		static void AddItem(Account a, int itemid, int count)
+		{
+			GItem item = a.role.roleitems.Find(i => i.itemid == itemid);
+			if (item == null)
+				a.role.roleitems.Add(item = new GItem { itemid = itemid });
+			item.count = Math.Max(0, item.count + count);
+			if (item.count == 0)
+				a.role.roleitems.Remove(item);
+		}
+
+		/// <summary>
+		/// Applies a debug command (the game's console cheats) to the role; true when it was applied.
+		/// Cards, items, money, cash and friend points; other keys change nothing.
+		/// </summary>
+		static bool Debug(Account a, DebugCommand p)
+		{
+			if (a.role == null)
+				return false;
+			if (p.key == DebugCommandKey.CREATE_CARD)
+			{
+				GCard card = AddCard(a, (int)p.id);
+				card.card_level = p.values.Count > 0 ? (int)p.values[0] : 1;
+			}
+			else if (p.key == DebugCommandKey.ADD_ITEM)
+				AddItem(a, (int)p.id, p.count);
+			else if (p.key == DebugCommandKey.ADD_STATUS && p.id == (int)TaskDebugCommand.IncStatusType.MONEY)
+				a.role.rolestatus.money += p.count;
+			else if (p.key == DebugCommandKey.ADD_STATUS && p.id == (int)TaskDebugCommand.IncStatusType.CASH)
+				a.role.rolebase.cash += p.count;
+			else if (p.key == DebugCommandKey.ADD_STATUS && p.id == (int)TaskDebugCommand.IncStatusType.FRIEND_POINT)
+				a.role.rolestatus.friendpoint += p.count;
+			return true;
 		}
 
 		static Protocol PlainAnswer(Protocol p)

@@ -31,6 +31,12 @@ public static class Xsd
         }
 
         // The type may live in the assembly or in one it references from the same folder.
+        string folder = Path.GetDirectoryName(Path.GetFullPath(assemblyFile));
+        AppDomain.CurrentDomain.AssemblyResolve += (sender, e) =>
+        {
+            string file = Path.Combine(folder, new AssemblyName(e.Name).Name + ".dll");
+            return File.Exists(file) ? Assembly.LoadFrom(file) : null;
+        };
         var assembly = Assembly.LoadFrom(Path.GetFullPath(assemblyFile));
         var type = assembly.GetType(typeName) ?? assembly.GetReferencedAssemblies()
             .Select(name => Assembly.Load(name).GetType(typeName)).FirstOrDefault(t => t != null);

@@ -62,6 +62,7 @@ namespace Dravonix.Unity
             beans.RegisterBean(Bean<SceneLoader>.CreateInstance());
             beans.RegisterBean(Bean<ResourceMan>.CreateInstance());
             beans.RegisterBean(Bean<ResourceReleaseMan>.CreateInstance());
+            beans.RegisterBean(Bean<AtlasResources>.CreateInstance());
             beans.RegisterBean(Bean<SoundLoader>.CreateInstance());
             beans.RegisterBean(Bean<TimeScaleMan>.CreateInstance());
             // user interface and scenes

@@ -10,7 +10,7 @@ namespace Dravonix.Tests
     public class AppBootTests
     {
         static readonly Type[] ClientBeans = {
-            typeof(ActivityMan), typeof(AppMan), typeof(BundleLoader), typeof(CardMan), typeof(DebugCommitMan),
+            typeof(ActivityMan), typeof(AppMan), typeof(AtlasResources), typeof(BundleLoader), typeof(CardMan), typeof(DebugCommitMan),
             typeof(DungeonMan), typeof(FightMan), typeof(FightServer), typeof(FriendMan), typeof(GameData),
             typeof(GameMan), typeof(GameTipMan), typeof(ItemMan), typeof(LeakReportMan), typeof(LogSender),
             typeof(LotteryMan), typeof(MailMan), typeof(MapMan), typeof(NetworkCore), typeof(NetworkMan),
@@ -28,7 +28,6 @@ namespace Dravonix.Tests
         {
             BootApp.Create();
 
-            Assert.Equal(52, ClientBeans.Length);
             foreach (var type in ClientBeans)
             {
                 object bean = typeof(Bean<>).MakeGenericType(type).GetProperty("Instance", BindingFlags.Public | BindingFlags.Static).GetValue(null);

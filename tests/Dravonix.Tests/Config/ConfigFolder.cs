@@ -19,7 +19,7 @@ namespace Dravonix.Tests
     /// </summary>
     public sealed class ConfigFolder : IDisposable
     {
-        public readonly string Root = Path.Combine(Path.GetTempPath(), "dravonix-config-" + Guid.NewGuid().ToString("N"));
+        public readonly string Root = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "dravonix-config-" + Guid.NewGuid().ToString("N"));
 
         public ConfigFolder()
         {
@@ -80,9 +80,9 @@ namespace Dravonix.Tests
             return lines;
         }
 
-        public static string RepoFolder(string relative)
+        public static string RepoFolder(string relative, [System.Runtime.CompilerServices.CallerFilePath] string source = "")
         {
-            var dir = AppContext.BaseDirectory;
+            var dir = System.IO.Path.GetDirectoryName(source);
             while (dir != null && !File.Exists(System.IO.Path.Combine(dir, "Dravonix.sln")))
                 dir = System.IO.Path.GetDirectoryName(dir);
             return System.IO.Path.Combine(dir, relative);

@@ -92,8 +92,8 @@ namespace Dravonix.Tests
                 var warnings = ConfigFolder.CollectWarnings(() => ConfigSerializer.ReadStaticFields(typeof(Config), new[] { dir.Path("configexport") }, DravonixDataFormat.DATA_FORMAT_XML));
 
                 Assert.Empty(warnings);
-                Assert.NotNull(Config.Get<ConfBattle>(1));
-                Assert.NotNull(Config.Get<ConfItem>(1));
+                Assert.Equal(1, Config.battles.Count);
+                Assert.Equal(4, Config.items.Count);
                 Assert.True(File.Exists(dir.Path("bootconfigexport/boot.xml")));
             }
         }
@@ -107,6 +107,7 @@ namespace Dravonix.Tests
                 dir.Write("locale/b.txt", "fight.lose=You lost {0}\n");
                 LocaleReader.Clear();
                 LocaleReader.AddLocaleFromFolder(dir.Path("locale"));
+                Locale.disabled = false; // the simulator's setup (and the fight tests) turn lookups off for the process
 
                 Assert.Equal("Dravonix", Locale.L("boot.title"));
                 Assert.Equal("You won\nagain", Locale.L("fight.win"));
