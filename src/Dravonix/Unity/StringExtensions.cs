@@ -1,7 +1,8 @@
 namespace Dravonix.Unity
 {
     /// <summary>
-    /// Extension forms of the project's string helpers, for screens that call them on the string.
+    /// Extension forms of the project's string helpers, for screens that call them on the string. Locale.L
+    /// keeps its plain form: CmdShop imports it with `using static`, which brings no extension method in.
     /// </summary>
     public static class StringExtensions
     {
@@ -13,11 +14,6 @@ namespace Dravonix.Unity
         public static string L(this string path, params object[] args)
         {
             return Locale.L(path, args);
-        }
-
-        public static string SensitiveFilter(this string text)
-        {
-            return StringUtil.SensitiveFilter(text);
         }
 
         /// <summary>
