@@ -84,10 +84,6 @@ namespace UnityEngine
 		{
 			invokes.RemoveAll(i => i.target == (object)mb && (method == null || i.method == method));
 		}
-		internal static bool IsInvoking(MonoBehaviour mb, string method)
-		{
-			return invokes.Exists(i => i.target == (object)mb && i.method == method);
-		}
 
 		/// <summary>Runs frames until Application.Quit (then OnApplicationQuit and the shutdown) or until
 		/// maxFrames frames ran (maxFrames &lt;= 0: no limit). Returns the frames run.</summary>
