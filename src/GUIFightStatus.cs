@@ -366,7 +366,7 @@ public class GUIFightStatus : MonoBehaviour
         if (drop.itemId > 0)
         {
             var item = new DataItem(drop.itemId, drop.itemCount);
-            DisplayIconStatus status = item.NeedShowOldFrame ? DisplayIconStatus.NoFrame : 0;
+            DisplayIconStatus status = item.NeedShowOldFrame ? DisplayIconStatus.ShowOldFrame : 0;
             return item.ToDisplayIconEx(status: status);
         }
         return null;

@@ -453,7 +453,7 @@ public class GUIMainDialogDungeonDetails : MonoBehaviour, IUIEscapeReceivor, IUI
             if (k < itemCount)
             {
                 ConfItem item = Config.Get<ConfItem>(items[k], true);
-                uiGainAwards[i].SetIcon(item != null ? IconUtils.ToDisplayIconEx(item, status: item.needShowOldFrame() ? DisplayIconStatus.OldFrame : DisplayIconStatus.Normal) : null);
+                uiGainAwards[i].SetIcon(item != null ? IconUtils.ToDisplayIconEx(item, status: item.needShowOldFrame() ? DisplayIconStatus.ShowOldFrame : DisplayIconStatus.Normal) : null);
                 UIEventUtils.ResetOnClick(uiGainAwards[i]);
                 UIEventUtils.OnClick(uiGainAwards[i], () => { Bean<UITipMan>.Instance.ShowIconTip(UIIconTip.ItemIconTip(item, 1), true, false, UIFollowTouchPosition.Direction.All); });
 
@@ -493,7 +493,7 @@ public class GUIMainDialogDungeonDetails : MonoBehaviour, IUIEscapeReceivor, IUI
         }
         else if (firstClearAward.item != null)
         {
-            uiClearBonusIcon.SetIcon(IconUtils.ToDisplayIconEx(firstClearAward.item, status: firstClearAward.item.NeedShowOldFrame ? DisplayIconStatus.OldFrame : DisplayIconStatus.Normal));
+            uiClearBonusIcon.SetIcon(IconUtils.ToDisplayIconEx(firstClearAward.item, status: firstClearAward.item.NeedShowOldFrame ? DisplayIconStatus.ShowOldFrame : DisplayIconStatus.Normal));
         }
         else
         {

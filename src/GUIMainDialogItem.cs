@@ -686,7 +686,7 @@ public class GUIMainDialogItem : MonoBehaviour, IUIEscapeReceivor, IUIElem
 				// When something is selected, every other icon is dimmed; with no selection all
 				// icons stay normal.
 				var status = (cmd.GetSelection().Any() && !cmd.GetSelection().Contains(this)
-					? DisplayIconStatus.DimmedOut : DisplayIconStatus.Normal);
+					? DisplayIconStatus.Darken : DisplayIconStatus.Normal);
 				if (bonusItem != null)
 				{
 					if (bonusItem.isSoulStone()) {

@@ -219,7 +219,7 @@ public class GUIMainIconTip : MonoBehaviour
     {
         UIStatus.SetStatus(tip_panel, 0);
         mainIcon.SetIcon(IconUtils.ToDisplayIconEx(tip.icon, cardStar: tip.starNow, cardColor: tip.color,
-            status: tip.color != CardColor.CARD_COLOR_NULL ? DisplayIconStatus.ShowColor : DisplayIconStatus.Normal));
+            status: tip.color != CardColor.CARD_COLOR_NULL ? DisplayIconStatus.ShowFrameAndStar : DisplayIconStatus.Normal));
         numGo.SetActiveEx(true);
         numLabel.SetTextEx("x" + tip.itemNum);
         nameLabel.SetTextEx(tip.name);

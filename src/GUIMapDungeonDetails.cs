@@ -364,7 +364,7 @@ public class GUIMapDungeonDetails : MonoBehaviour, IUIElem, IUITitle
             {
                 ConfItem gainItem = Config.Get<ConfItem>(gainItems[index2]);
                 // An item id with no config gives a null icon for its slot instead of failing.
-                uiGainAwards[j].SetIcon(gainItem != null ? gainItem.ToDisplayIconEx(null, null, false, false, 0, CardFlag.CARD_FLAG_NULL, CardColor.CARD_COLOR_NULL, gainItem.needShowOldFrame() ? DisplayIconStatus.OldFrame : DisplayIconStatus.Normal) : null);
+                uiGainAwards[j].SetIcon(gainItem != null ? gainItem.ToDisplayIconEx(null, null, false, false, 0, CardFlag.CARD_FLAG_NULL, CardColor.CARD_COLOR_NULL, gainItem.needShowOldFrame() ? DisplayIconStatus.ShowOldFrame : DisplayIconStatus.Normal) : null);
                 uiGainAwards[j].ResetOnClick();
                 uiGainAwards[j].OnClick(() =>
                 {
@@ -402,7 +402,7 @@ public class GUIMapDungeonDetails : MonoBehaviour, IUIElem, IUITitle
         }
         else if (firstClearAward.item != null)
         {
-            uiClearBonusIcon.SetIcon(firstClearAward.item.ToDisplayIconEx(null, null, false, false, 0, CardFlag.CARD_FLAG_NULL, CardColor.CARD_COLOR_NULL, firstClearAward.item.NeedShowOldFrame ? DisplayIconStatus.OldFrame : DisplayIconStatus.Normal));
+            uiClearBonusIcon.SetIcon(firstClearAward.item.ToDisplayIconEx(null, null, false, false, 0, CardFlag.CARD_FLAG_NULL, CardColor.CARD_COLOR_NULL, firstClearAward.item.NeedShowOldFrame ? DisplayIconStatus.ShowOldFrame : DisplayIconStatus.Normal));
         }
         else
         {

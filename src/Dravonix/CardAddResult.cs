@@ -14,8 +14,6 @@ namespace Dravonix
             Add_DIRECTLY,
             ADD_WITH_LOWER_CARD_THROWED,
             THROWED_BY_HIGHER_CARD,
-            Add_REPLACE,
-            Add_TRANSFER,
         }
     }
 }

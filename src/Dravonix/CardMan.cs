@@ -703,8 +703,8 @@ namespace Dravonix
 					int oldStar = suite.GetCardStar(unlockedCard.id);
 					int addingCardStar = suite.GetCardStar(card.id);
                     ret.type
-                        = oldStar < addingCardStar ? CardAddResult.AddTye.Add_REPLACE
-                        : CardAddResult.AddTye.Add_TRANSFER;
+                        = oldStar < addingCardStar ? CardAddResult.AddTye.ADD_WITH_LOWER_CARD_THROWED
+                        : CardAddResult.AddTye.THROWED_BY_HIGHER_CARD;
 					
 					if (oldStar < addingCardStar)//替换更新
 					{

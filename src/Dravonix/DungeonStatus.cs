@@ -21,7 +21,5 @@ namespace Dravonix
         Star3 = 8,
         AllStar = Star1 | Star2 | Star3, //full star
         FullCleared = AllStar | Cleared,
-        Unlocked = New,
-        FullyCleared = FullCleared,
     }
 }

@@ -374,7 +374,7 @@ namespace Dravonix
 			{
                 // The local side keeps only cleared or unlocked; the exact count is not stored.
                 Bean<DungeonMan>.Instance.DebugSetDungeonStatus(dungeonId,
-                    (count > 0) ? DungeonStatus.Cleared : DungeonStatus.Unlocked);
+                    (count > 0) ? DungeonStatus.Cleared : DungeonStatus.New);
 			};
 		}
 	
@@ -398,7 +398,7 @@ namespace Dravonix
 			return () =>
 			{
                 Bean<DungeonMan>.Instance.DebugSetDungeonStatus(dungeonId,
-                    (count > 0) ? DungeonStatus.FullyCleared : DungeonStatus.Unlocked);
+                    (count > 0) ? DungeonStatus.FullCleared : DungeonStatus.New);
 			};
 		}
 	

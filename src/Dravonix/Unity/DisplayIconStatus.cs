@@ -23,11 +23,6 @@ namespace Dravonix.Unity
         ShowOldFrame    = 1 << 7, //128    10000000
         CanEvovle       = 1 << 8, //256    00000001 00000000
         DarkenOnlyIcon  = 1 << 9, //512    00000010 00000000
-        // Names some screens use for the flags above.
-        OldFrame        = ShowOldFrame,
-        NoFrame         = ShowOldFrame,
-        ShowColor       = ShowFrameAndStar,
-        DimmedOut       = Darken,
         /// <summary>
         /// All sets every bit of the uint, unused bits included, so a test against All is true for
         /// any nonzero status.

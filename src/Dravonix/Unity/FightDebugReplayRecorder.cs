@@ -45,7 +45,7 @@ public class FightDebugReplayRecorder: Singleton<FightDebugReplayRecorder>, IFig
   }
 
   public void AddServerError(FightValidator.ResultFlags serverFlags, string validationMessage) {
-    // A NONE result adds nothing, so a clean server check never marks the replay as erroneous.
+    // An All_Clear result adds nothing, so a clean server check never marks the replay as erroneous.
     if (header != null && serverFlags != FightValidator.ResultFlags.All_Clear) {
       header.AddServerError(serverFlags, validationMessage);
     }
