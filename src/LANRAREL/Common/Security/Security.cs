@@ -24,6 +24,8 @@ namespace LANRAREL.Common.Security
 
 		private Type type;
 		protected byte[] key;
+		// The RC4 stream of the key; null while no key is set. Null passes data through and never reads it.
+		private Arc4 arc4;
 
 		public static Security Create(Type type)
 		{
@@ -59,6 +61,7 @@ namespace LANRAREL.Common.Security
 		{
 			key = new byte[param.size()];
 			Buffer.BlockCopy(param.array(), 0, key, 0, key.Length);
+			arc4 = key.Length > 0 ? new Arc4(key) : null;
 		}
 
 		public virtual Octets Update(Octets data)
@@ -101,17 +104,10 @@ namespace LANRAREL.Common.Security
 		{
 			private readonly MemoryStream sink = new MemoryStream();
 			private readonly DeflateStream deflate;
-			private Arc4 arc4;
 
 			public CompressArc4()
 			{
 				deflate = new DeflateStream(sink, CompressionLevel.Fastest, true);
-			}
-
-			public override void SetParameter(Octets param)
-			{
-				base.SetParameter(param);
-				arc4 = key.Length > 0 ? new Arc4(key) : null;
 			}
 
 			public override Octets Update(Octets data)
@@ -133,17 +129,10 @@ namespace LANRAREL.Common.Security
 			private readonly Pipe pipe = new Pipe();
 			private readonly DeflateStream inflate;
 			private readonly byte[] chunk = new byte[16 * 1024];
-			private Arc4 arc4;
 
 			public DecompressArc4()
 			{
 				inflate = new DeflateStream(pipe, CompressionMode.Decompress);
-			}
-
-			public override void SetParameter(Octets param)
-			{
-				base.SetParameter(param);
-				arc4 = key.Length > 0 ? new Arc4(key) : null;
 			}
 
 			/// <summary>
