@@ -60,10 +60,11 @@ namespace Dravonix
                             DoAction(2, () => {
                                 return Bean<FightServer>.Instance.CastSkill(index, pos);
                             });
-                            // A skill can end the fight; returning here leaves out the swap and
-                            // the Exit call below.
+                            // A skill can end the fight; the fight is exited here, as returning
+                            // leaves out the swap and the Exit call below.
                             if (finish)
                             {
+                                Bean<FightServer>.Instance.Exit();
                                 return;
                             }
                         }

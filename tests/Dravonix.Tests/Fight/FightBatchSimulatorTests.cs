@@ -50,5 +50,30 @@ namespace Dravonix.Tests
             }
             Directory.Delete(output, true);
         }
+
+        [Fact]
+        public void AutoRunExitsAFightThatASkillEnds()
+        {
+            FightTestKit.Init();
+            ConfCardSkill skill = Config.Get<ConfCardSkill>(1);
+            ConfMonster[] monsters = { Config.Get<ConfMonster>(1), Config.Get<ConfMonster>(2) };
+            int cooldown = skill.cooldown;
+            long[] hps = monsters.Select(m => m.hp).ToArray();
+            // Card 1's attack skill, ready from round 1, kills each monster before a swap fills the store.
+            skill.cooldown = 0;
+            foreach (ConfMonster m in monsters) m.hp = 1;
+            try
+            {
+                new FightSimulator().AutoRun(1, FightTestKit.Team());
+            }
+            finally
+            {
+                skill.cooldown = cooldown;
+                for (int i = 0; i < monsters.Length; i++) monsters[i].hp = hps[i];
+            }
+
+            Assert.True(FightTestKit.Fight.state.IsWin());
+            Assert.False(Bean<FightServer>.Instance.IsInFight());
+        }
     }
 }
