@@ -39,10 +39,9 @@ public class StepComboEnded : IStep
 public class StepDropAndGenerateCells : IStep
 {
 	/// <summary>
-	/// Sources and targets are held in two parallel sets that are paired by position during
-	/// enumeration.
+	/// Each source is kept with its own target, in the order Add receives them.
 	/// </summary>
-	private DataCellPosSet dropFromCells;
+	private List<Item> drops = new List<Item>();
 	private DataCellPosSet dropToCells;
 
 	public DataCellSet generateCells;
@@ -53,8 +52,8 @@ public class StepDropAndGenerateCells : IStep
 
 	public void Add(DataCellPos from, DataCellPos to)
 	{
+		this.drops.Add(new Item(from, to));
 		// Add returns a new set that must be assigned back, or the added position is lost.
-		this.dropFromCells = this.dropFromCells.Add(from.Row, from.Col);
 		this.dropToCells = this.dropToCells.Add(to.Row, to.Col);
 	}
 
@@ -82,35 +81,26 @@ public class StepDropAndGenerateCells : IStep
 	}
 
 	/// <summary>
-	/// Pairs the n-th source with the n-th target and stops at the shorter sequence, so both sets
-	/// must enumerate in matching order.
+	/// Yields the pairs in the order Add received them.
 	/// </summary>
 	public struct DropEnumerator
 	{
-		DataCellPosSet.Enumerator from;
-		DataCellPosSet.Enumerator to;
-		public DropEnumerator(DataCellPosSet.Enumerator from, DataCellPosSet.Enumerator to)
+		List<Item>.Enumerator drops;
+		public DropEnumerator(List<Item>.Enumerator drops)
 		{
-			this.from = from;
-			this.to = to;
+			this.drops = drops;
 		}
 
 		public bool MoveNext()
 		{
-			return from.MoveNext () && to.MoveNext ();
+			return drops.MoveNext ();
 		}
 
 		public Item Current
 		{ 
 			get
 			{ 
-				DataCellPos _from = from.Current;
-				DataCellPos _to = to.Current;
-				// Fresh positions are built from the row and column instead of returning the
-				// enumerator values directly.
-				return new Item (
-					new DataCellPos (_from.Row, _from.Col),
-					new DataCellPos (_to.Row, _to.Col));
+				return drops.Current;
 			}
 		}
 	}
@@ -129,7 +119,7 @@ public class StepDropAndGenerateCells : IStep
 
 		public DropEnumerator GetEnumerator()
 		{
-			return new DropEnumerator(self.dropFromCells.GetEnumerator(), self.dropToCells.GetEnumerator());
+			return new DropEnumerator(self.drops.GetEnumerator());
 		}
 	}
 

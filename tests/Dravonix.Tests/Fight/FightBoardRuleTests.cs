@@ -70,6 +70,22 @@ namespace Dravonix.Tests
         }
 
         [Fact]
+        public void DropsKeepEachSourceWithItsOwnTarget()
+        {
+            StepDropAndGenerateCells step = StepDropAndGenerateCells.Create(new List<CellDropGroup> {
+                new CellDropGroup { posFrom = new DataCellPos(4, 1), posTo = new DataCellPos(2, 1) },
+                new CellDropGroup { posFrom = new DataCellPos(3, 2), posTo = new DataCellPos(2, 2) },
+            }, new DataCellPosSet(), null);
+
+            List<string> drops = new List<string>();
+            foreach (StepDropAndGenerateCells.Item d in step.Drops)
+            {
+                drops.Add(d.from + ">" + d.to);
+            }
+            Assert.Equal(new[] { "[4, 1]>[2, 1]", "[3, 2]>[2, 2]" }, drops);
+        }
+
+        [Fact]
         public void BoardWithoutMovesIsReset()
         {
             FightTestKit.Init();
