@@ -151,7 +151,7 @@ namespace Dravonix
                 TK key = (TK)(object)(raw is Enum ? Convert.ToInt32(raw) : raw);
                 if (dict.Contains(key))
                 {
-                    LogMan.Error("{0}: duplicate key {1} skipped", prefix, key);
+                    LogMan.Warning("{0}: duplicate key {1} skipped", prefix, key);
                     continue;
                 }
                 dict.Add(key, row);

@@ -55,13 +55,13 @@ namespace Dravonix.Tests
         }
 
         [Fact]
-        public void GameConfigValidatorReportsDanglingReferenceInATable()
+        public void GameConfigValidatorReportsDanglingReferenceAndDuplicateId()
         {
             using (var dir = new ConfigFolder())
             {
                 // The validator reads ../com.jalvano.dravonix.abtest from its working folder.
                 dir.Write("com.jalvano.dravonix.abtest/config/monsters.xml", ConfigFolder.Monsters);
-                dir.Write("com.jalvano.dravonix.abtest/config/battles.xml", ConfigFolder.Battles(ConfigFolder.Battle(1, 1, 2, 0.5f, 7), ConfigFolder.Battle(2, 1, 2, 0.5f, 99)));
+                dir.Write("com.jalvano.dravonix.abtest/config/battles.xml", ConfigFolder.Battles(ConfigFolder.Battle(1, 1, 2, 0.5f, 7), ConfigFolder.Battle(2, 1, 2, 0.5f, 99), ConfigFolder.Battle(1, 1, 2, 0.5f, 7)));
                 Directory.CreateDirectory(dir.Path("run"));
                 var cwd = Directory.GetCurrentDirectory();
                 Directory.SetCurrentDirectory(dir.Path("run"));
@@ -71,6 +71,8 @@ namespace Dravonix.Tests
 
                     Assert.Contains(warnings, w => w.Contains("battles.xml id = 2") && w.Contains("id=99"));
                     Assert.DoesNotContain(warnings, w => w.Contains("battles.xml id = 1 "));
+                    // The validator prints the memory log lines that pass its Warning filter.
+                    Assert.Contains(LogMan.CopyCurrentMemoryLog(), l => (l.tag & LogMan.Tag.Warning) != 0 && l.msg == "battles/id: duplicate key 1 skipped");
                 }
                 finally
                 {
