@@ -34,10 +34,14 @@ namespace Dravonix
                     Board.SetCell(transition.Key.Row, transition.Key.Col, transition.Value.type, transition.Value.state);
                 }
             }
-            // New cells are written after the drops so they are not overwritten by moved cells.
-            foreach (DataCell cell in dropCells.generateCells)
+            // New cells are written after the drops so they are not overwritten by moved cells;
+            // a step with drops and no new cells has none.
+            if (dropCells.generateCells != null)
             {
-                Board.SetCell(cell.row, cell.col, cell.type, cell.state);
+                foreach (DataCell cell in dropCells.generateCells)
+                {
+                    Board.SetCell(cell.row, cell.col, cell.type, cell.state);
+                }
             }
         }
 

@@ -86,6 +86,25 @@ namespace Dravonix.Tests
         }
 
         [Fact]
+        public void SyncAppliesDropsOfAStepWithNoNewCells()
+        {
+            FightTestKit.Init();
+            SyncDataStepVisitor sync = new SyncDataStepVisitor();
+            FightTestKit.Steps<StepStartDungeon>(FightTestKit.Start(FightTestKit.Dungeon(new[] { 2 })))[0].Accept(sync);
+            sync.Board.SetCell(0, 0, CellType.CELL_TYPE_GREEN, CellState.CELL_STATE_NORMAL);
+            sync.Board.SetCell(1, 0, CellType.CELL_TYPE_RED, CellState.CELL_STATE_NORMAL);
+            StepDropAndGenerateCells step = StepDropAndGenerateCells.Create(new List<CellDropGroup> {
+                new CellDropGroup { posFrom = new DataCellPos(1, 0), posTo = new DataCellPos(0, 0) },
+            }, new DataCellPosSet(), null);
+
+            step.Accept(sync);
+
+            Assert.Null(step.generateCells);
+            Assert.Equal(CellType.CELL_TYPE_RED, sync.Board.GetCell(0, 0).type);
+            Server.Exit();
+        }
+
+        [Fact]
         public void BoardWithoutMovesIsReset()
         {
             FightTestKit.Init();
