@@ -266,9 +266,12 @@ namespace Dravonix
             // call order must stay fixed for replays to match.
             CellType colorType = BoardCellBombAny.FindNearbyColor(random, explode.Pos, board);
 
-            // Every cell of that colour plus the bomb itself, minus anything already removed.
-            // Unlike the other shapes, this one does not check CanRemoveByExplosion.
-            DataCellPosSet removed = board.Filter(DataCellPosSet.All, colorType, CellState.CELL_STATE_ANY).Add(explode.Pos).Except(allRemoved);
+            // Every cell of that colour plus the bomb itself while it is still on the board, minus
+            // anything already removed. Like the other shapes, this one skips empty cells; unlike
+            // them, it does not check CanRemoveByExplosion.
+            DataCellPosSet removed = board.Filter(DataCellPosSet.All, colorType, CellState.CELL_STATE_ANY);
+            if (!board.IsEmpty(explode.row, explode.col)) removed = removed.Add(explode.Pos);
+            removed = removed.Except(allRemoved);
             allRemoved = allRemoved.Union(removed);
             return removed;
         }

@@ -156,5 +156,32 @@ namespace Dravonix.Tests
             Assert.True(bombed);
             Server.Exit();
         }
+
+        [Fact]
+        public void BombAnyReachedByABombLeavesOutItsOwnTakenCell()
+        {
+            FightTestKit.Init();
+            FightTestKit.Start(FightTestKit.Dungeon(new[] { 2 }));
+            FightTestKit.SetBoard("RRGR");
+            FightTestKit.Fight.board.SetCell(0, 1, CellType.CELL_TYPE_RED, CellState.CELL_STATE_BOMB);
+            FightTestKit.Fight.board.SetCell(1, 1, CellType.CELL_TYPE_BOMB_ANY, CellState.CELL_STATE_NORMAL);
+
+            ActionResult result = Server.MoveCell(new DataCellPos(0, 2), new DataCellPos(0, 3));
+
+            bool chained = false;
+            foreach (StepRemoveSpecialCells step in FightTestKit.Steps<StepRemoveSpecialCells>(result))
+            {
+                foreach (StepRemoveSpecialCells.RemoveStyleGroup group in step)
+                {
+                    if (group.trigger.type == CellType.CELL_TYPE_BOMB_ANY)
+                    {
+                        chained = true;
+                        Assert.False(group.cells.Contains(new DataCellPos(1, 1)));
+                    }
+                }
+            }
+            Assert.True(chained);
+            Server.Exit();
+        }
     }
 }
