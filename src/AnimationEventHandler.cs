@@ -33,9 +33,9 @@ public class AnimationEventHandler
         var birthplace = GetGameObjectByName(map, "bir", e);
         pos = GetVector3(map, "pos");
         rot = GetVector3(map, "rot");
-        // Missing keys give Vector3.zero, and for sca that means zero scale in both effect
+        // Missing keys give Vector3.zero, except sca, which gives Vector3.one in both effect
         // creation and Transform.
-        sca = GetVector3(map, "sca");
+        sca = GetVector3(map, "sca", Vector3.one);
         aniTime = GetFloat(map, "aniTime");
         destroy = GetFloat(map, "destroy");
         bool fixPoint = GetBool(map, "fix");
