@@ -145,8 +145,8 @@ public class CmdGallery
 				awardNumStr = confGroup.item_count.ToString();
 				iconName = itemEx !=null ? itemEx.icon : null;
 				countStr = confGroup.item_count.ToString();
-				// The item name is read even when the item config lookup returned null.
-				return IconUtils.ToDisplayIconEx(iconName,Locale.L(itemEx.name),countStr);
+				// The item name is read only when the item config lookup succeeded.
+				return IconUtils.ToDisplayIconEx(iconName,itemEx != null ? Locale.L(itemEx.name) : null,countStr);
 
 			}
 			if (confGroup.card_id > 0)
@@ -156,7 +156,7 @@ public class CmdGallery
 				// the icon.
 				awardNumStr = string.Format("Lv.{0}", confGroup.card_level.ToString());
 				iconName = cardEx != null ? Config.Get<ConfCard>(confGroup.card_id).icon : null;
-				return IconUtils.ToDisplayIconEx(iconName, cardEx.Name);
+				return IconUtils.ToDisplayIconEx(iconName, cardEx != null ? cardEx.Name : null);
 
 			}
 			// No reward configured gives null with an empty number string.
