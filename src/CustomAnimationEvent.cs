@@ -39,10 +39,14 @@ public class CustomAnimationEvent : MonoBehaviour
         string bundle = Dravonix.BundlePath.GetByName(name);
 
         GameObject effect = Dravonix.Bean<Dravonix.Unity.ResourceMan>.Instance.CloneWithReferenceCount(bundle);
-        // onComplete is never called when the clone fails.
+        // onComplete receives false when the clone fails.
         if (effect != null)
         {
             onComplete(effect, true);
+        }
+        else
+        {
+            onComplete(null, false);
         }
     }
 }
