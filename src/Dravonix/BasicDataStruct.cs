@@ -341,12 +341,14 @@ namespace Dravonix
 
         public bool Contains(int row, int col)
         {
-            return Contains(Create(row, col));
+            var bit = Create(row, col);
+            return bit != DataCellPosSetEnum.Empty && Contains(bit);
         }
 
         public bool Contains(DataCellPos pos)
         {
-            return Contains(Create(pos.Row, pos.Col));
+            var bit = Create(pos);
+            return bit != DataCellPosSetEnum.Empty && Contains(bit);
         }
 
         public bool Contains(DataCellPosSet subset)
