@@ -310,8 +310,8 @@ namespace Dravonix
 				List<List<int>> totals = suiteToEvolveProperty[suiteId];
 
 				// Needs all five rows of the level to exist. Index evolveLevel*5 is the cumulative
-				// row, which holds no values for level 0.
-				if (evolveLevel > -1 && evolveLevel * 5 + 4 < totals.Count)//lower bar will always be 0, for loop to evolve level 1 is skiped
+				// row, which holds no values for level 0, so level 0 gives 0.
+				if (evolveLevel > -1 && evolveLevel * 5 + 4 < totals.Count && (int)proType < totals[evolveLevel * 5].Count)//lower bar will always be 0, for loop to evolve level 1 is skiped
 				{
 					diss = totals[evolveLevel * 5 + 0 ][(int)proType];
 				}
