@@ -138,7 +138,7 @@ namespace Dravonix
 			NotifyUICommitBegin();
 			RunCommitOnce();
 			
-			return context.waitResult;
+			return income.waitResult;
 		}
 
 		private void FinishCommit(CommitResult.Type type, int retcode, Result failInfo, object result)
