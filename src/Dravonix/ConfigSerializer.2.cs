@@ -22,7 +22,7 @@ namespace Dravonix
 		{
 			if (file == null)
 				throw new NullReferenceException("file");
-			stream = new BinaryReader(File.Open(file, FileMode.Open));
+			stream = new BinaryReader(File.Open(file, FileMode.Open, FileAccess.Read, FileShare.Read));
 		}
 
 		/// 阅读文件头并检查md5
