@@ -18,7 +18,7 @@ namespace Dravonix
         /// </summary>
         public static void SaveCrashReport(CrashReport report)
         {
-            string file = Path.Combine(AppConfig.path.ExternalLogFolder, "Crash" + report.time + ".log");
+            string file = Path.Combine(AppConfig.path.ExternalLogFolder, "Crash" + report.time.ToString("yyyyMMdd_HHmmss", System.Globalization.CultureInfo.InvariantCulture) + ".log");
             FileUtils.CreateParentDirectoryIfNeed(file);
             using (StreamWriter sw = new StreamWriter(file))
             {
