@@ -74,9 +74,8 @@ namespace Dravonix
          */
         public int Count(ConfSpecialItem.Type type)
         {
-            // The type argument is not used; this counts distinct spirit item entries, not their
-            // summed counts.
-            return items.Values.Where(o => o.Conf is ConfSpecialItem && (o.Conf as ConfSpecialItem).special_item_key == ConfSpecialItem.Type.SPECIAL_ITEM_SPIRIT).Count();
+            // Sums the counts of all special item entries of the given type.
+            return items.Values.Where(o => o.Conf is ConfSpecialItem && (o.Conf as ConfSpecialItem).special_item_key == type).Sum(o => o.count);
         }
 
 		/// <summary>
