@@ -47,7 +47,7 @@ namespace Dravonix
             // A buff whose effect is ConfBuffEffectPreventDeath counts here just like hp above
             // zero does.
             bool flag = this.player.buffList.Any((DataBuff buff) => buff.Conf.Effect is ConfBuffEffectPreventDeath);
-            return this.player.hp > 0L || flag;
+            return this.player.hp <= 0L && !flag;
         }
 
         public bool CanRestore()
