@@ -65,14 +65,17 @@ namespace Dravonix
 		private bool NormalRefreshTimeArrived()
 		{
 			var last_refresh_time = TimeUtil.CTimeToDate(last_refresh_market_time);
-			var last_protime = last_refresh_time.TimeOfDay;
 
 			var now_time = Bean<TimeMan>.Instance.CurTimeDate();
-			var now_protime = now_time.TimeOfDay;
 			foreach (var s_time in Config.shopconst.refresh_market_time)
 			{
 				var protime = ToSpan(s_time);
-				if (last_protime < protime && protime < now_protime)
+				var point = now_time.Date + protime;
+				if (point >= now_time)
+				{
+					point = point.AddDays(-1);
+				}
+				if (last_refresh_time < point)
 				{
 					return true;
 				}
