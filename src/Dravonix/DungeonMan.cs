@@ -885,9 +885,9 @@ namespace Dravonix
             ConfDungeon dungeon = Config.Get<ConfDungeon>(dungeonId, true);
             Global.Assert(dungeon != null);
             if (this.data.HasRole && this.data.net.role.IsFullRefondSpOnDungeonFail) {
-                return dungeon.sp_cost;
+                return CalculateFinalSpCost(dungeon);
             }
-            return CalcSpPartialRefond(dungeon.sp_cost);
+            return CalcSpPartialRefond(CalculateFinalSpCost(dungeon));
         }
 
         private static int CalcSpPartialRefond(int sp)
