@@ -36,10 +36,10 @@ namespace Dravonix {
                 resetBoards = new[] {boardId};
             }
             else {
-                // boardId goes last. For example, resetIds {5, 6} with boardId 9 gives {5, 6, 9}.
+                // boardId goes first. For example, resetIds {5, 6} with boardId 9 gives {9, 5, 6}.
                 resetBoards = new int[resetIds.Length + 1];
-                System.Array.Copy(resetIds, resetBoards, resetIds.Length); 
-                resetBoards[resetIds.Length] = boardId;
+                System.Array.Copy(resetIds, 0, resetBoards, 1, resetIds.Length); 
+                resetBoards[0] = boardId;
             }
             board = new DataBoard(resetBoards, 0);
             BoardFactory.InitBoard(Random, board);
