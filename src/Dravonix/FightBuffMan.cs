@@ -241,6 +241,10 @@ namespace Dravonix {
 			foreach (var buff in buffsToRemove) {
 				RemoveBuff(buff);
 			}
+
+			if (buffsToRemove.Count > 0) {
+				ApplyPropertyChange();
+			}
 		}
 
 		private void PlayPersistentEffect(DataBuff buff)
