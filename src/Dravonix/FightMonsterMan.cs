@@ -110,7 +110,7 @@ namespace Dravonix
 
         public DataMonster GetMonster(int index)
         {
-            if (DungeonMan.state.battle != null && index < DungeonMan.state.battle.monsterList.Count)
+            if (DungeonMan.state.battle != null && index >= 0 && index < DungeonMan.state.battle.monsterList.Count)
             {
                 return DungeonMan.state.battle.monsterList[index];
             }
