@@ -6,19 +6,20 @@ namespace Dravonix
     public class FightRandomUtils
     {
         /// <summary>
-        /// Returns an index chosen with chance in proportion to its weight. A draw of 0 returns
-        /// index 0 because the loop does not run.
+        /// Returns an index chosen with chance in proportion to its weight. The draw is below the
+        /// total weight, and the loop stops at the entry whose weight takes it below zero. With no
+        /// weight at all, index 0 is returned.
         /// </summary>
         public static int RandomSelect(IRandomGenerator random, List<int> weight)
         {
             var total = random.RandomIntRange(0, weight.Sum());
             var index = 0;
-            for (var i = 0; i < weight.Count && total > 0; i++)
+            for (var i = 0; i < weight.Count && total >= 0; i++)
             {
                 total -= weight[i];
                 index = i;
             }
-            return index;
+            return total < 0 ? index : 0;
         }
         
         public static void Shuffle<T>(IRandomGenerator random, List<T> list)
