@@ -4,7 +4,7 @@ using GameObject = UnityEngine.GameObject;
 
 namespace Dravonix
 {
-    public class GUICellIcon
+    public class GUICellIcon : UnityEngine.MonoBehaviour
     {
         public GameObject[] stands;
         public GameObject[] drags;
@@ -23,7 +23,10 @@ namespace Dravonix
 
             foreach (var ani in allAnis)
             {
-                ani.SetActive(false);
+                if (ani != null)
+                {
+                    ani.SetActive(false);
+                }
             }
         }
 
@@ -31,8 +34,8 @@ namespace Dravonix
         {
             foreach (var ani in allAnis)
             {
-                // Null entries are skipped when hiding, but original is compared first.
-                if (ani == original)
+                // Null entries are skipped; original is shown and every other entry hidden.
+                if (ani == original && ani != null)
                 {
                     ani.SetActive(true);
                 }
