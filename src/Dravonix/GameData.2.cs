@@ -401,6 +401,8 @@ namespace Dravonix
 		{
 			if (visitedTutorials.Count == 0 && (other == null || other.visitedTutorials.Count == 0))
 				return false;
+			if (other == null)
+				return true;
 
 			// The comparison is order-sensitive, so the same ids in another order count as
 			// different.
