@@ -134,11 +134,11 @@ namespace Dravonix
 				{
 					if (used > 0 )
 					{
-						this.itemsUsedForCheckEquipCellType[mt.material_id] = used + currentHave;
+						this.itemsUsedForCheckEquipCellType[mt.material_id] = used + mt.count * count;
 					}
 					else
 					{
-						this.itemsUsedForCheckEquipCellType[mt.material_id] = currentHave;
+						this.itemsUsedForCheckEquipCellType[mt.material_id] = mt.count * count;
 					}
 				}
 			}
@@ -193,11 +193,11 @@ namespace Dravonix
 				{
 					if (used > 0 )
 					{
-						this.itemsUsedForCheckEquipCellType[mt.material_id] = used + currentHave;
+						this.itemsUsedForCheckEquipCellType[mt.material_id] = used + mt.count * count;
 					}
 					else
 					{
-						this.itemsUsedForCheckEquipCellType[mt.material_id] = currentHave;
+						this.itemsUsedForCheckEquipCellType[mt.material_id] = mt.count * count;
 					}
 				}
 			}
