@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
+using System.Globalization;
 
 namespace Dravonix
 {
@@ -68,6 +69,7 @@ namespace Dravonix
 			// write memory logs
 			var memoryLookUp = LogMan.CopyCurrentMemoryLog();
 			// Lines logged before attaching are replayed, filtered by the current level.
+			if(memoryLookUp != null)
 			foreach(var line in memoryLookUp)
 			{
 				if(line.tag >= LogMan.GetLogLevel())
@@ -129,7 +131,7 @@ namespace Dravonix
 					long ticks = int.Parse(m.Groups[2].Value) * (10000l * 1000l * 60 * 60)
 						+ int.Parse(m.Groups[3].Value) * (10000l * 1000l * 60l)
 						+ int.Parse(m.Groups[4].Value) * (10000l * 1000l)
-						+ (long)((float.Parse("0." + m.Groups[5].Value)) * 1e7f);
+						+ (long)((float.Parse("0." + m.Groups[5].Value, CultureInfo.InvariantCulture)) * 1e7f);
 					line.time = new DateTime(ticks);
 					return;
 				}
