@@ -9,7 +9,7 @@ namespace Dravonix
         /// </summary>
         public class PropertyChangeAttack
         {
-                readonly int[] atk = new int[] { 100, 100, 100, 100, 100, 100 };
+                readonly int[] atk = new int[] { 100, 100, 100, 100, 100, 100, 100 };
 
                 public void Reset()
                 {
@@ -19,6 +19,7 @@ namespace Dravonix
                         atk[3] = 100;
                         atk[4] = 100;
                         atk[5] = 100;
+                        atk[6] = 100;
                 }
 
                 /// <summary>
@@ -150,7 +151,7 @@ namespace Dravonix
         /// </summary>
         public class PropertyChangeDef
         {
-                readonly int[] def = new int[] { 100, 100, 100, 100, 100, 100 };
+                readonly int[] def = new int[] { 100, 100, 100, 100, 100, 100, 100 };
 
                 public void Reset()
                 {
@@ -160,6 +161,7 @@ namespace Dravonix
                         def[3] = 100;
                         def[4] = 100;
                         def[5] = 100;
+                        def[6] = 100;
                 }
 
                 public void MultiplyDef(int type, int percentage)
@@ -187,7 +189,7 @@ namespace Dravonix
         /// </summary>
         public class PropertyChangeHeal
         {
-                readonly int[] heal = new int[] { 100, 100, 100, 100, 100, 100 };
+                readonly int[] heal = new int[] { 100, 100, 100, 100, 100, 100, 100 };
 
                 public void Reset()
                 {
@@ -197,6 +199,7 @@ namespace Dravonix
                         heal[3] = 100;
                         heal[4] = 100;
                         heal[5] = 100;
+                        heal[6] = 100;
                 }
 
                 public void MultiplyHeal(int type, int percentage)
@@ -224,7 +227,7 @@ namespace Dravonix
         /// </summary>
         public class PropertyChangeHp
         {
-                readonly int[] hp = new int[] { 100, 100, 100, 100, 100, 100 };
+                readonly int[] hp = new int[] { 100, 100, 100, 100, 100, 100, 100 };
 
                 public void Reset()
                 {
@@ -234,6 +237,7 @@ namespace Dravonix
                         hp[3] = 100;
                         hp[4] = 100;
                         hp[5] = 100;
+                        hp[6] = 100;
                 }
 
                 public void MultiplyHp(int type, int percentage)
