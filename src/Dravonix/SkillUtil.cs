@@ -130,6 +130,7 @@ namespace Dravonix
                         case SkillDamageType.SKILL_DAMAGE_TYPE_TARGET_MAX_HP_PERCENTAGE:
                                 return parameter.LimitDamageInParameterRange(monster.HpMax * parameter.atk / 100);
                         case SkillDamageType.SKILL_DAMAGE_TYPE_ATK_PERCENTAGE:
+                        case SkillDamageType.SKILL_DAMAGE_TYPE_ATK_PERCENTAGE_WITHCHANGE_MAP:
                                 return parameter.LimitDamageInParameterRange(sourceAtk * parameter.atk / 100);
                         case SkillDamageType.SKILL_DAMAGE_TYPE_CELL_COUNT:
                                 return parameter.LimitDamageInParameterRange(
