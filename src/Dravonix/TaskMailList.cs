@@ -15,7 +15,7 @@ namespace Dravonix {
         }
 
         public override void LocalDebugRun() {
-            SetFinishAccept(new Result().list);
+            SetFinishAccept(new Result());
         }
 
         protected override void RemoteTaskBegin() {
