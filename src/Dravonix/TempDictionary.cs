@@ -23,7 +23,7 @@ namespace Dravonix
     public static TempDictionary<TK,TV> Alloc(IEqualityComparer<TK> comparer)
     {
       // if we have one in the cache already, return it
-      if (cacheIndex > 0)
+      if (cacheIndex > 0 && Equals(Cache[cacheIndex - 1].Comparer, comparer ?? EqualityComparer<TK>.Default))
       {
         cacheIndex--;
         return Cache[cacheIndex];
