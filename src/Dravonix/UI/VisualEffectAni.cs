@@ -859,8 +859,12 @@ namespace Dravonix.UI
                     }
                     break;
                 case ConfVisualEffectFly.VisualEffectFlyPosition.VISUAL_EFFECT_FLY_POSITION_FIRST_TARGET_CELL:
-                    // First throws when targetCells is empty; the IsValid check only filters an
+                    // An empty targetCells gives no position; the IsValid check only filters an
                     // invalid first cell.
+                    if (!p.targetCells.Any())
+                    {
+                        break;
+                    }
                     var c = p.targetCells.First();
                     if (c.IsValid)
                     {
@@ -889,16 +893,13 @@ namespace Dravonix.UI
                 case ConfVisualEffectFly.VisualEffectFlyPosition.VISUAL_EFFECT_FLY_POSITION_ALL_MONSTER:
                     foreach (var monster in p.sourceMonsters)
                     {
-                        // Monster positions are mapped into gfx-layer space here, and GetPaths
-                        // then treats them as fight-panel positions; the other cases return raw
-                        // locator values.
-                        yield return gui.gfxLayer.transform.InverseTransformPoint(
-                            gui.uiFightPanel.transform.TransformPoint(gui.locator.CalcMonsterPos(monster)));
+                        // Monster positions are returned as raw locator values, like the other
+                        // cases; GetPaths maps them into gfx-layer space.
+                        yield return gui.locator.CalcMonsterPos(monster);
                     }
                     foreach (var monster in p.monsters.Except(p.sourceMonsters))
                     {
-                        yield return gui.gfxLayer.transform.InverseTransformPoint(
-                            gui.uiFightPanel.transform.TransformPoint(gui.locator.CalcMonsterPos(monster)));
+                        yield return gui.locator.CalcMonsterPos(monster);
                     }
                     break;
                 case ConfVisualEffectFly.VisualEffectFlyPosition.VISUAL_EFFECT_FLY_POSITION_SOURCE_MONSTER:
