@@ -51,9 +51,9 @@ namespace Dravonix.Unity
 
         protected void NotifyDatasetChange()
         {
-            // A listener that adds or removes listeners while this loop runs makes the set
-            // enumeration throw, unlike the copied loop in CmdSortableMenu.
-            foreach (var listener in datasetChangedListeners)
+            // The set is copied first, so a listener may add or remove listeners while this
+            // loop runs, as in the copied loop in CmdSortableMenu.
+            foreach (var listener in new List<Action>(datasetChangedListeners))
                 listener();
         }
 
