@@ -129,7 +129,10 @@ namespace Dravonix.Unity
 					card = upgradedLastServerSrcCard;
 					backCard = card;
 
-					// Exits here while CommittingLevelUp stays true and the pending cost is kept.
+					// Pending level-ups are dropped with the revert so later level-ups and commits can run.
+					ResetSimulateData();
+					BroadCastChangeEvent();
+					CommittingLevelUp = false;
 					yield break;
 				}
 				backCard = card;
@@ -137,8 +140,8 @@ namespace Dravonix.Unity
 				upgradedLastServerSrcCard = result.upgraded;
 
 
-				// Cleared only after the server accepted, so pending cost is never lost on a
-				// failed send.
+				// Cleared once the server answered; a failed commit clears it together with the
+				// card revert.
 				ResetSimulateData();
 				BroadCastChangeEvent();
 				lastCommitLevelUpTime = Bean<TimeMan>.Instance.CurTimeDate();
