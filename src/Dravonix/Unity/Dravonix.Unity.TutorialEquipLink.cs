@@ -30,7 +30,7 @@ namespace Dravonix.Unity {
             // TYPE_UNEQUIPED_UNGOT_UNFORGEABLE. GetUnequipedSlot returns -1 when no slot does.
             var cardView = ui.uiContent.GetGUICardViewAndCultivate();
             var cmd = cardView.Command as CommandCardViewAndCultivate;
-            return cmd != null && this.GetUnequipedSlot(cmd.card) >= 0;
+            return cmd != null && cmd.card != null && this.GetUnequipedSlot(cmd.card) >= 0;
         }
 
         /// <summary>
