@@ -168,7 +168,7 @@ public class DungeonScene {
 
   public void Unload() {
     if (root != null) {
-      GameObject.Destroy(root);
+      GameObject.Destroy(root.gameObject);
     }
   }
 
@@ -184,7 +184,9 @@ public class DungeonScene {
 
         // Each show effect runs on its own while spawns are spaced 0.2 s apart; three monsters
         // finish spawning after about 0.6 s.
-        Co.Start(guiMonster.PlayMonsterShowVisualEffect());
+        if (guiMonster != null) {
+          Co.Start(guiMonster.PlayMonsterShowVisualEffect());
+        }
         yield return new WaitForSeconds(TimeBetweenMonsterSpawn);
       }
     }
