@@ -94,7 +94,7 @@ namespace Dravonix.Unity
 			hintDisable &= ~reason;
 			// The idle timer restarts only on the transition from disabled to enabled, not on
 			// every call.
-			if (!old) {
+			if (!old && HintEnabled()) {
 				inputMan.RestartIdleEvent();
 			}
 		}
