@@ -51,7 +51,8 @@ namespace Dravonix.Unity {
 				FileUtils.RemoveReadonlyAttribute(backup);
 				if (System.IO.File.Exists(backup))
 					System.IO.File.Delete(backup);
-				System.IO.File.Move(file, backup);
+				if (System.IO.File.Exists(file))
+					System.IO.File.Move(file, backup);
 				System.IO.File.WriteAllBytes(file, fileBytes);
 				System.IO.File.Delete(backup);
 			} catch (Exception e) {
