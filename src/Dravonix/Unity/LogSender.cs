@@ -47,6 +47,7 @@ namespace Dravonix.Unity
                 {
                     if (state.www.isDone)
                     {
+                        state.reported = true;
                         if (state.www.error != null)
                         {
                             LogMan.Warning("Send log failed: {0}", state.www.error);
@@ -67,7 +68,7 @@ namespace Dravonix.Unity
                 }
                 // Done requests are dropped after their callbacks, so each callback fires only
                 // once.
-                pendingWWWs.RemoveAll(o => o.www.isDone);
+                pendingWWWs.RemoveAll(o => o.reported);
             }
         }
 
@@ -82,6 +83,7 @@ namespace Dravonix.Unity
         {
             public WWW www;
             public Action<bool> onFinish;
+            public bool reported;
         }
 
         public class LogFiles
