@@ -203,7 +203,14 @@ public class ResourceUpdater : IUpdater
             // Paths outside the root are skipped quietly here, unlike in the update loop.
             if (IsInsideRoot(relativePath) && IsFileExist(relativePath)) {
                 // do not throw exception; it reject user enter game
-                File.Delete(ToLocalPath(relativePath));
+                try {
+                    string local = ToLocalPath(relativePath);
+                    FileUtils.RemoveReadonlyAttribute(local);
+                    File.Delete(local);
+                }
+                catch (System.Exception e) {
+                    LogMan.Warning("delete file {0} failed: {1}", relativePath, e.Message);
+                }
             }
         }
 
