@@ -37,7 +37,7 @@ namespace Dravonix.Unity
 		{
 			if (gui != null)
 			{
-				Object.Destroy(gui);
+				Object.Destroy(gui.gameObject);
 				gui = null;
 			}
 		}
