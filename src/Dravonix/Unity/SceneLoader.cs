@@ -40,7 +40,11 @@ namespace Dravonix.Unity
 					{
 						var www = new UnityEngine.WWW("file://" + Path.GetFullPath(file));
 						yield return www;
-						loaded[file] = www.assetBundle;
+						var bundle = www.assetBundle;
+						if (bundle != null)
+						{
+							loaded[file] = bundle;
+						}
 						www.Dispose();
 					}
 				}
@@ -66,7 +70,7 @@ namespace Dravonix.Unity
 
 				// Where bundles can be unloaded the scene bundle is closed without destroying the
 				// loaded scene's objects; elsewhere it stays in loaded until Release.
-				if (PlatformInfo.CanUnloadBundle)
+				if (PlatformInfo.CanUnloadBundle && loaded.ContainsKey(file))
 				{
 					loaded[file].Unload(false);
 					loaded.Remove(file);
