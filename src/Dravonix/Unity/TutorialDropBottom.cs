@@ -27,6 +27,7 @@ namespace Dravonix.Unity
                 yield break;
             }
 
+            bool ended = false;
             try
             {
                 gui.AutoSave = false;
@@ -39,13 +40,18 @@ namespace Dravonix.Unity
                 yield return StepDropBottomCell(gui, doc);
                 yield return StepMoveCell(gui, Const.dropbottom_swap, doc, 12);
 
-                // Ends the tutorial only on the success path. The finally block restores AutoSave
-                // alone.
+                // Ends the tutorial on the success path. The finally block restores AutoSave and
+                // ends the tutorial if it was not ended here.
                 Tutorial.End();
+                ended = true;
                 gui.Save();
             }
             finally
             {
+                if (!ended)
+                {
+                    Tutorial.End();
+                }
                 gui.AutoSave = true;
             }
         }
