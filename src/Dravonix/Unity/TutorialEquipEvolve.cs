@@ -22,7 +22,7 @@ namespace Dravonix.Unity
 
             var ui_card_view = ui.uiContent.GetGUICardViewAndCultivate();
             var cmd = ui_card_view.Command as CommandCardViewAndCultivate;
-            if (cmd == null)
+            if (cmd == null || cmd.card == null)
                 return false;
 
             return cmd.card.CanCardEquipEvolve;
