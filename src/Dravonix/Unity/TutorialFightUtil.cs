@@ -62,8 +62,8 @@ namespace Dravonix.Unity
         }
 
         /// <summary>
-        /// Merges the monster model and its HUD; a new Bounds starts at the origin, so the result
-        /// also includes that point.
+        /// Merges the monster model and its HUD; the result starts from the first one present,
+        /// so it covers only those two.
         /// </summary>
         public static Bounds GetMonsterBounds(GUIFight gui, int monsterIndex)
         {
@@ -72,11 +72,19 @@ namespace Dravonix.Unity
             Bounds b = new Bounds();
             if (m != null)
             {
-                b.Encapsulate(GetScene3DBounds(gui, m.gameObject));
+                b = GetScene3DBounds(gui, m.gameObject);
             }
             if (hud != null)
             {
-                b.Encapsulate(GetUi3DBounds(gui, hud.gameObject));
+                Bounds h = GetUi3DBounds(gui, hud.gameObject);
+                if (m != null)
+                {
+                    b.Encapsulate(h);
+                }
+                else
+                {
+                    b = h;
+                }
             }
             return b;
         }
