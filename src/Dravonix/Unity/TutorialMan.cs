@@ -89,21 +89,30 @@ namespace Dravonix.Unity
 			yield return WaitForFightSettingsPanel();
 
 			SetFightLocked(true);
-
-			// The loading lock is disposed as soon as the tutorial scene is loaded, so it never
-			// covers the conversation itself.
-			using (new UILoadingLock(new IUIStaticMessageItem(IUIStaticMessageItem.Reason.ForcedTutorial), false))
+			bool begun = false;
+			try
 			{
-				yield return Bean<UISceneMan>.Instance.LoadIfNeed(Bean<SceneTutorial>.Instance);
+				// The loading lock is disposed as soon as the tutorial scene is loaded, so it never
+				// covers the conversation itself.
+				using (new UILoadingLock(new IUIStaticMessageItem(IUIStaticMessageItem.Reason.ForcedTutorial), false))
+				{
+					yield return Bean<UISceneMan>.Instance.LoadIfNeed(Bean<SceneTutorial>.Instance);
+				}
+
+				Bean<SceneTutorial>.Instance.Begin();
+				begun = true;
+
+				yield return Bean<SceneTutorial>.Instance.PlayWholeConversation(id);
 			}
+			finally
+			{
+				if (begun)
+				{
+					Bean<SceneTutorial>.Instance.End();
+				}
 
-			Bean<SceneTutorial>.Instance.Begin();
-
-			yield return Bean<SceneTutorial>.Instance.PlayWholeConversation(id);
-
-			Bean<SceneTutorial>.Instance.End();
-
-			SetFightLocked(false);
+				SetFightLocked(false);
+			}
 		}
 
 		/// <summary>
@@ -363,11 +372,13 @@ namespace Dravonix.Unity
 
 		IEnumerator PlayRoutine(ConfTutorial tutorial)
 		{
+			bool fightLocked = false;
 			try
 			{
 				yield return WaitForFightSettingsPanel();
 
 				SetFightLocked(true);
+				fightLocked = true;
 
 				using (new UILoadingLock(new IUIStaticMessageItem(IUIStaticMessageItem.Reason.ForcedTutorial), false))
 				{
@@ -377,6 +388,7 @@ namespace Dravonix.Unity
 				// Fight input is unlocked before the tutorial body runs, unlike PlayConversation,
 				// which holds the lock for the whole conversation.
 				SetFightLocked(false);
+				fightLocked = false;
 
 				yield return GetTutorialRoutine(tutorial);
 				// Progress is written here only when the config asks for it. Show-once progress
@@ -398,6 +410,11 @@ namespace Dravonix.Unity
 				if (e != null)
 				{
 					LogMan.Warning("Exception thrown in tutorial: " + e.Message + "\n" + e.StackTrace);
+				}
+				// A routine stopped while the tutorial scene loads still holds the fight lock.
+				if (fightLocked)
+				{
+					SetFightLocked(false);
 				}
 
 				// State is cleared only if this routine still owns it, which keeps a replacement
