@@ -12,7 +12,8 @@ namespace Dravonix.Unity
 		{
 			// Reuses an existing UIForwardEvents on the sender so repeated calls only retarget it
 			// instead of stacking components.
-			UIForwardEvents fe = sender.GetComponent<UIForwardEvents>() ?? sender.AddComponent<UIForwardEvents>();
+			UIForwardEvents fe = sender.GetComponent<UIForwardEvents>();
+			if (fe == null) fe = sender.AddComponent<UIForwardEvents>();
 			fe.target = receiver;
 			fe.onClick = true;
 			fe.onDoubleClick = true;
