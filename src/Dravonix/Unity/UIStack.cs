@@ -184,12 +184,20 @@ namespace Dravonix.Unity
 		{
 			if (this.factory == null || cmdStack.Count == 0)
 			{
+				if (waitAnimation != null)
+				{
+					waitAnimation.SetFinish();
+				}
 				return false;
 			}
 			
 			// Give a chance to save ...
 			if (!UISaveBeforePopTop())
 			{
+				if (waitAnimation != null)
+				{
+					waitAnimation.SetFinish();
+				}
 				return false;
 			}
 
