@@ -12,6 +12,8 @@ public class GUIAudioFader : MonoBehaviour
 	private AudioSource audioSource;
 	
 	private bool started = false;
+	
+	private bool targetActive;
  	
  	public GUIAudioFader()
     {
@@ -27,6 +29,7 @@ public class GUIAudioFader : MonoBehaviour
 		}
 		started = true;
 		audioSource = GetComponent<AudioSource>();
+		targetActive = audioSource.enabled;
 	}
 	
 	void OnStatusChanging(UIStatus.StatusChanging props)
@@ -38,10 +41,11 @@ public class GUIAudioFader : MonoBehaviour
 		transform.localPosition=props.localPosition;
 		transform.localRotation=props.localRotation;
 		transform.localScale=props.localScale;
-		// Fades only when the requested state differs from whether the source is on; a repeat
+		// Fades only when the requested state differs from the last requested state; a repeat
 		// request starts no second fade.
-		if(props.activeSelf!=audioSource.enabled)
+		if(props.activeSelf!=targetActive)
 		{
+			targetActive=props.activeSelf;
 			if(props.activeSelf)
 			{
 				Dravonix.Unity.Co.Start(FadeInRoutine());
@@ -63,6 +67,7 @@ public class GUIAudioFader : MonoBehaviour
 		{
 			audioSource.volume=1-((Time.time-t)/transitionInSeconds);
 			yield return null;
+			if(targetActive) yield break;
 		}
 		// The loop can end just short of zero, so the end values are set exactly before the source
 		// is disabled.
@@ -80,6 +85,7 @@ public class GUIAudioFader : MonoBehaviour
 		{
 			audioSource.volume=(Time.time-t)/transitionInSeconds;
 			yield return null;
+			if(!targetActive) yield break;
 		}
 		// Pins the end value, because the last frame inside the loop is usually below 1.
 		audioSource.volume=1;
