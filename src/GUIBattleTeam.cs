@@ -195,8 +195,8 @@ public class GUIBattleTeam : MonoBehaviour, IUIElem
             // The card list command is built once and gets the same isSlotOpen array, so slot
             // locks set by RestrictTeamSlots stay visible to it.
             cmd.cardlistCmd = new CmdSelectTeamMember(this, cmd.team, isSlotOpen);
-            cmd.cardlistCmd.AddDataItemChangedListener(OnTeamChanged);
         }
+        cmd.cardlistCmd.AddDataItemChangedListener(OnTeamChanged);
 
         // This must run before RefreshPartnerList and the list choice below, since
         // IsPartnerEnabled reads isPartnerReplaced.
