@@ -98,7 +98,7 @@ public class GUIBuffList : MonoBehaviour
     public void RemoveBuff(int buffId)
     {
         // Removing while iterating is only allowed because the loop breaks right after. Later
-        // icons keep their positions, so a gap stays until SyncBuffList.
+        // icons move up one slot, so no gap stays.
         foreach(GUIBuff guiBuff in guiBuffList)
         {
             if(guiBuff.BuffId == buffId)
@@ -106,6 +106,13 @@ public class GUIBuffList : MonoBehaviour
                
                 Destroy(guiBuff.gameObject);
                 guiBuffList.Remove(guiBuff);
+                for (int i = 0; i < guiBuffList.Count; i++)
+                {
+                    if (guiBuffList[i] != null)
+                    {
+                        guiBuffList[i].transform.localPosition = CalcBuffPos(i);
+                    }
+                }
                 break;
             }
         }
