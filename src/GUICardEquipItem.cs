@@ -106,8 +106,9 @@ public class GUICardEquipItem : MonoBehaviour
         }
         else
         {
-            // An unknown item hides the icon; lastItemId is not updated, so a later valid id
+            // An unknown item hides the icon; lastItemId is reset, so a later valid id
             // reloads it.
+            lastItemId = 0;
             uiCard.SetAtlasAndSprite(null);
             uiCard.SetVisible(false);
         }
