@@ -137,6 +137,10 @@ public class GUICardList : MonoBehaviour, IUIElem, IUIDynamicElem, IUIOptionButt
 	
 	public void Show(object command, UIStack stack, object lastResult)
 	{
+		if (!started)
+		{
+			Start();
+		}
 		// A default Layout has cols 0 and null margins, so HandleCommand fills them from the
 		// inspector fields.
 		if (HandleCommand(command, new Layout()))
@@ -155,6 +159,10 @@ public class GUICardList : MonoBehaviour, IUIElem, IUIDynamicElem, IUIOptionButt
 	
 	public void ShowAsComponent(object command, Layout layout, bool showBackground = false)
 	{
+		if (!started)
+		{
+			Start();
+		}
 		if (HandleCommand(command, layout))
 		{
 			SetActive(true);
