@@ -108,6 +108,8 @@ public class GUICardListItem : UIListItem
 		DisplayIconStatus status = 0)
 	{
 		Start();
+		displayItem = null;
+		ClickItem = null;
 		if (uiCardSprite != null)
 		{
 			uiCardSprite.atlas = atlas;
