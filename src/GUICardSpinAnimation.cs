@@ -77,13 +77,14 @@ public class GUICardSpinAnimation : MonoBehaviour
     public IEnumerator SpeedAnimation(float angSpeedFrom, float angSpeedTo, float duration)
     {
         float time = Time.time;
-        // Ends just before the duration runs out, so the target value is never set exactly; the
-        // last frame is close to it.
+        // Ends just before the duration runs out; the target value is then set exactly after the
+        // loop.
         while(Time.time - time < duration)
         {
             angularSpeed = Mathf.Lerp(angSpeedFrom, angSpeedTo, (Time.time - time) / duration);
 			yield return null;
         }
+        angularSpeed = angSpeedTo;
     }
 
     public IEnumerator RadiusAnimation(float radFrom, float radTo, float duration)
