@@ -84,6 +84,21 @@ public class GUICardStatus : MonoBehaviour
         }
         else
         {
+            labelName.SetActiveEx(true);
+            valueName.SetActiveEx(true);
+            labelLv.SetActiveEx(true);
+            valueLv.SetActiveEx(true);
+            labelHp.SetActiveEx(true);
+            valueHp.SetActiveEx(true);
+            labelAtk.SetActiveEx(true);
+            valueAtk.SetActiveEx(true);
+            labelRcv.SetActiveEx(true);
+            valueRcv.SetActiveEx(true);
+            labelCost.SetActiveEx(true);
+            valueCost.SetActiveEx(true);
+            labelFightPower.SetActiveEx(true);
+            valueFightPower.SetActiveEx(true);
+
             valueName.SetTextEx(card.Name);
             valueRcv.SetTextEx(card.Heal);
             valueAtk.SetTextEx(card.Atk);
@@ -110,6 +125,7 @@ public class GUICardStatus : MonoBehaviour
 
                 this.valueSkillCd.SetActiveEx(true);
                 this.valueSkill.SetActiveEx(true);
+                this.valueSkillDescr.SetActiveEx(true);
 
                 ConfCardSkill skill = card.CardSkill;
                 this.valueSkill.SetTextEx(skill.Name);
@@ -146,8 +162,8 @@ public class GUICardStatus : MonoBehaviour
                 this.labelSkillCount.SetActiveEx(!this.autoHideSkillCount);
                 this.valueSkillCount.SetActiveEx(!this.autoHideSkillCount);
 
-                // valueSkillDescr is only hidden here and never shown in the skill branch, so
-                // after a skill-less card with autoHideSkillDescr it stays hidden.
+                // valueSkillDescr is hidden here with autoHideSkillDescr and shown again in the
+                // skill branch.
                 this.valueSkillDescr.SetActiveEx(!this.autoHideSkillDescr);
 
                 this.valueSkill.SetTextEx(Locale.L("mainmenu.cardview.emptyskill"));
@@ -170,11 +186,12 @@ public class GUICardStatus : MonoBehaviour
             }
             else
             {
-                // With no leader skill the name keeps the empty placeholder set above, and the old
-                // description text stays unless hidden.
+                // With no leader skill the name keeps the empty placeholder set above, and the
+                // description gets the same placeholder unless hidden.
                 this.labelLeaderSkill.SetActiveEx(!this.autoHideLeaderSkill);
                 this.valueLeaderSkill.SetActiveEx(!this.autoHideLeaderSkill);
                 this.valueLeaderSkillDescr.SetActiveEx(!this.autoHideLeaderSkillDescr);
+                this.valueLeaderSkillDescr.SetTextEx(Locale.L("mainmenu.cardview.empty"));
             }
         }
     }
@@ -191,6 +208,7 @@ public class GUICardStatus : MonoBehaviour
         this.labelAtk.SetActiveEx(false);
         this.labelRcv.SetActiveEx(false);
         this.labelCost.SetActiveEx(false);
+        this.labelFightPower.SetActiveEx(false);
 
         this.valueLv.SetActiveEx(false);
         this.valueName.SetActiveEx(false);
@@ -204,6 +222,7 @@ public class GUICardStatus : MonoBehaviour
         this.valueAtk.SetActiveEx(false);
         this.valueRcv.SetActiveEx(false);
         this.valueCost.SetActiveEx(false);
+        this.valueFightPower.SetActiveEx(false);
 
         this.iconAtk.SetActiveEx(false);
         this.iconCardSkill.SetActiveEx(false);
