@@ -679,6 +679,12 @@ public class GUICardView : MonoBehaviour, IUIElem, IUITitle
     void RefreshCardRelatedEvolvedGroup(DataCard card)
     {
         var suite = Bean<CardMan>.Instance.GetCardSuite(card.id);
+        if (suite == null)
+        {
+            foreach (var icon in evolveIcons) icon.SetActiveEx(false);
+            foreach (var arrow in evolveArrows) arrow.SetActiveEx(false);
+            return;
+        }
         var count = suite.cards.Length;
         // Zero-based slot where the suite's first card sits. With base_star 3 the chain starts in
         // evolveIcons[2].
