@@ -115,7 +115,8 @@ public class GUICell : MonoBehaviour
                 {
                     // The deferred call may run after Detach has taken the effect, so it checks
                     // whether it still holds it.
-                    if (attachGfx != null)
+                    GameObject held;
+                    if (attachGfx != null && gfx.TryGetValue(pool.name, out held) && held == attachGfx)
                     {
                         pool.Dealloc(attachGfx);
                         gfx.Remove(pool.name);
