@@ -267,8 +267,7 @@ public class GUIFight : MonoBehaviour
         uiSettingsPanel.OnShow += Pause;
         uiSettingsPanel.OnHide += Continue;
 
-        // Removed again in Release. The button and settings-panel handlers above are not removed
-        // there.
+        // Removed again in Release, together with the button and settings-panel handlers above.
         Bean<UISceneMan>.Instance.OnBeforeSceneRelease += OnBeforeSceneRelease;
     }
 
@@ -281,6 +280,10 @@ public class GUIFight : MonoBehaviour
         fightOpMan.Clear();
         uiCardList.Clear();
         isInited = false;
+
+        uiFightPanel.OnPauseButtonClick -= ToggleSettingsPanel;
+        uiSettingsPanel.OnShow -= Pause;
+        uiSettingsPanel.OnHide -= Continue;
 
         Bean<UISceneMan>.Instance.OnBeforeSceneRelease -= OnBeforeSceneRelease;
     }
