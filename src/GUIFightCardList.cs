@@ -122,7 +122,7 @@ public class GUIFightCardList : MonoBehaviour
 	{
 		for (int i = 0; i < cardList.Count; ++i)
 		{
-			DataFightCard card = cards[i];
+			DataFightCard card = i < cards.Count ? cards[i] : null;
 			if (cardList[i] != null && card != null)
 			{
 				cardList[i].SetData(card);
