@@ -62,7 +62,7 @@ public class GUIFightFaceToFace : MonoBehaviour
 	public void StartConversation (int id)
 	{
 		ShowConversation(id);
-		PauseAnimation();
+		if (id > 0) PauseAnimation();
 	}
 
 	public void Finish()
@@ -82,9 +82,8 @@ public class GUIFightFaceToFace : MonoBehaviour
 		var offsets = new List<Vector3>();
 		for (int i = 0; i < monsterCount; ++i) {
 			var m = GetMonster(i);
-			// Offsets are added only for monsters that exist, so a missing monster shifts later
-			// offsets[i] and a later lookup can index past the end.
-			if (m != null) offsets.Add(m.localPosition);
+			// One offset per index, so offsets[i] always matches monster i; a missing monster gets zero.
+			offsets.Add(m != null ? m.localPosition : Vector3.zero);
 		}
 
 		// Runs until Finish sets finished; Play clears the flag just before this starts.
@@ -205,17 +204,17 @@ public class GUIFightFaceToFace : MonoBehaviour
 		// LoadAndUnload frees only models no longer used.
 		Bean<ResourceMan>.Instance.MarkDelloc(ResourceMan.Reason.TeamModel);
 		for (int i = 0; i < Math.Min(cardList.Count, players.Length); ++i) {
+			string modelPath = null;
 			if (cardList[i] != null) {
-				var modelPath = BundlePath.GetByName(cardList[i].Conf.model);
+				modelPath = BundlePath.GetByName(cardList[i].Conf.model);
 				Bean<ResourceMan>.Instance.MarkAllocMainAndDependent(modelPath, ResourceMan.Reason.TeamModel);
-				modelList.Add(modelPath);
 			}
+			modelList.Add(modelPath);
 		}
 		Bean<ResourceMan>.Instance.LoadAndUnload();
 
 		playerModelList = new List<GameObject>();
-		// Index i counts only the non-null cards, so with a null card the models shift onto
-		// earlier player slots.
+		// Index i matches the card index; a null card leaves its player slot empty.
 		for (int i = 0; i < modelList.Count; ++i) {
 			var path = modelList[i];
 			if (path == null || !Bean<BundleLoader>.Instance.IsLoaded(path)) continue;
@@ -281,8 +280,7 @@ public class GUIFightFaceToFace : MonoBehaviour
 
 	void ShowConversation (int id)
 	{
-		// Ids of zero or less show no dialogue, yet StartConversation still pauses, so nothing
-		// resumes the timeline.
+		// Ids of zero or less show no dialogue, and StartConversation does not pause for them.
 		if (id > 0)
 		{
             Co.Start(ShowCoversationImpl(id), null);
