@@ -263,7 +263,11 @@ public class GUIFightResultTeamCards : MonoBehaviour
             }
             // Carries overflow experience into levels first, so the start of the bar matches a
             // valid level.
-            DataCard before = RecalculateExp(cardTracker.GetCardBefore(card.serial));
+            DataCard before = cardTracker.GetCardBefore(card.serial);
+            if (before != null)
+            {
+                before = RecalculateExp(before);
+            }
             DataCard after = cardTracker.GetCardAfter(card.serial);
             if (before != null && after != null)
             {
