@@ -112,7 +112,7 @@ public class GUIFightResultItems : MonoBehaviour {
         break;
       }
       // Cards start as a rareness back icon and are revealed later in the same slot order.
-      uiCards[i].SetIcon(IconUtils.ToDisplayIconEx(iconAtlas + "/" + RarenessIconName(card)));
+      uiCards[i].SetIcon(IconUtils.ToDisplayIconEx(iconAtlas.name + "/" + RarenessIconName(card)));
       i++;
     }
 
