@@ -230,6 +230,7 @@ public class GUILottery : MonoBehaviour, IUIEscapeReceivor, IUIElem
         
         rolling = false;
         needRollAgain = false;
+        freeRoll = false;
 
         uiCardList.Init();
         uiCardList.Reset();
@@ -451,11 +452,12 @@ public class GUILottery : MonoBehaviour, IUIEscapeReceivor, IUIElem
                 
         yield return wait.Wait();
 
-        // When no result arrives, the routine ends with `rolling` still true and the bottom area
-        // still as it was. Only a later role or item change event, or calling `Show` again, resets
-        // `rolling`.
+        // When no result arrives, the routine ends with `rolling` reset and the bottom area
+        // shown again, since a repeat draw starts with it hidden.
         if (resultCommitLottery == null)
         {
+            SetBottomRollButtonShow(true);
+            SetBottomRollingAndRefreshBtnEnabled(false);
             yield break;
         }
 
@@ -735,10 +737,13 @@ public class GUILottery : MonoBehaviour, IUIEscapeReceivor, IUIElem
 
                 txtFreeRollOnceTime.SetTextEx(Locale.L("mainmenu.lottery.cashfreelotterytime.free"));
                 txtRollOnceCost.SetTextEx(Locale.L("mainmenu.lottery.cashlottery.free", LeftFreeLotteryCount.ToString()));
-                // Also overwrites the repeat cost with the free text, so this must run after the
-                // cash cost is set in `RefreshUpBtnCostLabel`.
-                txtRollAgainCost.SetTextEx(Locale.L("mainmenu.lottery.cashlottery.free", LeftFreeLotteryCount.ToString()));
-                iconRollAgainCost.SetSpriteNameEx(Config.systemicons[SystemIconType.ICON_CASH].GetSprite());
+                // For a single draw, also overwrites the repeat cost with the free text, so this
+                // must run after the cash cost is set in `RefreshUpBtnCostLabel`.
+                if (!lastRollIsTen)
+                {
+                    txtRollAgainCost.SetTextEx(Locale.L("mainmenu.lottery.cashlottery.free", LeftFreeLotteryCount.ToString()));
+                    iconRollAgainCost.SetSpriteNameEx(Config.systemicons[SystemIconType.ICON_CASH].GetSprite());
+                }
             }
             else
             {
