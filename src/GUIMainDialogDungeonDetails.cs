@@ -630,7 +630,8 @@ public class GUIMainDialogDungeonDetails : MonoBehaviour, IUIEscapeReceivor, IUI
 
             // The limit is refreshed before the result dialog, so the panel already shows the new
             // count when the dialog closes.
-            RefreshDungeonEnterLimit();
+            if (cmd != null)
+                RefreshDungeonEnterLimit();
             yield return Bean<SceneMainMenu>.Instance.ShowDialogWipeOutResult(dataDungeon).Wait();
 
             //结算. 
