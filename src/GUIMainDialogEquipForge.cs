@@ -667,11 +667,11 @@ public class GUIMainDialogEquipForge : MonoBehaviour, IUIEscapeReceivor, IUIElem
             {
                 if (itemUsedCount > 0)
                 {
-                    this.itemsUsedForEquipForge[material.material_id] = itemUsedCount + countOfItemWillHave;
+                    this.itemsUsedForEquipForge[material.material_id] = itemUsedCount + material.count * count;
                 }
                 else
                 {
-                    this.itemsUsedForEquipForge[material.material_id] = countOfItemWillHave;
+                    this.itemsUsedForEquipForge[material.material_id] = material.count * count;
                 }
             }
         }
@@ -731,11 +731,11 @@ public class GUIMainDialogEquipForge : MonoBehaviour, IUIEscapeReceivor, IUIElem
             {
                 if (itemUsedCount > 0)
                 {
-                    this.itemsUsedForEquipForge[material.material_id] = itemUsedCount + countOfItemWillHave;
+                    this.itemsUsedForEquipForge[material.material_id] = itemUsedCount + material.count * count;
                 }
                 else
                 {
-                    this.itemsUsedForEquipForge[material.material_id] = countOfItemWillHave;
+                    this.itemsUsedForEquipForge[material.material_id] = material.count * count;
                 }
             }
         }
