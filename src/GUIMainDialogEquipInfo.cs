@@ -631,6 +631,11 @@ public class GUIMainDialogEquipInfo : MonoBehaviour, Dravonix.Unity.IUIEscapeRec
    
    private void OnSellConfirm()
    {
+     if (IconShowGoing)
+     {
+       return;
+     }
+     IconShowGoing = true;
      Co.Start(SubmitSellItem());
    }
    
