@@ -426,7 +426,7 @@ public class GUIMainDialogItem : MonoBehaviour, IUIEscapeReceivor, IUIElem
 						break;
 				}
 			}
-			else if (confSpecialItem != null && confSpecialItem.special_item_key != ConfSpecialItem.Type.SPECIAL_ITEM_SPIRIT)
+			else if (confSpecialItem == null || confSpecialItem.special_item_key != ConfSpecialItem.Type.SPECIAL_ITEM_SPIRIT)
 			{
 				count = useAll ? Item.count : 1;
 			}
