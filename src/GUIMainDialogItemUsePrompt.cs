@@ -39,6 +39,7 @@ public class GUIMainDialogItemUsePrompt : MonoBehaviour, IUIEscapeReceivor, IUIE
 
 		public void OnSubmit(Action onFinish)
 		{
+			this.IconShowGoing = true;
 			Dravonix.Unity.Co.Start(SubmitUseItem(onFinish));
 		}
 
@@ -440,6 +441,10 @@ public class GUIMainDialogItemUsePrompt : MonoBehaviour, IUIEscapeReceivor, IUIE
 
 	public void OnUse()
 	{
+		if (cmd.IconShowGoing)
+		{
+			return;
+		}
 		cmd.OnSubmit(this.OnCancelClick);
 	}
 
