@@ -337,11 +337,12 @@ public class GUIMainDialogVipItem : UIListItem {
 		detailsVipLabel.SetTextEx(VipItem.level.ToString());
 		// VIP Details
 		for (int i = 0; i < detailsLabels.Length; ++i) {
-			// Only slots past the end are hidden, and none are shown again, so a reused row that
-			// once had fewer rights keeps those labels hidden.
+			// Slots past the end are hidden and the rest are shown, so a reused row that once had
+			// fewer rights shows those labels again.
 			if (i >= VipItem.vipRights.Count) {
 				detailsLabels[i].SetActiveEx(false);
 			} else {
+				detailsLabels[i].SetActiveEx(true);
 				detailsLabels[i].SetTextEx(Locale.L(VipItem.vipRights[i]));
 			}
 		}
@@ -357,6 +358,9 @@ public class GUIMainDialogVipItem : UIListItem {
 				rewardsCountLabels[i].SetActiveEx(false);
 			} else {
 				BonusIcon bi = new BonusIcon(VipItem.vipBonuses[i]);
+				uiIcons[i].SetActiveEx(true);
+				rewardsNameLabels[i].SetActiveEx(true);
+				rewardsCountLabels[i].SetActiveEx(true);
 				uiIcons[i].SetIcon(bi);
 				rewardsNameLabels[i].SetTextEx(bi.BottomInfo);
 				rewardsCountLabels[i].SetTextEx(bi.CenterInfo);
