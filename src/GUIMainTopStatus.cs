@@ -110,6 +110,7 @@ public class GUIMainTopStatus : MonoBehaviour {
     private DataCard oldLeader;
     private int oldSpNextRecoverSeconds;
     private GameObject awardEffect;
+    private bool? wantShow;
 
     public void Start() {
         // Once started is set, calling Start again is a no-op. This stops handlers from being
@@ -138,7 +139,8 @@ public class GUIMainTopStatus : MonoBehaviour {
 
         // Nothing happens when the bar is already in the requested state, so repeated calls start
         // no extra animations and cause no forced refresh.
-        if (mGo.activeSelf != show) {
+        if ((wantShow ?? mGo.activeSelf) != show) {
+            wantShow = show;
             if (immediate) {
                 gameObject.SetActive(show);
             } else {
@@ -168,7 +170,7 @@ public class GUIMainTopStatus : MonoBehaviour {
             yield return AnimationController.Move.MoveOffsetReverse(gameObject, new Vector3(0, 220, 0), 0.3f);
         } else {
             yield return AnimationController.Move.MoveOffset(gameObject, new Vector3(0, 220, 0), 0.3f);
-            gameObject.SetActive(false);
+            if (wantShow == false) gameObject.SetActive(false);
         }
     }
 
