@@ -221,8 +221,16 @@ public class GUIMarket : MonoBehaviour, IUIEscapeReceivor, IUIElem, IUITitle
 			cashCost = Config.shopconst.refresh_market_cash[Config.shopconst.refresh_market_cash.Length-1];
 		}
 
+		if(normalRefresh)
+		{
+			activityMan.ActivtyAwardGoing = true;
+		}
 		WaitResult<bool> result = Bean<SceneMainMenu>.Instance.ShowPrompt(Locale.L("mainmenu.market.refresh.confirm", new string[]{cashCost.ToString()}));
 		yield return result.Wait();
+		if(normalRefresh)
+		{
+			activityMan.ActivtyAwardGoing = false;
+		}
 		if(result.Result)
 		{
 			if(normalRefresh)
