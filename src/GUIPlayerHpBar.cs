@@ -183,6 +183,11 @@ public class GUIPlayerHpBar : MonoBehaviour
     public void SetHp(long hp)
     {
         hpNow = hp;
+        if (isPlayHpChangeAni)
+        {
+            isPlayHpChangeAni = false;
+            hpGainEffect.SetActive(false);
+        }
         // HP is capped at max but not floored at zero.
         if (hpNow > hpMax)
         {
