@@ -122,6 +122,10 @@ public class GUIRanking : MonoBehaviour, IUIElem, IUITitle
 
 	void OnTopListDataChanged()
 	{
+		if(cmd == null || data == null)
+		{
+			return;
+		}
 		RefreshContent();
 	}
 
