@@ -213,6 +213,8 @@ public class GUITeamMonsterView : MonoBehaviour {
 
 			if (prefab == null) {
 				Dravonix.LogMan.Error("Cannot load effect {0}", dischargeEffect);
+				GameObject.Destroy (loadedModels [index]);
+				loadedModels [index] = null;
 				return;
 			}
 
@@ -246,17 +248,16 @@ public class GUITeamMonsterView : MonoBehaviour {
 
 			if (prefab == null) {
 				Dravonix.LogMan.Error("Cannot load effect {0}", bornEffect);
-				// If the spawn effect is not loaded, the model is not attached at all and is left
-				// unparented.
-				return;
+				// If the spawn effect is not loaded, the model is still attached, without the
+				// effect.
+			} else {
+				bornEffectPool = new Dravonix.UI.GameObjectPool(prefab);
 			}
-
-			bornEffectPool = new Dravonix.UI.GameObjectPool(prefab);
 		}
 		
 		pos.gameObject.AddChild (obj);
 
-		if (!noeffect) {
+		if (!noeffect && bornEffectPool != null) {
 			var effect = bornEffectPool.Alloc ().DeferredDelloc (bornEffectPool, BORN_EFFECT_LIFETIME);
 			pos.gameObject.AddChild (effect);
 		}
