@@ -108,8 +108,8 @@ public class GUITextList : MonoBehaviour, IUIElem, IUIBackButton, IUIDynamicElem
 			
 			// Both listeners rebuild the whole list; Hide removes them, so each Show must be
 			// paired with a Hide or the command keeps calling into this screen.
-			cmd.AddDatasetChangedListener(DataUpdate);
-			cmd.AddDataItemChangedListener(DataUpdate);
+			cmd.AddDatasetChangedListener(OnDataChanged);
+			cmd.AddDataItemChangedListener(OnDataChanged);
 		} else {
 			LogMan.Error("GUICardList cannot handle command " + command);
 			Bean<SceneMainMenu>.Instance.NavigatorReturn(null);
@@ -129,8 +129,8 @@ public class GUITextList : MonoBehaviour, IUIElem, IUIBackButton, IUIDynamicElem
 		Bean<VipMan>.Instance.OnVipDataChange -= OnVipDataChanged;
 
 		if (cmd != null) {
-			cmd.RemoveDatasetChangedListener(DataUpdate);
-			cmd.RemoveDataItemChangedListener(DataUpdate);
+			cmd.RemoveDatasetChangedListener(OnDataChanged);
+			cmd.RemoveDataItemChangedListener(OnDataChanged);
 			cmd = null;
 		}
 		SetActive(false);
@@ -219,10 +219,10 @@ public class GUITextList : MonoBehaviour, IUIElem, IUIBackButton, IUIDynamicElem
 
 	private void OnVipDataChanged()
 	{
-		ShowVipContent();
-		// The header refreshes on any VIP change, but the rows are rebuilt only for the shop list.
+		// The header and the rows are refreshed on a VIP change only for the shop list.
 		if(cmd != null && cmd.ListUI == CmdTextListSelection.ListUIType.ShopCash)
 		{
+			ShowVipContent();
 			DataUpdate();
 		}
 	}
@@ -317,6 +317,12 @@ public class GUITextList : MonoBehaviour, IUIElem, IUIBackButton, IUIDynamicElem
 		mList.Scroll = cmd.ScrollPos;
 		mList.NoDataTipText = cmd.NoDataTipText();
 		title = cmd.Title;
+	}
+
+	private void OnDataChanged()
+	{
+		cmd.ScrollPos = mList.Scroll;
+		DataUpdate();
 	}
 
 	/// <summary>
