@@ -60,6 +60,18 @@ public class GUIVipLotteryCardScene : MonoBehaviour
         }
     }
 
+    private void DestroyObjects(List<GameObject> objects)
+    {
+        if (objects == null) {
+            return;
+        }
+        for (int i = 0; i < objects.Count; ++i) {
+            if (objects[i] != null) {
+                Destroy(objects[i]);
+            }
+        }
+    }
+
     public IEnumerator LoadLotteryCardScene(ConfActivityLotteryWeight confActivity)
     {
         this.confActivity = confActivity;
@@ -73,6 +85,8 @@ public class GUIVipLotteryCardScene : MonoBehaviour
     /// </summary>
     public void ShowLotteryCardScene()
     {
+        DestroyObjects(cardObjects);
+        DestroyObjects(effects);
         cardObjects = new List<GameObject>(3);
         cardSources = new List<string>();
         effects = new List<GameObject>();
