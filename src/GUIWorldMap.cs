@@ -110,12 +110,15 @@ public class GUIWorldMap : MonoBehaviour, IUIElem, IUIDynamicElem, IUIBackButton
     {
         IsInMapAnimation = true;
 
-        // Both regions must be mapped; otherwise the coroutine stops early and IsInMapAnimation
-        // stays true, which keeps blocking clicks and page drags.
+        // Both regions must be mapped; otherwise the coroutine stops early and clears
+        // IsInMapAnimation so clicks and page drags work again.
         var oldRegion = idToRegions.ContainsKey(prev.regionid) ? idToRegions[prev.regionid] : null;
         var newRegion = idToRegions.ContainsKey(income.regionid) ? idToRegions[income.regionid] : null;
         if (oldRegion == null || newRegion == null)
+        {
+            IsInMapAnimation = false;
             yield break;
+        }
 
         // The avatar starts on the previous region so the move toward the new one can be seen.
         AvatarSetTo(prev);
