@@ -97,39 +97,54 @@ namespace LANRAREL.IO
 
     protected internal bool SetISecurity(Session session, Security.Type type, Octets key)
     {
-      if(!set.Contains(session))
-        return false;
+      lock(ilock)
+      {
+        if(!set.Contains(session))
+          return false;
+      }
       session.SetISecurity(type,key);
       return true;
     }
 
     protected internal bool SetOSecurity(Session session, Security.Type type, Octets key)
     {
-      if(!set.Contains(session))
-        return false;
+      lock(ilock)
+      {
+        if(!set.Contains(session))
+          return false;
+      }
       session.SetOSecurity(type,key);
       return true;
     }
 
     public bool Send(Session session, Protocol protocol)
     {
-      if(!set.Contains(session))
-        return false;
+      lock(ilock)
+      {
+        if(!set.Contains(session))
+          return false;
+      }
       return session.Send(protocol);
     }
 
     public bool Close(Session session)
     {
-      if(!set.Contains(session))
-         return false;
+      lock(ilock)
+      {
+        if(!set.Contains(session))
+           return false;
+      }
       session.Close(CloseCode.CLOSE_ACTIVE);
       return true;
     }
 
     public bool ChangeState(Session session, string name)
     {
-      if(!set.Contains(session))
-         return false;
+      lock(ilock)
+      {
+        if(!set.Contains(session))
+           return false;
+      }
       session.ChangeState(name);
       return true;
     }
