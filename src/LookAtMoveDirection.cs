@@ -6,8 +6,8 @@ public class LookAtMoveDirection : MonoBehaviour {
 
     void LateUpdate()
     {
-        // There is no check that it moved, so a still object looks along a zero vector each frame.
-        if (lastPos != Vector3.zero)
+        // Only turns when it moved, so a still object keeps its last facing.
+        if (lastPos != Vector3.zero && transform.position != lastPos)
         {
             transform.rotation = Quaternion.LookRotation(transform.position - lastPos);
         }
