@@ -39,7 +39,7 @@ public class MusicPlayer: MonoBehaviour
 		audioSource = audio;
 	}
 
-	void OnDestory()
+	void OnDestroy()
 	{
 		StopMusic();
 
@@ -48,7 +48,10 @@ public class MusicPlayer: MonoBehaviour
 			UnregisterEvents();
 		}
 
-		instance = null;
+		if (instance == this)
+		{
+			instance = null;
+		}
 	}
 
 	/// <summary>
