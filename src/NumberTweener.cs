@@ -39,12 +39,13 @@ public class NumberTweener : MonoBehaviour
         }
 
         float passed = Time.time - startTime;
-        // The value is cast to int, so numbers above the int range wrap and can never equal
-        // numberEnd, which would leave the tweener running.
-        int num = (int)Mathf.Lerp(numberStart, numberEnd, passed / timeToShow);
+        // The value is computed as a long, and is set to numberEnd exactly once timeToShow
+        // has passed.
+        float t = passed / timeToShow;
+        long num = t >= 1 ? numberEnd : numberStart + (long)((numberEnd - numberStart) * (double)Mathf.Clamp01(t));
         label.text = num.ToString();
 
-        // Mathf.Lerp clamps, so num reaches numberEnd once timeToShow has passed, and the
+        // num reaches numberEnd once timeToShow has passed, and the
         // component then removes itself.
         if (num == numberEnd)
         {
