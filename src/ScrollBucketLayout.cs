@@ -24,7 +24,7 @@ public class ScrollBucketLayout : ScrollLayout
             int slice = 2 * itemExtents + itemMargin;
             // Items per window, used as the extra margin. Window half 300, item half 40, margin
             // 20: 600 / 100 = 6.
-            int cli = WinExtents * 2 / slice; // item count per clip
+            int cli = slice > 0 ? WinExtents * 2 / slice : 0; // item count per clip
             if (localBegin < lastBegin && localEnd > lastEnd)
             {
                 begin = localBegin - cli;
