@@ -70,7 +70,7 @@ public class ScrollSeparatorLayout : ScrollLayout
         // or past the separator.
         if (SeparatorLocation > -1 && ret >= SeparatorLocation)
         {
-            ret = ((pos - winCenter + 2 * separatorExtents + itemCenter) / direction + winExtents - FixedPadding0) /
+            ret = ((pos - winCenter + itemCenter) / direction + winExtents - FixedPadding0 - 2 * separatorExtents) /
             (2 * itemExtents + itemMargin);
         }
         return ret;
