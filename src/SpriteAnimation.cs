@@ -240,6 +240,10 @@ public class SpriteAnimation : MonoBehaviour
 
     public void PlayAnimation(int aniIndex, bool freezeAtLastFrame, Action callback = null)
     {
+        if (freezed)
+        {
+            curAniIndex = -1;
+        }
         freezed = false;
         this.aniIndex = aniIndex;
         this.freezeAtLastFrame = freezeAtLastFrame;
@@ -254,7 +258,7 @@ public class SpriteAnimation : MonoBehaviour
         curSprite = GetComponent<UISprite>();
         // The base position is captured once in Start; each clip's offset is applied from it, so
         // offsets do not add up from one clip to the next.
-        curPos = transform.position;
+        curPos = transform.localPosition;
 
         InitAnimationTable(aniIndex);
     }
