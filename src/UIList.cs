@@ -479,9 +479,9 @@ public class UIList : IgnoreTimeScale
 		if (dragging) {
 			// Scroll speed in pixels per second since the last frame, later used as the release
 			// velocity.
-			dampSpeed = (dragScroll - lastScrollPos) / (Time.time - lastTouchUpdateTime);
+			dampSpeed = (dragScroll - lastScrollPos) / (Time.realtimeSinceStartup - lastTouchUpdateTime);
 			lastScrollPos = dragScroll;
-			lastTouchUpdateTime = Time.time;
+			lastTouchUpdateTime = Time.realtimeSinceStartup;
 		}
 	}
 
