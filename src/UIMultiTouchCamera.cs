@@ -81,6 +81,8 @@ public class UIMultiTouchCamera : IgnoreTimeScale
 			// we should ignore the event listener that far away. Maybe we should cut off along the far plane.
 			if (Physics.Raycast(ray, out hit, 10000f, eventLayers)){
 				eventTarget = hit.collider.gameObject;
+			} else {
+				eventTarget = null;
 			}
 		}
 	}
