@@ -147,7 +147,7 @@ public class UIRootFillWidth : MonoBehaviour
         var x = (float)vector2.x / curScreenWidth * viewport.screenLogicalWidth;
         var y = (float)vector2.y / curScreenHeight * viewport.screenLogicalHeight;
         
-        x -= (viewport.viewLogicalWidth - viewport.screenLogicalWidth) / 2;
+        x += (viewport.viewLogicalWidth - viewport.screenLogicalWidth) / 2;
         y += (viewport.viewLogicalHeight - viewport.screenLogicalHeight) / 2;
 
         return new Vector2(x, y);
