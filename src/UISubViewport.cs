@@ -107,12 +107,14 @@ public class UISubViewport : MonoBehaviour
 		else
 		{
 			y = container.yMin;
+			overflowY = (container.yMin - sub.yMin)*0.5f;
 		}
 
 		float top;
 		if (container.yMax < sub.yMax)
 		{
 			top = container.yMax;
+			overflowY = (container.yMax - sub.yMax)*0.5f;
 		}
 		else
 		{
