@@ -26,12 +26,13 @@ public class UITiledTexture : MonoBehaviour
             enabled = false;
         }
 
-        mCam = NGUITools.FindCameraForLayer(gameObject.layer) ?? GetComponent<Camera>() ?? Camera.main;
+        mCam = NGUITools.FindCameraForLayer(gameObject.layer) ?? GetComponent<Camera>();
+        if (mCam == null) mCam = Camera.main;
     }
 
     protected void Update()
     {
-        float width = mCam.pixelWidth * mCam.rect.width;
+        float width = mCam.pixelWidth;
         // Height follows the object's aspect ratio from its local scale.
         float height = width * transform.localScale.y / transform.localScale.x;
         uiTex.uvRect = new Rect(0, 0, width / texWidth, height / texHeight);
