@@ -29,7 +29,7 @@ public class UIZoomViewport : MonoBehaviour
     {
         try
         {
-            while (co.MoveNext())
+            while ((b == null || !b.isBroken) && co.MoveNext())
             {
                 if (b != null && b.isBroken) 
                     break;
@@ -436,6 +436,7 @@ public class UIZoomViewport : MonoBehaviour
             zoom = Mathf.Lerp(startZoom, targetZoom, (Time.time - time) / ZoomTime);
             yield return null;
         }
+        zoom = targetZoom;
     }
 
     /// <summary>
