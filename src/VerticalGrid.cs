@@ -185,8 +185,8 @@ public class VerticalGrid : IUIListBase
         {
             Delloc(i);
         }
-        // Only indices that were not already live are allocated and positioned. Items that stay
-        // live keep their placement.
+        // Only indices that were not already live are allocated. Items that stay live are
+        // positioned again below, so they follow the current layout.
         for (int i = rawBegin; i < rawEnd && i < lastBegin; ++i)
         {
             // alloc new gameobject instance
@@ -201,6 +201,13 @@ public class VerticalGrid : IUIListBase
             int col = i % cols;
             int row = i / cols;
             aliveItems[i].transform.localPosition = new Vector3(hlayout.ItemPos(col), vlayout.ItemPos(row), 0);
+        }
+        for (int i = Math.Max(rawBegin, lastBegin); i < Math.Min(rawEnd, lastEnd); ++i)
+        {
+            if (aliveItems[i] != null)
+            {
+                aliveItems[i].transform.localPosition = new Vector3(hlayout.ItemPos(i % cols), vlayout.ItemPos(i / cols), 0);
+            }
         }
         lastBegin = rawBegin;
         lastEnd = rawEnd;

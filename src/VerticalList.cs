@@ -163,8 +163,7 @@ public class VerticalList : IUIListBase
         {
             Alloc(i);
         }
-        // Every visible item is repositioned each frame, unlike the grid, which positions items
-        // only when they are allocated.
+        // Every visible item is repositioned each frame, as in the grid.
         for (int i = begin; i < end; ++i)
         {
             aliveItems[i].transform.localPosition = new Vector3(0, layout.ItemPos(i), 0);
