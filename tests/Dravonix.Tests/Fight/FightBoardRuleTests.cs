@@ -133,6 +133,33 @@ namespace Dravonix.Tests
         }
 
         [Fact]
+        public void FightOpensOnTheDungeonBoardBeforeItsResetBoards()
+        {
+            FightTestKit.Init();
+            ConfBoard board1 = Config.Get<ConfBoard>(1);
+            if (Config.Get<ConfBoard>(2, false) == null)
+            {
+                // Board 1 with five rows, only for the reset list below.
+                Config.boards.Add(2, new ConfBoard(5, 7) { id = 2, init_type_weight = board1.init_type_weight, init_state_weight = board1.init_state_weight,
+                    drop_type_weight = board1.drop_type_weight, drop_state_weight = board1.drop_state_weight });
+            }
+            ConfDungeon dungeon = Config.Get<ConfDungeon>(1);
+            int[] resetIds = dungeon.reset_board_ids;
+            dungeon.reset_board_ids = new[] { 2 };
+            try
+            {
+                FightTestKit.Start(FightTestKit.Dungeon(new[] { 2 }));
+            }
+            finally
+            {
+                dungeon.reset_board_ids = resetIds;
+            }
+
+            Assert.Equal(board1.row_count, FightTestKit.Fight.board.RowCount);
+            Server.Exit();
+        }
+
+        [Fact]
         public void MatchedBombExplodesItsNeighbours()
         {
             FightTestKit.Init();
