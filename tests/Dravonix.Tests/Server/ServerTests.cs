@@ -29,6 +29,26 @@ namespace Dravonix.Tests
         }
 
         [Fact]
+        public void CommitWhileAConnectIsStillInProgressIsRejectedAtOnce()
+        {
+            ServerKit.OnFreshThread(() =>
+            {
+                using (ServerKit kit = new ServerKit())
+                {
+                    kit.JoinClient(false);
+                    Bean<UserMan>.Instance.CommitLoginAndSyncRole(0, 0);
+                    // The disconnect drops that commit; the link is still connecting until the next update.
+                    Bean<NetworkMan>.Instance.Disconnect();
+
+                    WaitResult<CommitResult> login = Bean<UserMan>.Instance.CommitLoginAndSyncRole(0, 0);
+
+                    Assert.True(login.IsFinished);
+                    Assert.Equal(CommitResult.Type.Reject, login.Result.type);
+                }
+            });
+        }
+
+        [Fact]
         public void RoleCreatedOnTheServerIsSeenByTheNextLoginAfterAReconnect()
         {
             ServerKit.OnFreshThread(() =>
