@@ -70,6 +70,24 @@ namespace Dravonix.Tests
         }
 
         [Fact]
+        public void DropDrawSkipsTypesWithNoWeight()
+        {
+            FightTestKit.Init();
+            ConfBoard conf = new ConfBoard();
+            conf.drop_type_weight[CellType.CELL_TYPE_GREEN] = 1;
+            FightRandomMan random = new FightRandomMan();
+            random.Start(7);
+
+            BoardDropProbability.Instance.Begin(conf, new PlayerPropertyChangeMap());
+            DataCell cell = BoardDropProbability.Instance.Rand(random);
+            BoardDropProbability.Instance.End();
+
+            // Red comes first but has no weight; no state has weight, so the first (normal) stays.
+            Assert.Equal(CellType.CELL_TYPE_GREEN, cell.type);
+            Assert.Equal(CellState.CELL_STATE_NORMAL, cell.state);
+        }
+
+        [Fact]
         public void DropsKeepEachSourceWithItsOwnTarget()
         {
             StepDropAndGenerateCells step = StepDropAndGenerateCells.Create(new List<CellDropGroup> {
