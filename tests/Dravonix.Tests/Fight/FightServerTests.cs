@@ -79,6 +79,22 @@ namespace Dravonix.Tests
         }
 
         [Fact]
+        public void MapAffectedAttackPercentageHurtsAMonster()
+        {
+            FightTestKit.Init();
+            FightTestKit.Start(FightTestKit.Dungeon(new[] { 1 }));
+            DataLocalFight fight = FightTestKit.Fight;
+            DataAttackMonsterParameter parameter = new DataAttackMonsterParameter {
+                atk = 300, damage_type = SkillDamageType.SKILL_DAMAGE_TYPE_ATK_PERCENTAGE_WITHCHANGE_MAP,
+            };
+
+            long damage = SkillUtil.CalcAttackToMonster(fight.board, fight.state.battle.GetMonster(0), parameter, 250);
+
+            Assert.Equal(750, damage);
+            Server.Exit();
+        }
+
+        [Fact]
         public void MonsterTurnHurtsPlayer()
         {
             FightTestKit.Init();
