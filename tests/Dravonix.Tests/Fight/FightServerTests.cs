@@ -95,6 +95,21 @@ namespace Dravonix.Tests
         }
 
         [Fact]
+        public void AttackBuffOnEveryAttackColourScalesEachColour()
+        {
+            PlayerPropertyChangeMap map = new PlayerPropertyChangeMap();
+            ConfBuffEffectChangeProperty buff = new ConfBuffEffectChangeProperty {
+                cell_type = (int)CellType.CELL_TYPE_ANY_ATTACK, percentage = 150,
+                change_type = PropertyChangeType.PROPERTY_CHANGE_ATK_PERCENTAGE,
+            };
+
+            buff.ChangePlayerProperty(map);
+
+            Assert.Equal(150, map.attack.GetAtk(CellType.CELL_TYPE_RED));
+            Assert.Equal(150, map.attack.GetAtk(CellType.CELL_TYPE_MACTH_ANY_ATTACK));
+        }
+
+        [Fact]
         public void MonsterTurnHurtsPlayer()
         {
             FightTestKit.Init();
