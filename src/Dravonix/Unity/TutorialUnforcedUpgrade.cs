@@ -21,8 +21,8 @@ namespace Dravonix.Unity
 
             GUICardViewAndCultivate cardView = ui.uiContent.GetGUICardViewAndCultivate();
             CommandCardViewAndCultivate cmd = cardView.Command as CommandCardViewAndCultivate;
-            // cmd.card is read without a null check, unlike in Play.
-            return cmd != null && Bean<CardMan>.Instance.CanUpgradeCard(cmd.card.serial) == Result.Success && IsCardNeedUpgrade(cmd.card);
+            // A command without a card does not satisfy, as in Play.
+            return cmd != null && cmd.card != null && Bean<CardMan>.Instance.CanUpgradeCard(cmd.card.serial) == Result.Success && IsCardNeedUpgrade(cmd.card);
         }
 
         public override bool IsForced
