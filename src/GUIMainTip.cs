@@ -100,7 +100,8 @@ public class GUIMainTip : MonoBehaviour {
     }
 
     private void StartFollowTouch(GameObject root) {
-        var follow = root.GetComponent<UIFollowTouchPosition>() ?? root.AddComponent<UIFollowTouchPosition>();
+        var follow = root.GetComponent<UIFollowTouchPosition>();
+        if (follow == null) follow = root.AddComponent<UIFollowTouchPosition>();
         follow.enabled = true;
         follow.allowDirections = UIFollowTouchPosition.Direction.All;
         // The bounds are measured while the tip may still be fading in. The offset is half the tip
