@@ -121,7 +121,8 @@ public class GUIMainIconTip : MonoBehaviour
         UIFollowTouchPosition.Direction direction)
     {
         // Reuses the follower already on the panel, so repeated tips do not stack components.
-        var follower = root.GetComponent<UIFollowTouchPosition>() ?? root.AddComponent<UIFollowTouchPosition>();
+        var follower = root.GetComponent<UIFollowTouchPosition>();
+        if (follower == null) follower = root.AddComponent<UIFollowTouchPosition>();
         follower.enabled = true;
         follower.allowDirections = direction;
         var bound = NGUIMath.CalculateRelativeWidgetBounds(root.transform);
