@@ -49,5 +49,18 @@ namespace Dravonix.Tests
             Assert.NotNull(Bean<GameMan>.Instance.GetState<GameBootUp>());
             Assert.False(Bean<GameMan>.Instance.State.IsBootable());
         }
+
+        [Fact]
+        public void AMissingSceneBundleReportsFailure()
+        {
+            BootApp.Create();
+            var result = Result.None;
+            var file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "dravonix-no-scene", "scene_loader.unity3d");
+
+            AppCoroutineHost.Instance.Run(Bean<SceneLoader>.Instance.LoadAdditive(file, r => result = r), "LoadAdditive");
+            for (int i = 0; i < 10; i++) EngineLoop.Step();
+
+            Assert.Equal(Result.Failed, result);
+        }
     }
 }
