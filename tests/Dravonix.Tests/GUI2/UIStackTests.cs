@@ -62,6 +62,16 @@ namespace Dravonix.Tests.GUI2
         }
 
         [Fact]
+        public void PopOnAnEmptyStackSignalsItsWait()
+        {
+            var stack = new UIStack(new OnStateUIFactory(new Panel(typeof(CmdA))));
+            var wait = new WaitResult();
+
+            Assert.False(stack.PopAndReturn(null, false, wait));
+            Assert.True(wait.IsFinished);
+        }
+
+        [Fact]
         public void ACommandTypeClaimedTwiceStaysWithTheFirstPanel()
         {
             var first = new Panel(typeof(CmdA));
