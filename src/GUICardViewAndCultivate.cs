@@ -841,6 +841,11 @@ public class GUICardViewAndCultivate : MonoBehaviour, IUIEscapeReceivor, IUIElem
         // which keeps the chain in view. For example, base_star 3 puts the chain from slot 2 on,
         // and the area at x = -100.
         var cardEvolveInfo = Bean<CardMan>.Instance.GetCardSuite(card.id);
+        if (cardEvolveInfo == null) {
+            foreach (var icon in evolveIcons) icon.SetActiveEx(false);
+            foreach (var arrow in evolveArrows) arrow.SetActiveEx(false);
+            return;
+        }
         var cardGroupLength = cardEvolveInfo.cards.Length;
         var cardSelfStarOnGroup = cardEvolveInfo.base_star - 1;
 
