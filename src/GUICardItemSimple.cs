@@ -108,6 +108,8 @@ public class GUICardItemSimple : UIListItem
     public void SetIcon(UIAtlas atlas, string sprite, CellType cellType = CellType.CELL_TYPE_NULL, DisplayIconStatus status = DisplayIconStatus.Normal)
     {
         Start();
+        displayItem = null;
+        ClickItem = null;
         if (null != uiCardSprite)
         {
             uiCardSprite.atlas = atlas;
