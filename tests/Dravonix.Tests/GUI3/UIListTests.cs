@@ -60,6 +60,42 @@ namespace Dravonix.Tests.GUI3
             Assert.Equal(250f, listGo.transform.localPosition.y);
         }
 
+        // A two-column grid whose window grows from 300 to 400 high (as UIListLayout sets it):
+        // the cells already shown move to the new layout along with any new ones.
+        [Fact]
+        public void GridMovesItsShownCellsWhenTheWindowIsResized()
+        {
+            EngineLoop.Reset();
+            Debug.Quiet = true;
+            var root = new GameObject("listArea");
+            var listGo = new GameObject("cardGrid");
+            listGo.transform.parent = root.transform;
+            listGo.AddComponent<UIPanel>().clipRange = new Vector4(0, 0, 200, 300);
+            var cell = new GameObject("cell");
+            cell.transform.parent = listGo.transform;
+            var bg = new GameObject("bg");
+            bg.transform.parent = cell.transform;
+            bg.transform.localScale = new Vector3(100, 100, 1);
+            bg.AddComponent<UISprite>().pivot = UIWidget.Pivot.Center;
+            cell.AddComponent<RowProbe>();
+            var list = listGo.AddComponent<UIList>();
+            list.type = UIList.Type.VerticalGrid;
+            list.item = cell;
+            list.padding = new Margin();
+            list.Cols = 2;
+
+            list.SetData(new ListProvider(Enumerable.Range(0, 10).Select(i => (object)("card" + i)).ToList()));
+            EngineLoop.Step();
+            Assert.Equal(new float[] { 100, 0, -100, -200, -300 }, Rows(listGo, cell).Select(r => r.transform.localPosition.y).Distinct());
+
+            list.Position = new NRect(-100, 200, 200, 400);
+            EngineLoop.Step();
+
+            var shown = Rows(listGo, cell);
+            Assert.Equal(10, shown.Count);
+            Assert.Equal(new float[] { 150, 50, -50, -150, -250 }, shown.Select(r => r.transform.localPosition.y).Distinct());
+        }
+
         static List<RowProbe> Rows(GameObject list, GameObject prototype)
         {
             return list.GetComponentsInChildren<RowProbe>()
