@@ -65,23 +65,8 @@ namespace Dravonix.Tests.GUI3
         [Fact]
         public void GridMovesItsShownCellsWhenTheWindowIsResized()
         {
-            EngineLoop.Reset();
-            Debug.Quiet = true;
-            var root = new GameObject("listArea");
-            var listGo = new GameObject("cardGrid");
-            listGo.transform.parent = root.transform;
-            listGo.AddComponent<UIPanel>().clipRange = new Vector4(0, 0, 200, 300);
-            var cell = new GameObject("cell");
-            cell.transform.parent = listGo.transform;
-            var bg = new GameObject("bg");
-            bg.transform.parent = cell.transform;
-            bg.transform.localScale = new Vector3(100, 100, 1);
-            bg.AddComponent<UISprite>().pivot = UIWidget.Pivot.Center;
-            cell.AddComponent<RowProbe>();
-            var list = listGo.AddComponent<UIList>();
-            list.type = UIList.Type.VerticalGrid;
-            list.item = cell;
-            list.padding = new Margin();
+            GameObject listGo, cell;
+            var list = NewList(UIList.Type.VerticalGrid, 100, out listGo, out cell);
             list.Cols = 2;
 
             list.SetData(new ListProvider(Enumerable.Range(0, 10).Select(i => (object)("card" + i)).ToList()));
@@ -94,6 +79,49 @@ namespace Dravonix.Tests.GUI3
             var shown = Rows(listGo, cell);
             Assert.Equal(10, shown.Count);
             Assert.Equal(new float[] { 150, 50, -50, -150, -250 }, shown.Select(r => r.transform.localPosition.y).Distinct());
+        }
+
+        // While the game is paused (time scale 0) the user touches the list and lets go without
+        // moving: the list stays where it was.
+        [Fact]
+        public void ListStaysPutWhenTouchedWhileTheGameIsPaused()
+        {
+            GameObject listGo, row;
+            var list = NewList(UIList.Type.VerticalList, 200, out listGo, out row);
+            list.SetData(new ListProvider(Enumerable.Range(0, 10).Select(i => (object)("server" + i)).ToList()));
+            list.Scroll = 250;
+            for (int i = 0; i < 4; i++) EngineLoop.Step();
+
+            Time.timeScale = 0f;
+            listGo.SendMessage("OnPress", true);
+            for (int i = 0; i < 3; i++) EngineLoop.Step();
+            listGo.SendMessage("OnPress", false);
+            for (int i = 0; i < 3; i++) EngineLoop.Step();
+
+            Assert.Equal(250, list.Scroll);
+            Assert.Equal(250f, listGo.transform.localPosition.y);
+        }
+
+        static UIList NewList(UIList.Type type, float itemWidth, out GameObject listGo, out GameObject item)
+        {
+            EngineLoop.Reset();
+            Debug.Quiet = true;
+            var root = new GameObject("listArea");
+            listGo = new GameObject("list");
+            listGo.transform.parent = root.transform;
+            listGo.AddComponent<UIPanel>().clipRange = new Vector4(0, 0, 200, 300);
+            item = new GameObject("item");
+            item.transform.parent = listGo.transform;
+            var bg = new GameObject("bg");
+            bg.transform.parent = item.transform;
+            bg.transform.localScale = new Vector3(itemWidth, 100, 1);
+            bg.AddComponent<UISprite>().pivot = UIWidget.Pivot.Center;
+            item.AddComponent<RowProbe>();
+            var list = listGo.AddComponent<UIList>();
+            list.type = type;
+            list.item = item;
+            list.padding = new Margin();
+            return list;
         }
 
         static List<RowProbe> Rows(GameObject list, GameObject prototype)
