@@ -24,7 +24,7 @@ public class ScrollBuckeWithSeparatortLayout : ScrollSeparatorLayout
             int slice = 2 * itemExtents + itemMargin;
             // With window half 300, item half 40 and margin 20, slice is 100 and cli is 600 / 100
             // = 6 rows.
-            int cli = WinExtents * 2 / slice; // item count per clip
+            int cli = slice > 0 ? WinExtents * 2 / slice : 0; // item count per clip
             if (localBegin < lastBegin && localEnd > lastEnd)
             {
                 begin = localBegin - cli;
