@@ -186,6 +186,7 @@ namespace Dravonix.Tests
                     kit.Run("local time sync", Bean<TimeMan>.Instance.CommitSyncTime());
                     kit.Run("local role create", Bean<UserMan>.Instance.CommitCreateRole("Ærin", 0, ""));
                     Assert.True(Bean<GameData>.Instance.HasRole, "local role create: the client holds no role");
+                    kit.Run("local mail list", Bean<MailMan>.Instance.CommitSyncMailList());
                     RunManagerActions(kit, true);
 
                     Assert.Equal(NetworkState.NotConnected, Bean<NetworkMan>.Instance.NetState);
