@@ -50,7 +50,7 @@ namespace Dravonix.Tests
 
                 // The map init it writes publishes the same tables as the checked-in one.
                 Func<string, string[]> slots = file => File.ReadAllLines(file).Select(l => l.Trim()).Where(l => l.StartsWith("StaticTypeDictionary")).OrderBy(l => l).ToArray();
-                Assert.Equal(slots(ConfigFolder.RepoFolder("src/Dravonix/Generated/ConfigMapInit.2.cs")), slots(Path.Combine(output, "ConfigMapInit.cs")));
+                Assert.Equal(slots(ConfigFolder.RepoFolder("src/Dravonix/Generated/ConfigMapInit.TypeDictionary.cs")), slots(Path.Combine(output, "ConfigMapInit.cs")));
             }
         }
 
