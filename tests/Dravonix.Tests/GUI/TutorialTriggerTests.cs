@@ -1,7 +1,7 @@
 using Dravonix.Unity;
 using Xunit;
 
-namespace Dravonix.Tests.GUI2
+namespace Dravonix.Tests
 {
     public class TutorialTriggerTests
     {

@@ -2,7 +2,7 @@ using Dravonix.Unity;
 using UnityEngine;
 using Xunit;
 
-namespace Dravonix.Tests.GUI3
+namespace Dravonix.Tests
 {
     [Collection("Boot")]
     public class GUIServerListTests

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using Dravonix.Unity;
 using Xunit;
 
-namespace Dravonix.Tests.GUI2
+namespace Dravonix.Tests
 {
     public class UIStackTests
     {

@@ -4,7 +4,7 @@ using Dravonix.UI;
 using UnityEngine;
 using Xunit;
 
-namespace Dravonix.Tests.GUI3
+namespace Dravonix.Tests
 {
     /// <summary>
     /// Stands in for a row prefab's script: remembers what the list bound to it.
