@@ -113,8 +113,7 @@ public class UIRegionMapIconWraper
     }
 
     /// <summary>
-    /// Expects all three variants to exist; calling it before both animation icons are created
-    /// dereferences a null field.
+    /// A variant that has not been created yet is skipped, as SetActiveEx ignores null.
     /// </summary>
     void
     ShowIcon(GUIRegionMapIcon icon)

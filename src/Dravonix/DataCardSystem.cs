@@ -16,7 +16,8 @@ namespace Dravonix
         public SerializableDictionary<long, DataCard> cards = new SerializableDictionary<long, DataCard>();
 
         /// <summary>
-        /// Transfer cards are runtime-only and are left out of the saved state.
+        /// NonSerialized keeps transfer cards out of binary formatting only; the XML and generated
+        /// saves write them.
         /// </summary>
         [System.NonSerialized]
         public SerializableDictionary<long, DataCard> transferCards = new SerializableDictionary<long, DataCard>();

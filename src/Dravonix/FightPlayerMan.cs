@@ -111,9 +111,9 @@ namespace Dravonix
                             }
                         } else if ((pair.Key & CellType.CELL_TYPE_ANY_ATTACK) > 0) {
                             int ratio = pair.Value;
-                            // Result is percent times 100. Example: 3 cells, attack ratio 100 and
-                            // combo ratio 120 give 3 × 100 × 120 / 10000 = 3 after integer
-                            // truncation. Any fraction is lost, so small counts can round to 0.
+                            // The count already carries the transcolor base (100 for a plain cell),
+                            // so the result is cells times 100. Example: 3 cells (300), attack ratio
+                            // 100 and combo ratio 120 give 300 × 100 × 120 / 10000 = 360.
                             ratio = ratio * this.GetAttackRatio(pair.Key) * FightCalculator.GetComboRatio(combo) / 10000;
                             attacks.Add(new StoreAttack(middleCell, pair.Key, ratio));
                         }

@@ -53,8 +53,8 @@ namespace Dravonix.UI
 
         private IEnumerator RunTask(Task task)
         {
-            // currentTask is set when the coroutine starts running, which is after CheckQueue has
-            // returned.
+            // Co.Start runs the coroutine up to its first yield at once, so currentTask is set
+            // before CheckQueue returns.
             currentTask = task;
             yield return task.task;
             currentTask.id = 0;
