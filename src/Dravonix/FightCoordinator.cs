@@ -140,24 +140,24 @@ namespace Dravonix
 		public void AttackMonsters(CellType cellType, DataIndexSet monsters, List<long> attacksOnIndex, bool ignoreDefense)
 		{
 			// DataIndexSet.Add returns a set, and the result is assigned back here.
-			DataIndexSet dataIndexSet = new DataIndexSet();
-			int num = 0;
-			foreach (int current in monsters)
+			DataIndexSet damagedMonsters = new DataIndexSet();
+			int position = 0;
+			foreach (int monsterIndex in monsters)
 			{
-				DataMonster monster = this.monsterMan.GetMonster(current);
-				long num2 = attacksOnIndex[num];
-				if (num2 != 0L && monster.IsAlive)
+				DataMonster monster = this.monsterMan.GetMonster(monsterIndex);
+				long attack = attacksOnIndex[position];
+				if (attack != 0L && monster.IsAlive)
 				{
-					this.monsterMan.DamageMonster(monster, cellType, num2, ignoreDefense);
-					dataIndexSet = dataIndexSet.Add(current);
+					this.monsterMan.DamageMonster(monster, cellType, attack, ignoreDefense);
+					damagedMonsters = damagedMonsters.Add(monsterIndex);
 				}
-				num++;
+				position++;
 			}
 			// All damage is applied before any over-check. Every hit in a multi-target attack
 			// therefore lands before a monster-over event can fire.
-			foreach (int current2 in dataIndexSet)
+			foreach (int monsterIndex in damagedMonsters)
 			{
-				this.monsterMan.CheckMonsterOver(this.monsterMan.GetMonster(current2));
+				this.monsterMan.CheckMonsterOver(this.monsterMan.GetMonster(monsterIndex));
 			}
 		}
 
@@ -328,13 +328,13 @@ namespace Dravonix
 		/// </summary>
 		private void OnAfterCellRemove()
 		{
-			foreach (BuffTriggerWithParam current in this.buffAfterRemove)
+			foreach (BuffTriggerWithParam trigger in this.buffAfterRemove)
 			{
-				this.buffMan.TriggerBuffs(current);
+				this.buffMan.TriggerBuffs(trigger);
 			}
-			foreach (DebuffTriggerType current2 in this.debuffAfterRemove)
+			foreach (DebuffTriggerType debuffTrigger in this.debuffAfterRemove)
 			{
-				this.debuffMan.TriggerAllMonsterDebuffs(current2);
+				this.debuffMan.TriggerAllMonsterDebuffs(debuffTrigger);
 			}
 			this.buffAfterRemove.Clear();
 			this.debuffAfterRemove.Clear();
@@ -534,9 +534,9 @@ namespace Dravonix
 		private void OnCellRemoveStyleAction(List<BoardStyleRemove> list)
 		{
 			this.AddActionStep(new StepRemoveStyle(list));
-			foreach (BoardStyleRemove current in list)
+			foreach (BoardStyleRemove styleRemove in list)
 			{
-				this.TriggerByStructuralRemove(current);
+				this.TriggerByStructuralRemove(styleRemove);
 			}
 		}
 
@@ -761,30 +761,30 @@ namespace Dravonix
 		private void OnCardAttack(DataSimpleArray<long> attacks)
 		{
 			this.AddActionStep(new StepBeforeCardAttack(attacks));
-			int num = 0;
+			int attackingCards = 0;
 			for (int i = 0; i < this.playerMan.player.cardList.Count; i++)
 			{
 				if (attacks[i] > 0L)
 				{
-					num++;
+					attackingCards++;
 				}
 			}
 			for (int j = 0; j < this.playerMan.player.cardList.Count; j++)
 			{
-				DataFightCard dataFightCard = this.playerMan.player.cardList[j];
+				DataFightCard card = this.playerMan.player.cardList[j];
 				// The target is looked up again for each card, so a later card can hit a new
 				// target after an earlier one changes it.
 				DataMonster targetMonster = this.monsterMan.GetTargetMonster();
-				long num2 = attacks[j];
-				if (dataFightCard != null && targetMonster != null && num2 > 0L)
+				long attack = attacks[j];
+				if (card != null && targetMonster != null && attack > 0L)
 				{
-					num--;
-					this.AddActionStep(new StepCardAttack(j, targetMonster.index, num2));
-					this.monsterMan.DamageMonster(targetMonster, dataFightCard.Type, num2, false);
+					attackingCards--;
+					this.AddActionStep(new StepCardAttack(j, targetMonster.index, attack));
+					this.monsterMan.DamageMonster(targetMonster, card.Type, attack, false);
 					// With more than one monster alive, every hit is checked. With one monster
 					// left, only the last attacking card checks it. For example, three cards
 					// attack a lone monster, and only the third call runs CheckMonsterOver.
-					if (num == 0 || this.monsterMan.GetAliveMonsterCount() > 1)
+					if (attackingCards == 0 || this.monsterMan.GetAliveMonsterCount() > 1)
 					{
 						this.monsterMan.CheckMonsterOver(targetMonster);
 					}
