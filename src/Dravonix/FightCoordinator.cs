@@ -453,8 +453,7 @@ namespace Dravonix
 				return;
 			default:
 			{
-				CellType type = cell.type;
-				if (type != CellType.CELL_TYPE_DROP_BOTTOM)
+				if (cell.type != CellType.CELL_TYPE_DROP_BOTTOM)
 				{
 					return;
 				}
@@ -470,8 +469,7 @@ namespace Dravonix
 		/// </summary>
 		private void TriggerByCellWeaken(DataCell cell)
 		{
-			CellState state = cell.state;
-			if (state != CellState.CELL_STATE_LOCKED)
+			if (cell.state != CellState.CELL_STATE_LOCKED)
 			{
 				return;
 			}
