@@ -154,16 +154,16 @@ namespace Dravonix
         public int CalcMoney(ConfDungeon conf)
         {
             // The gold state and the gold type add up. A cell with both earns both amounts.
-            int num = 0;
+            int money = 0;
             if (this.state == CellState.CELL_STATE_GOLD)
             {
-                num += conf.award_money_each_gold_state;
+                money += conf.award_money_each_gold_state;
             }
             if (this.type == CellType.CELL_TYPE_GOLD)
             {
-                num += conf.award_money_each_gold_type;
+                money += conf.award_money_each_gold_type;
             }
-            return num;
+            return money;
         }
     }
 }
