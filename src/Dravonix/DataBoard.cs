@@ -110,23 +110,21 @@ namespace Dravonix
         /// </summary>
         public DataCellPosSet Filter(DataCellPosSet range, CellType type, CellState state)
         {
-            DataCellPosSet dataCellPosSet;
-            dataCellPosSet = new DataCellPosSet();
+            DataCellPosSet result = new DataCellPosSet();
             foreach (DataCellPos current in range)
             {
                 DataCell cell = this.GetCell(current);
                 if (cell.AcceptType(type) && cell.AcceptState(state))
                 {
-                    dataCellPosSet = dataCellPosSet.Add(current);
+                    result = result.Add(current);
                 }
             }
-            return dataCellPosSet;
+            return result;
         }
 
         public DataCellPosSet Filter(CellType type)
         {
-            DataCellPosSet dataCellPosSet;
-            dataCellPosSet = new DataCellPosSet();
+            DataCellPosSet result = new DataCellPosSet();
             // Loops with the board's own Enumerator, so only positions that exist on this board
             // are visited.
             foreach (DataCellPos current in this)
@@ -134,10 +132,10 @@ namespace Dravonix
                 DataCell cell = this.GetCell(current);
                 if (cell.AcceptType(type))
                 {
-                    dataCellPosSet = dataCellPosSet.Add(current);
+                    result = result.Add(current);
                 }
             }
-            return dataCellPosSet;
+            return result;
         }
 
         public Enumerator GetEnumerator()
