@@ -111,12 +111,12 @@ namespace Dravonix
         public DataCellPosSet Filter(DataCellPosSet range, CellType type, CellState state)
         {
             DataCellPosSet result = new DataCellPosSet();
-            foreach (DataCellPos current in range)
+            foreach (DataCellPos pos in range)
             {
-                DataCell cell = this.GetCell(current);
+                DataCell cell = this.GetCell(pos);
                 if (cell.AcceptType(type) && cell.AcceptState(state))
                 {
-                    result = result.Add(current);
+                    result = result.Add(pos);
                 }
             }
             return result;
@@ -127,12 +127,12 @@ namespace Dravonix
             DataCellPosSet result = new DataCellPosSet();
             // Loops with the board's own Enumerator, so only positions that exist on this board
             // are visited.
-            foreach (DataCellPos current in this)
+            foreach (DataCellPos pos in this)
             {
-                DataCell cell = this.GetCell(current);
+                DataCell cell = this.GetCell(pos);
                 if (cell.AcceptType(type))
                 {
-                    result = result.Add(current);
+                    result = result.Add(pos);
                 }
             }
             return result;
@@ -160,14 +160,14 @@ namespace Dravonix
 
         public void FindCellPosListByTypeAndState(List<DataCellPos> outList, CellType cellType, CellState cellState, System.Func<DataCellPos, bool> filter = null)
         {
-            foreach (DataCellPos current in this)
+            foreach (DataCellPos pos in this)
             {
-                DataCell cell = this.GetCell(current);
+                DataCell cell = this.GetCell(pos);
                 if (cell.Accept(cellType, cellState))
                 {
                     // A fresh copy of the position is added to the output list. Candidates are
                     // checked by the optional filter, and a null filter accepts them all.
-                    DataCellPos item = new DataCellPos(current.Row, current.Col);
+                    DataCellPos item = new DataCellPos(pos.Row, pos.Col);
                     if (filter == null || filter(item))
                     {
                         outList.Add(item);
@@ -189,9 +189,9 @@ namespace Dravonix
 
         public void RemoveCells(DataCellPosSet set)
         {
-            foreach (DataCellPos current in set)
+            foreach (DataCellPos pos in set)
             {
-                this.RemoveCell(current.Row, current.Col);
+                this.RemoveCell(pos.Row, pos.Col);
             }
         }
 
@@ -202,10 +202,10 @@ namespace Dravonix
 
         public void ChangeCellList(DataCellPosSet cellPosList, CellType cellType, CellState cellState)
         {
-            foreach (DataCellPos current in cellPosList)
+            foreach (DataCellPos pos in cellPosList)
             {
-                int row = current.Row;
-                int col = current.Col;
+                int row = pos.Row;
+                int col = pos.Col;
                 DataCell cell = this.GetCell(row, col);
                 // A NULL type or state means "keep the current one", so only one of the two can be
                 // changed.
@@ -227,40 +227,40 @@ namespace Dravonix
                 CellType type = cellTypeList[i];
                 CellState state = cellStateList[i];
                 DataCell cell = this.GetCell(dataCellPos.Row, dataCellPos.Col);
-                CellType type2 = (type == CellType.CELL_TYPE_NULL) ? cell.type : type;
-                CellState state2 = (state == CellState.CELL_STATE_NULL) ? cell.state : state;
-                this.SetCell(dataCellPos.Row, dataCellPos.Col, type2, state2);
+                CellType newType = (type == CellType.CELL_TYPE_NULL) ? cell.type : type;
+                CellState newState = (state == CellState.CELL_STATE_NULL) ? cell.state : state;
+                this.SetCell(dataCellPos.Row, dataCellPos.Col, newType, newState);
             }
         }
 
         /// <summary>
-        /// Gravity pulls cells towards row 0. Each column is scanned from row 0 upward, and num
-        /// counts the empty cells below the current one.
+        /// Gravity pulls cells towards row 0. Each column is scanned from row 0 upward, and
+        /// emptyBelow counts the empty cells below the current one.
         /// </summary>
         public void CellsFallDown(List<CellDropGroup> outlist)
         {
             for (int i = 0; i < this.ColCount; i++)
             {
-                int num = 0;
+                int emptyBelow = 0;
                 for (int j = 0; j < this.RowCount; j++)
                 {
                     DataCell cell = this.GetCell(j, i);
                     if (cell.type == CellType.CELL_TYPE_EMPTY)
                     {
-                        num++;
+                        emptyBelow++;
                     }
                     else if (cell.type == CellType.CELL_TYPE_ADOBE)
                     {
                         // An adobe cell does not fall and blocks the cells above it. The gap count
                         // restarts, so cells never drop past it.
-                        num = 0;
+                        emptyBelow = 0;
                     }
-                    else if (num > 0)
+                    else if (emptyBelow > 0)
                     {
                         DataCellPos posFrom = new DataCellPos(j, i);
                         // A cell drops by the number of empty cells below it. Example: rows 0 and
                         // 1 empty, so the cell at row 3 moves to row 1.
-                        DataCellPos posTo = new DataCellPos(j - num, i);
+                        DataCellPos posTo = new DataCellPos(j - emptyBelow, i);
                         outlist.Add(new CellDropGroup
                         {
                             posFrom = posFrom,
@@ -272,11 +272,11 @@ namespace Dravonix
             // Moves are applied in the order they were recorded, from low rows to high. Each
             // target is below its source and is empty once earlier moves have run, so no cell gets
             // overwritten.
-            foreach (CellDropGroup current in outlist)
+            foreach (CellDropGroup drop in outlist)
             {
-                DataCell cell = this.GetCell(current.posFrom.Row, current.posFrom.Col);
-                this.SetCell(current.posTo.Row, current.posTo.Col, cell.type, cell.state);
-                this.SetCell(current.posFrom.Row, current.posFrom.Col, CellType.CELL_TYPE_EMPTY, CellState.CELL_STATE_NULL);
+                DataCell cell = this.GetCell(drop.posFrom.Row, drop.posFrom.Col);
+                this.SetCell(drop.posTo.Row, drop.posTo.Col, cell.type, cell.state);
+                this.SetCell(drop.posFrom.Row, drop.posFrom.Col, CellType.CELL_TYPE_EMPTY, CellState.CELL_STATE_NULL);
             }
         }
 
