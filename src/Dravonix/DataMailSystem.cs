@@ -32,9 +32,9 @@ namespace Dravonix
             // Replaces the whole mailbox. If the input repeats an id, the last mail with that id
             // wins.
             this.mails.Clear();
-            foreach (DataMail current in mails)
+            foreach (DataMail mail in mails)
             {
-                this.mails[current.id] = current;
+                this.mails[mail.id] = mail;
             }
         }
 
@@ -61,15 +61,15 @@ namespace Dravonix
 
         public int CountOfNotification()
         {
-            int num = 0;
-            foreach (DataMail current in this.mails.Values)
+            int count = 0;
+            foreach (DataMail mail in this.mails.Values)
             {
-                if (current.HasNotification())
+                if (mail.HasNotification())
                 {
-                    num++;
+                    count++;
                 }
             }
-            return num;
+            return count;
         }
 
         public void ClearAttachment(int mailid)
@@ -85,15 +85,15 @@ namespace Dravonix
         /// </summary>
         public int CountOfOverdue(DateTime now)
         {
-            int num = 0;
-            foreach (DataMail current in this.mails.Values)
+            int count = 0;
+            foreach (DataMail mail in this.mails.Values)
             {
-                if (current.HasOverdue(now))
+                if (mail.HasOverdue(now))
                 {
-                    num++;
+                    count++;
                 }
             }
-            return num;
+            return count;
         }
 
         /// <summary>
@@ -103,11 +103,11 @@ namespace Dravonix
         public List<int> GetOverdueMails(DateTime now)
         {
             List<int> list = new List<int>();
-            foreach (DataMail current in this.mails.Values)
+            foreach (DataMail mail in this.mails.Values)
             {
-                if (current.HasOverdue(now))
+                if (mail.HasOverdue(now))
                 {
-                    list.Add(current.id);
+                    list.Add(mail.id);
                 }
             }
             return list;
