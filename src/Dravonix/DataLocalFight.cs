@@ -46,8 +46,8 @@ namespace Dravonix
         {
             // A buff whose effect is ConfBuffEffectPreventDeath counts here just like hp above
             // zero does.
-            bool flag = this.player.buffList.Any((DataBuff buff) => buff.Conf.Effect is ConfBuffEffectPreventDeath);
-            return this.player.hp <= 0L && !flag;
+            bool preventsDeath = this.player.buffList.Any((DataBuff buff) => buff.Conf.Effect is ConfBuffEffectPreventDeath);
+            return this.player.hp <= 0L && !preventsDeath;
         }
 
         public bool CanRestore()
@@ -101,13 +101,13 @@ namespace Dravonix
                 return null;
             }
             DataFightTeam dataFightTeam = new DataFightTeam();
-            foreach (DataFightCard current in this.player.cardList)
+            foreach (DataFightCard card in this.player.cardList)
             {
                 // Null entries in the card list are skipped. Each card keeps its own index slot in
                 // the team.
-                if (current != null)
+                if (card != null)
                 {
-                    dataFightTeam.SetMember(current.index, current);
+                    dataFightTeam.SetMember(card.index, card);
                 }
             }
             return new DataFightReplay
