@@ -83,29 +83,29 @@ namespace Dravonix
         /// </summary>
         public int GetAwardNum()
         {
-            int num = 0;
+            int count = 0;
             if (cash > 0)
             {
-                num = cash;
+                count = cash;
             }
             else if (money > 0)
             {
-                num = money;
+                count = money;
             }
             else if (friendpoint > 0)
             {
-                num = friendpoint;
+                count = friendpoint;
             }
             else if (itemId > 0)
             {
-                num = itemCount;
+                count = itemCount;
             }
             else if (card_id > 0)
             {
-                num = 1;
+                count = 1;
             }
 
-            return num;
+            return count;
         }
 
         public ConfItem ConfSignItem
