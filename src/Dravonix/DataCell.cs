@@ -17,7 +17,7 @@ namespace Dravonix
         /// <summary>
         /// 255 matches DataCellPos.Invalid, so this cell's Pos reports as invalid.
         /// </summary>
-        public static readonly DataCell InvalidCell = new DataCell(CellType.CELL_TYPE_NULL, CellState.CELL_STATE_NULL, 255, 255);
+        public static readonly DataCell InvalidCell = new DataCell(CellType.CELL_TYPE_NULL, CellState.CELL_STATE_NULL, DataCellPos.InvalidRow, DataCellPos.InvalidCol);
 
         public DataCell(CellType type, CellState state, int row, int col)
         {

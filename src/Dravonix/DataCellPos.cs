@@ -32,7 +32,7 @@ namespace Dravonix
             this.col = (byte)col;
         }
 
-        public static readonly DataCellPos Invalid = new DataCellPos(255, 255);
+        public static readonly DataCellPos Invalid = new DataCellPos(InvalidRow, InvalidCol);
 
         public bool Equals(DataCellPos other)
         {
