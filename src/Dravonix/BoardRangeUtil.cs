@@ -66,7 +66,7 @@ namespace Dravonix
         private static DataCellPosSet GetRowPosList(int row)
         {
             var ret = new DataCellPosSet();
-            for(var c = 0; c < 7; ++c)
+            for(var c = 0; c < DataCellPos.ColCount; ++c)
             {
                 ret = ret.Add(row, c);
             }
@@ -76,7 +76,7 @@ namespace Dravonix
         private static DataCellPosSet GetColPosList(int col)
         {
             var ret = new DataCellPosSet();
-            for (var r = 0; r < 6; ++r)
+            for (var r = 0; r < DataCellPos.RowCount; ++r)
             {
                 ret = ret.Add(r, col);
             }
@@ -88,11 +88,11 @@ namespace Dravonix
             var ret = DataCellPosSet.Empty;
             // Whole row plus whole column through (row, col); the column loop skips the shared
             // cell because the row already holds it.
-            for (var i = 0; i < 7; ++i)
+            for (var i = 0; i < DataCellPos.ColCount; ++i)
             {
                 ret = ret.Add(row, i);
             }
-            for (var i = 0; i < 6; ++i)
+            for (var i = 0; i < DataCellPos.RowCount; ++i)
             {
                 if (i != row)
                 {

@@ -136,7 +136,7 @@ namespace Dravonix
         {
             var ret = new DataCellPosSet();
             // Fills row index row across all 7 columns.
-            for(var c = 0; c < 7; ++c)
+            for(var c = 0; c < DataCellPos.ColCount; ++c)
             {
                 ret = ret.Add(row, c);
             }
@@ -146,7 +146,7 @@ namespace Dravonix
         private static DataCellPosSet GetColPosList(int col)
         {
             var ret = new DataCellPosSet();
-            for (var r = 0; r < 6; ++r)
+            for (var r = 0; r < DataCellPos.RowCount; ++r)
             {
                 ret = ret.Add(r, col);
             }
@@ -156,11 +156,11 @@ namespace Dravonix
         private static DataCellPosSet GetCrossPosList(int row, int col)
         {
             var ret = DataCellPosSet.Empty;
-            for (var i = 0; i < 7; ++i)
+            for (var i = 0; i < DataCellPos.ColCount; ++i)
             {
                 ret = ret.Add(row, i);
             }
-            for (var i = 0; i < 6; ++i)
+            for (var i = 0; i < DataCellPos.RowCount; ++i)
             {
                 if (i != row)
                 {
