@@ -70,7 +70,7 @@ namespace Dravonix
             get
             {
                 // Checked against the fixed 6x7 limits, not the size of the current board.
-                return this.row < 6 && this.col < 7;
+                return this.row < RowCount && this.col < ColCount;
             }
         }
 
