@@ -41,10 +41,10 @@ namespace Dravonix
         /// </summary>
         public int NumOfAwardNew()
         {
-            int num = this.data.net.signindays.NumOfAwardNew() + this.data.net.logindays.NumOfAwardNew() + this.data.net.chapterawards.NumOfAwardNew();
-            if (num > 0)
+            int total = this.data.net.signindays.NumOfAwardNew() + this.data.net.logindays.NumOfAwardNew() + this.data.net.chapterawards.NumOfAwardNew();
+            if (total > 0)
             {
-                return num;
+                return total;
             }
             return 0;
         }
@@ -79,9 +79,9 @@ namespace Dravonix
             {
                 return MapReginFlag.MAP_REGION_FLAG_NONE;
             }
-            foreach (int num in conf.dungeon_ids)
+            foreach (int dungeonId in conf.dungeon_ids)
             {
-                MapReginFlag dungeonUIFlag = this.GetDungeonUIFlag(num);
+                MapReginFlag dungeonUIFlag = this.GetDungeonUIFlag(dungeonId);
                 if (dungeonUIFlag == MapReginFlag.MAP_REGION_FLAG_ACTIVITY_SHOW)
                 {
                     return MapReginFlag.MAP_REGION_FLAG_ACTIVITY_SHOW;
@@ -118,8 +118,8 @@ namespace Dravonix
                 }
                 else if (this.activityBattleGroupWeight.ContainsKey(key))
                 {
-                    ConfActivity confActivity2 = this.activityBattleGroupWeight[key];
-                    if (confActivity2.IsOpen())
+                    ConfActivity confActivity = this.activityBattleGroupWeight[key];
+                    if (confActivity.IsOpen())
                     {
                         return MapReginFlag.MAP_REGION_FLAG_ACTIVITY_SHOW;
                     }
@@ -158,28 +158,28 @@ namespace Dravonix
         /// </summary>
         public List<ConfActivityLotteryWeight> GetLotteryWeightActivities(LotteryType type)
         {
-            List<ConfActivityLotteryWeight> Result = new List<ConfActivityLotteryWeight>(); 
-            foreach (ConfActivityLotteryWeight current in Config.activitylotteryweights.Values)
+            List<ConfActivityLotteryWeight> result = new List<ConfActivityLotteryWeight>(); 
+            foreach (ConfActivityLotteryWeight activity in Config.activitylotteryweights.Values)
             {
-                if (current.lotteryType != (int)type)
+                if (activity.lotteryType != (int)type)
                 {
                     continue;
                 }
-                if (this.data.net.activities.awards.ContainsKey(current.id))
+                if (this.data.net.activities.awards.ContainsKey(activity.id))
                 {
-                    DataDungeonActivity dataDungeonActivity = this.data.net.activities.awards[current.id];
+                    DataDungeonActivity dataDungeonActivity = this.data.net.activities.awards[activity.id];
                     if (!dataDungeonActivity.IsOpen())
                     {
                         continue;
                     }
-                    Result.Add(current);
+                    result.Add(activity);
                 }
-                else if (current.IsOpen())
+                else if (activity.IsOpen())
                 {
-                    Result.Add(current);
+                    result.Add(activity);
                 }
             }
-            return Result;
+            return result;
         }
 
         /// <summary>
@@ -192,40 +192,39 @@ namespace Dravonix
             moneyTip = string.Empty;
             // Holds the VIP money bonus above the base rate, for example add_money_ratio 1.5 gives
             // 0.5. It stays 0 when the VIP level has no config.
-            float num = 0f;
+            float vipMoneyBonus = 0f;
             int vipLevel = Bean<GameData>.Instance.net.vip.VipLevel;
             ConfVip confVip = Config.Get<ConfVip>(vipLevel, false);
             if (confVip != null)
             {
-                num = confVip.add_money_ratio - 1f;
+                vipMoneyBonus = confVip.add_money_ratio - 1f;
             }
             if (this.dungeonRelatedActivitySet.ContainsKey(dungeonId))
             {
                 int key = this.dungeonRelatedActivitySet[dungeonId];
                 if (this.activityBattleDrop.ContainsKey(key))
                 {
-                    bool flag = false;
-                    bool flag2 = false;
-                    // flag means the server has a record and flag2 means that record is open. The
-                    // config schedule is used only when no record exists.
+                    bool hasServerRecord = false;
+                    bool serverRecordOpen = false;
+                    // The config schedule is used only when the server has no record.
                     if (this.data.net.activities.awards.ContainsKey(key))
                     {
-                        flag = true;
+                        hasServerRecord = true;
                         DataDungeonActivity dataDungeonActivity = this.data.net.activities.awards[key];
                         if (dataDungeonActivity.IsOpen())
                         {
-                            flag2 = true;
+                            serverRecordOpen = true;
                         }
                     }
                     ConfActivityBattleDrop confActivityBattleDrop = this.activityBattleDrop[key];
-                    if (flag2 || (!flag && confActivityBattleDrop.IsOpen()))
+                    if (serverRecordOpen || (!hasServerRecord && confActivityBattleDrop.IsOpen()))
                     {
                         // Factors are stored as the extra over 1x, so exp_factor 0.5 is shown as
                         // 1.5. A factor of 0 or less gives an empty tip.
                         expTip = ((confActivityBattleDrop.exp_factor > 0f) ? string.Format(Locale.L("mainmenu.activity.dungeon.exp"), 1f + confActivityBattleDrop.exp_factor) : string.Empty);
                         // The VIP bonus stacks additively on the activity money factor. For
                         // example, money_factor 1.0 with bonus 0.5 shows 2.5.
-                        moneyTip = ((confActivityBattleDrop.money_factor > 0f) ? string.Format(Locale.L("mainmenu.activity.dungeon.money"), 1f + confActivityBattleDrop.money_factor + num) : string.Empty);
+                        moneyTip = ((confActivityBattleDrop.money_factor > 0f) ? string.Format(Locale.L("mainmenu.activity.dungeon.money"), 1f + confActivityBattleDrop.money_factor + vipMoneyBonus) : string.Empty);
                         return true;
                     }
                 }
@@ -233,10 +232,10 @@ namespace Dravonix
             // Without an active drop activity, a money tip appears only when the VIP bonus is at
             // least 1, meaning add_money_ratio is 2 or more. For example, a ratio of 1.5 shows
             // nothing here.
-            if (num >= 1f)
+            if (vipMoneyBonus >= 1f)
             {
                 expTip = string.Empty;
-                moneyTip = string.Format(Locale.L("mainmenu.activity.dungeon.money"), 1f + num);
+                moneyTip = string.Format(Locale.L("mainmenu.activity.dungeon.money"), 1f + vipMoneyBonus);
                 return true;
             }
             return false;
@@ -251,21 +250,21 @@ namespace Dravonix
         {
             this.dungeonRelatedActivitySet.Clear();
             this.activityBattleDrop.Clear();
-            foreach (ConfActivityBattleDrop current in Config.activitybattledrops.Values)
+            foreach (ConfActivityBattleDrop battleDrop in Config.activitybattledrops.Values)
             {
-                this.activityBattleDrop[current.id] = current;
-                foreach (int num in current.dungeons)
+                this.activityBattleDrop[battleDrop.id] = battleDrop;
+                foreach (int dungeonId in battleDrop.dungeons)
                 {
-                    this.dungeonRelatedActivitySet[num] = current.id;
+                    this.dungeonRelatedActivitySet[dungeonId] = battleDrop.id;
                 }
             }
             this.activityBattleGroupWeight.Clear();
-            foreach (ConfActivityBattleGroupWeight current2 in Config.activitybattlegroupweights.Values)
+            foreach (ConfActivityBattleGroupWeight groupWeight in Config.activitybattlegroupweights.Values)
             {
-                this.activityBattleGroupWeight[current2.id] = current2;
-                foreach (int num2 in current2.dungeons)
+                this.activityBattleGroupWeight[groupWeight.id] = groupWeight;
+                foreach (int dungeonId in groupWeight.dungeons)
                 {
-                    this.dungeonRelatedActivitySet[num2] = current2.id;
+                    this.dungeonRelatedActivitySet[dungeonId] = groupWeight.id;
                 }
             }
         }
@@ -344,13 +343,13 @@ namespace Dravonix
             Bean<RoleMan>.Instance.AddCash(re.cash);
             Bean<RoleMan>.Instance.AddMoney(re.money);
             Bean<RoleMan>.Instance.AddFriendPoint(re.friendpoint);
-            foreach (DataCard current in re.cards)
+            foreach (DataCard card in re.cards)
             {
-                Bean<CardMan>.Instance.AddCardAsNew(current);
+                Bean<CardMan>.Instance.AddCardAsNew(card);
             }
-            foreach (DataItem current2 in re.items)
+            foreach (DataItem item in re.items)
             {
-                Bean<ItemMan>.Instance.AddItemAsNew(current2.id, current2.count);
+                Bean<ItemMan>.Instance.AddItemAsNew(item.id, item.count);
             }
             Bean<UserMan>.Instance.WriteData();
             this.NotifyActivityDataChange();
@@ -376,13 +375,13 @@ namespace Dravonix
             Bean<RoleMan>.Instance.AddCash(re.cash);
             Bean<RoleMan>.Instance.AddMoney(re.money);
             Bean<RoleMan>.Instance.AddFriendPoint(re.friendpoint);
-            foreach (DataCard current in re.cards)
+            foreach (DataCard card in re.cards)
             {
-                Bean<CardMan>.Instance.AddCardAsNew(current);
+                Bean<CardMan>.Instance.AddCardAsNew(card);
             }
-            foreach (DataItem current2 in re.items)
+            foreach (DataItem item in re.items)
             {
-                Bean<ItemMan>.Instance.AddItemAsNew(current2.id, current2.count);
+                Bean<ItemMan>.Instance.AddItemAsNew(item.id, item.count);
             }
             Bean<UserMan>.Instance.WriteData();
         }
@@ -399,13 +398,13 @@ namespace Dravonix
             Bean<RoleMan>.Instance.AddCash(re.cash);
             Bean<RoleMan>.Instance.AddMoney(re.money);
             Bean<RoleMan>.Instance.AddFriendPoint(re.friendpoint);
-            foreach (DataCard current in re.cards)
+            foreach (DataCard card in re.cards)
             {
-                Bean<CardMan>.Instance.AddCardAsNew(current);
+                Bean<CardMan>.Instance.AddCardAsNew(card);
             }
-            foreach (DataItem current2 in re.items)
+            foreach (DataItem item in re.items)
             {
-                Bean<ItemMan>.Instance.AddItemAsNew(current2.id, current2.count);
+                Bean<ItemMan>.Instance.AddItemAsNew(item.id, item.count);
             }
             Bean<UserMan>.Instance.WriteData();
         }
