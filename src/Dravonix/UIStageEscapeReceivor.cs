@@ -12,8 +12,8 @@ namespace Dravonix
         {
             // While a yes/no dialog or the entry scene is up, the key is consumed without action,
             // so a second quit prompt is never stacked.
-            bool flag = Bean<UiDialogMan>.Instance.IsDialogYesNoVisible() || Bean<SceneEnter>.Instance.IsSceneVisible;
-            if (!flag)
+            bool blocked = Bean<UiDialogMan>.Instance.IsDialogYesNoVisible() || Bean<SceneEnter>.Instance.IsSceneVisible;
+            if (!blocked)
             {
                 // A platform exit page from the SDK takes priority over the game's own quit
                 // dialog.
