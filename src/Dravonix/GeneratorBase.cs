@@ -96,16 +96,16 @@ namespace Dravonix
             GenHeaderComment(builder);
             GenUsingDirectives(builder, referencedTypes, new string[0]);
             string name = TypeName(type);
-            bool flag = !type.IsValueType;
+            bool isReferenceType = !type.IsValueType;
             builder.AppendFormat("\nnamespace Dravonix.Generated\n{{\n\tpublic class {0}\n\t{{\n", SerializerTypeName(type));
             builder.AppendFormat("\t\tpublic static {0} Read(BinaryReader o)\n\t\t{{\n", name);
-            if (flag)
+            if (isReferenceType)
                 builder.AppendFormat("\t\t\tif (!o.ReadBoolean())\n\t\t\t\treturn {0};\n", defaultValue);
             builder.AppendFormat("\t\t\t{0} d = {1};\n", name, defaultValue);
             builder.Append(readBody);
             builder.Append("\t\t\treturn d;\n\t\t}\n\n");
             builder.AppendFormat("\t\tpublic static void Write(BinaryWriter o, {0} d)\n\t\t{{\n", name);
-            if (flag)
+            if (isReferenceType)
                 builder.Append("\t\t\to.Write(d != null);\n\t\t\tif (d == null)\n\t\t\t\treturn;\n");
             builder.Append(writeBody);
             builder.Append("\t\t}\n\t}\n}\n");
