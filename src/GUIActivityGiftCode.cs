@@ -58,7 +58,7 @@ public class GUIActivityGiftCode : MonoBehaviour
             // against the limit; an empty input fails here.
             if (cArray.Length == Config.roleconst.gift_code_length)
             {
-                bool flag = true;
+                bool allDigits = true;
                 for(int i=0;i<Config.roleconst.gift_code_length;i++)
                 {
                     // Only the ASCII range '0'..'9' passes, so full-width or other Unicode digits
@@ -66,11 +66,11 @@ public class GUIActivityGiftCode : MonoBehaviour
                     short s = (short)cArray[i];
                     if (s < '0' || s > '9')
                     {
-                        flag = false;
+                        allDigits = false;
                         break;
                     }
                 }
-                if (!flag)
+                if (!allDigits)
                 {
                     Bean<GameMan>.Instance.ShowMessageFail(Result.GiftCodeNotConformToRule);
                 }
