@@ -51,12 +51,12 @@ public class CmdSelectDebugFightPartner : CmdCardListSelection
 	{
 		// The picked card becomes a bot friend with an empty role name; a null pick gives a bot
 		// with no main card.
-		DataFriend item2 = new DataFriend()
+		DataFriend partner = new DataFriend()
 		{
 			main_card = item,
 			rolename = string.Empty,
 			type = DataFriend.Type.Bot,
 		};
-		Bean<SceneMainMenu>.Instance.NavigatorReturn(item2);
+		Bean<SceneMainMenu>.Instance.NavigatorReturn(partner);
 	}
 }
