@@ -198,8 +198,8 @@ public class CmdSocial : CmdTextMenu, IUIBackButton, IEnumerable, IUIElemCmd
 
     private void OpenSearchFriendsResult(Submenu menu)
     {
-        var srfrCmd = new CmdSearchFriendsResult(menu, this);
-        Bean<SceneMainMenu>.Instance.NavigatorAdvance(srfrCmd);
+        var resultCmd = new CmdSearchFriendsResult(menu, this);
+        Bean<SceneMainMenu>.Instance.NavigatorAdvance(resultCmd);
     }
 
     /// <summary>
