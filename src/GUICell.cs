@@ -212,7 +212,7 @@ public class GUICell : MonoBehaviour
         mTrans.localPosition = newPos;
     }
 
-    public void MoveTo(Vector3 vector3, float duration)
+    public void MoveTo(Vector3 target, float duration)
     {
         WarningIfIsMoving();
 
@@ -220,7 +220,7 @@ public class GUICell : MonoBehaviour
 
 		// isMoving is cleared only by the tween's onFinished; SetPosition or another move before
 		// then logs a warning.
-		var twp = TweenPosition.Begin (mGameObject, duration, vector3);
+		var twp = TweenPosition.Begin (mGameObject, duration, target);
 
         twp.onFinished = delegate(UITweener o)
         {
