@@ -142,10 +142,10 @@ public class UIRootFillWidth : MonoBehaviour
     /// Maps screen pixels to logical units, then shifts by half the letterbox margin. Valid only
     /// after Update has set viewport and the cached screen size.
     /// </summary>
-    public Vector2 ScreenToLocal(Vector2 vector2)
+    public Vector2 ScreenToLocal(Vector2 screenPos)
     {
-        var x = (float)vector2.x / curScreenWidth * viewport.screenLogicalWidth;
-        var y = (float)vector2.y / curScreenHeight * viewport.screenLogicalHeight;
+        var x = (float)screenPos.x / curScreenWidth * viewport.screenLogicalWidth;
+        var y = (float)screenPos.y / curScreenHeight * viewport.screenLogicalHeight;
         
         x += (viewport.viewLogicalWidth - viewport.screenLogicalWidth) / 2;
         y += (viewport.viewLogicalHeight - viewport.screenLogicalHeight) / 2;
