@@ -297,9 +297,9 @@ public class UIMultiTouchCamera : IgnoreTimeScale
 		Notify("OnZoom", p);
 	}
 
-	void Drag(Vector2 vector2)
+	void Drag(Vector2 delta)
 	{
-		Notify("OnDrag", vector2);
+		Notify("OnDrag", delta);
 	}
 
 	void Press(bool p)
