@@ -34,9 +34,9 @@ public class UIMultiTouchDispatcher : MonoBehaviour {
 		Notify("OnZoom", p);
 	}
 
-	void OnDrag(Vector2 vector2)
+	void OnDrag(Vector2 delta)
 	{
-		Notify("OnDrag", vector2);
+		Notify("OnDrag", delta);
 	}
 
 	void OnPress(bool p)
