@@ -481,19 +481,19 @@ public class GUIBattleTeam : MonoBehaviour, IUIElem
             }
 
             var count = cmd.team.Members().Count(member => member != null);
-            var hasUnOPenedSlot = false;
+            var hasOpenEmptySlot = false;
             // The team is still not ready while an open slot is empty and the player owns more
             // cards than the team holds. The loop assumes five team slots.
             for (var i = 0; i < 5; i++)
             {
                 if (cmd.team.Member(i) == null && isSlotOpen[i])
                 {
-                    hasUnOPenedSlot = true;
+                    hasOpenEmptySlot = true;
                     break;
                 }
             }
             // If every owned card is already in the team, empty open slots are allowed.
-            if (hasUnOPenedSlot && count < Bean<GameData>.Instance.net.card.Count)
+            if (hasOpenEmptySlot && count < Bean<GameData>.Instance.net.card.Count)
             {
                 return false;
             }
