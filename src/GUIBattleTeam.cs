@@ -484,7 +484,7 @@ public class GUIBattleTeam : MonoBehaviour, IUIElem
             var hasOpenEmptySlot = false;
             // The team is still not ready while an open slot is empty and the player owns more
             // cards than the team holds. The loop assumes five team slots.
-            for (var i = 0; i < 5; i++)
+            for (var i = 0; i < DataRoleTeam.MEMBER_COUNT; i++)
             {
                 if (cmd.team.Member(i) == null && isSlotOpen[i])
                 {
@@ -614,7 +614,7 @@ public class GUIBattleTeam : MonoBehaviour, IUIElem
     private void DischargeTeamMember(int index)
     {
         // Only indexes 0 to 4 are team slots, and a locked slot cannot be emptied.
-        if (index < 0 || index >= 5)
+        if (index < 0 || index >= DataRoleTeam.MEMBER_COUNT)
         {
             return;
         }
@@ -764,7 +764,7 @@ public class GUIBattleTeam : MonoBehaviour, IUIElem
         }
         var conf = Config.Get<ConfTeamMemberReplace>(cmd.dungeon.Dungeon.team_member_replace, false);
         // team_index 5 is the partner position, one past the five team slots.
-        var member = conf.replace.FirstOrDefault(m => m.team_index == 5);
+        var member = conf.replace.FirstOrDefault(m => m.team_index == DataFightTeam.PartnerLeaderIndex);
         if (member != null)
         {
             var card = new DataCard();
