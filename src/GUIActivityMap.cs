@@ -257,11 +257,11 @@ public class GUIActivityMap : MonoBehaviour, IUIBackButton, IUIDynamicElem, IUIE
                 Co.Start(ShowRegionList(regions, BuildingTitle(index)));
             }
         }
-        else if (index == 5)
+        else if (index == MapMan.ACTIVITY_RANKING_INDEX)
         {
             Bean<SceneMainMenu>.Instance.TryRequireTopListAndShow();
         }
-        else if (index == 6)
+        else if (index == MapMan.ACTIVITY_MARKET_INDEX)
         {
             Bean<SceneMainMenu>.Instance.TryRequireMarketListAndShow();
         }
