@@ -144,8 +144,8 @@ public class UIRootFillWidth : MonoBehaviour
     /// </summary>
     public Vector2 ScreenToLocal(Vector2 screenPos)
     {
-        var x = (float)screenPos.x / curScreenWidth * viewport.screenLogicalWidth;
-        var y = (float)screenPos.y / curScreenHeight * viewport.screenLogicalHeight;
+        var x = screenPos.x / curScreenWidth * viewport.screenLogicalWidth;
+        var y = screenPos.y / curScreenHeight * viewport.screenLogicalHeight;
         
         x += (viewport.viewLogicalWidth - viewport.screenLogicalWidth) / 2;
         y += (viewport.viewLogicalHeight - viewport.screenLogicalHeight) / 2;
