@@ -1,5 +1,4 @@
 using UnityEngine;
-using TweenUtil = Dravonix.Unity.UIExtension;
 
 
 using Dravonix;

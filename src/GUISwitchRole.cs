@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 
 using UnityEngine;
-using UtilUIExtension = Dravonix.Unity.UIExtension;
 using Dravonix;
 using Dravonix.Unity;
 using S = System;

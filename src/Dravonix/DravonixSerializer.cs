@@ -1,8 +1,6 @@
 using System;
 using System.IO;
 using System.Xml.Serialization;
-using GStreamer = System.IO.Compression.GZipStream;
-using GStreamMode = System.IO.Compression.CompressionMode;
 using System.Reflection;
 
 namespace Dravonix
