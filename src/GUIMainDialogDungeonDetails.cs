@@ -669,7 +669,7 @@ public class GUIMainDialogDungeonDetails : MonoBehaviour, IUIEscapeReceivor, IUI
             // Team index 5 is the helper slot. That slot alone is not enough to go straight into
             // the battle, because helper data may already be out of date.
             if ((confTeamMemberReplace = Config.Get<ConfTeamMemberReplace>(cmd.dungeon.Dungeon.team_member_replace, false)) != null &&
-                confTeamMemberReplace.replace.Any(member => member.team_index != 5)) //检查其他位置不是助战列表（因为助战的数据有可能已经过期了）
+                confTeamMemberReplace.replace.Any(member => member.team_index != DataFightTeam.PartnerLeaderIndex)) //检查其他位置不是助战列表（因为助战的数据有可能已经过期了）
             {
                 Bean<SceneMainMenu>.Instance.BeginDungeon(cmd.dungeon);
                 if (stack != null) stack.ClearImmediate(false);

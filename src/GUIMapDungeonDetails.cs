@@ -620,7 +620,7 @@ public class GUIMapDungeonDetails : MonoBehaviour, IUIElem, IUITitle
             var configMemberReplace = Config.Get<ConfTeamMemberReplace>(cmd.dungeon.Dungeon.team_member_replace, false);
             // If the team-replace config has any member outside team index 5, the battle starts
             // directly and the friend and team screens are skipped.
-            if (configMemberReplace != null && configMemberReplace.replace.Any(member => (member.team_index != 5)))
+            if (configMemberReplace != null && configMemberReplace.replace.Any(member => (member.team_index != DataFightTeam.PartnerLeaderIndex)))
             {
                 Bean<SceneMainMenu>.Instance.BeginDungeon(cmd.dungeon);
             }

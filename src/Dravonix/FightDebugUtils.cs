@@ -385,7 +385,7 @@ namespace Dravonix
                 if (card.Conf.leader_skill_id != 0)
                 {
                     // The leader skill is printed only for slots 0 and 5.
-                    if (index == 0 || index == 5)
+                    if (index == DataFightTeam.LeaderIndex || index == DataFightTeam.PartnerLeaderIndex)
                     {
                         sb.AppendFormat(" ls{0}", card.Conf.leader_skill_id);
                     }

@@ -101,7 +101,7 @@ namespace Dravonix.Unity {
                 return false;
             }
             var confTmr = Config.Get<ConfTeamMemberReplace>(dungeon.team_member_replace, false);
-            var rv = confTmr.replace.FirstOrDefault((member) => member.team_index == 5);
+            var rv = confTmr.replace.FirstOrDefault((member) => member.team_index == DataFightTeam.PartnerLeaderIndex);
             return rv != null;
         }
     }
