@@ -37,7 +37,7 @@ public class CmdSelectTeamMember : CmdIconListSelection
         teamPositions.Clear();
 
         // isSlotOpen must have at least five entries.
-        for (int i = 0; i < 5; ++i)
+        for (int i = 0; i < DataRoleTeam.MEMBER_COUNT; ++i)
         {
             var card = dataTeam.Member(i);
             if (card != null)
@@ -180,7 +180,7 @@ public class CmdSelectTeamMember : CmdIconListSelection
         }
         else
         {
-            for (int i = 0; i < 5; ++i)
+            for (int i = 0; i < DataRoleTeam.MEMBER_COUNT; ++i)
             {
                 if (dataTeam.Member(i) == null && isSlotOpen[i])
                 {

@@ -50,7 +50,7 @@ namespace Dravonix
         /// </summary>
         public void AddTeamCardExp(int team_id, int card_exp)
         {
-            for (int i = 0; i < 5; i++)
+            for (int i = 0; i < DataRoleTeam.MEMBER_COUNT; i++)
             {
                 // The lookup is repeated for each slot; it gives the same result each time.
                 DataRoleTeam team = this.data.net.team[team_id];
