@@ -75,7 +75,7 @@ public class AndroidCaller
 			throw new System.NotImplementedException("not implemented");
 		}
 		InitIfNeed();
-		return (T)currentActivity.Call<T>(methodName, args);
+		return currentActivity.Call<T>(methodName, args);
 	}
 
 	public static object CallGetJavaObject(string methodName, params object[] args)
@@ -85,7 +85,7 @@ public class AndroidCaller
 			throw new System.NotImplementedException("not implemented");
 		}
 		InitIfNeed();
-		AndroidJavaObject jo = (AndroidJavaObject)currentActivity.Call<AndroidJavaObject>(methodName, args);
+		AndroidJavaObject jo = currentActivity.Call<AndroidJavaObject>(methodName, args);
 		// A Java null comes back as a wrapper with a zero raw pointer, so it is turned into a C#
 		// null here.
 		if (jo.GetRawObject() == System.IntPtr.Zero)

@@ -234,9 +234,9 @@ public class IncrementalDrawVerticalGrid : IUIListBase, IUIListWithSeparator
 		}
 
 		// Counts only the items outside the previously drawn range; these are drawn once.
-		int dirtyCount = (int)((realBegin < realEnd) ? 
+		int dirtyCount = (realBegin < realEnd) ? 
 		                       (Math.Max(lastBegin - realBegin, 0) + Math.Max(realEnd - lastEnd, 0)) : 
-		                                                                                      0);
+		                                                                                      0;
 
 		if (dirtyCount > 0)
 		{

@@ -32,7 +32,7 @@ namespace Dravonix
             numOfAwardsNew = 0;
             foreach (var pair in Config.awardchapters)
             {
-                var confChapter = pair.Value as ConfAwardChapter;
+                var confChapter = pair.Value;
                 var awardItem = new DataChapterAwardItem(confChapter);
                 awards[confChapter.id]= awardItem;
             }

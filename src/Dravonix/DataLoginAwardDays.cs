@@ -30,7 +30,7 @@ namespace Dravonix
             numOfAwardsNew = 0;
             foreach (var pair in Config.awarddays)
             {
-                var confAward = pair.Value as ConfAwardDay;
+                var confAward = pair.Value;
                 var awardItem = new DataLoginAward(confAward);
                 awards[confAward.id]= awardItem;
             }

@@ -440,7 +440,7 @@ public class NetDataUtil {
         var monsters = new List<int>();
         int dropIndex = 0;
         for (int i = 0; i < gbattle.monsters.Count; i++) {
-            var monster = gbattle.monsters[i] as GMonster;
+            var monster = gbattle.monsters[i];
             Global.Assert(monster != null);
             monsters.Add(monster.monsterid);
             // If several monsters are flagged as dropped, the last one wins. If none is flagged,

@@ -192,9 +192,9 @@ namespace Dravonix
 
 				if( gotFullClearAward )
 				{
-					AddCashImpl( (int)award.fullClearCashAward );
+					AddCashImpl( award.fullClearCashAward );
 					if( award.fullClearItemAwardCount > 0 && award.fullClearItemAwardId > 0 )
-						Bean<ItemMan>.Instance.AddItemAsNew( award.fullClearItemAwardId, (int)award.fullClearItemAwardCount );
+						Bean<ItemMan>.Instance.AddItemAsNew( award.fullClearItemAwardId, award.fullClearItemAwardCount );
 					if( award.fullClearCardAwardId > 0 )
 					{
 						var card = new DataCard( award.fullClearCardAwardSerial

@@ -308,7 +308,7 @@ namespace Dravonix
 				// The enum's numeric value is the server id, so FRIEND_POINT is 1, CASH is 2, and
 				// so on.
 				p.id = (int)type;
-				p.count = (int)value;
+				p.count = value;
 				Send(p);
 			};
 		}
@@ -361,7 +361,7 @@ namespace Dravonix
 				LANRAREL.Realm.DebugCommand p = new LANRAREL.Realm.DebugCommand();
 				p.key = DebugCommandKey.SET_STATUS;
 				p.id = (int)type;
-				p.count = (int)value;
+				p.count = value;
 				// Every status set also sends DungeonStatus.Cleared as an extra value.
 				p.values.Add(DungeonStatus.Cleared);
 				Send(p);

@@ -70,7 +70,7 @@ namespace Dravonix
 			byte gwin = (byte)(win ? 0 : 1);
 
 			var over = new LANRAREL.Realm.DungeonOver() {
-				dungeonid = dungeonid, fightid = fightid, result = (byte)gwin, debug = (byte)(isDebug ? 1 : 0) };
+				dungeonid = dungeonid, fightid = fightid, result = gwin, debug = (byte)(isDebug ? 1 : 0) };
 			// With no fight result, the stats fields stay at their defaults. The reply handler,
 			// though, reads fightresult.status without a null check.
 			if (fightresult != null)
