@@ -185,28 +185,24 @@ public class VerticalGrid : IUIListBase
         {
             Delloc(i);
         }
-        // Only indices that were not already live are allocated. Items that stay live are
-        // positioned again below, so they follow the current layout.
+        // Only indices that were not already live are allocated. Every item in range is then
+        // positioned, as in VerticalList, so items that stay live follow the current layout.
         for (int i = rawBegin; i < rawEnd && i < lastBegin; ++i)
         {
             // alloc new gameobject instance
             Alloc(i);
-            int col = i % cols;
-            int row = i / cols;
-            aliveItems[i].transform.localPosition = new Vector3(hlayout.ItemPos(col), vlayout.ItemPos(row), 0);
         }
         for (int i = Math.Max(rawBegin, lastEnd); i < rawEnd; ++i)
         {
             Alloc(i);
-            int col = i % cols;
-            int row = i / cols;
-            aliveItems[i].transform.localPosition = new Vector3(hlayout.ItemPos(col), vlayout.ItemPos(row), 0);
         }
-        for (int i = Math.Max(rawBegin, lastBegin); i < Math.Min(rawEnd, lastEnd); ++i)
+        for (int i = rawBegin; i < rawEnd; ++i)
         {
             if (aliveItems[i] != null)
             {
-                aliveItems[i].transform.localPosition = new Vector3(hlayout.ItemPos(i % cols), vlayout.ItemPos(i / cols), 0);
+                int col = i % cols;
+                int row = i / cols;
+                aliveItems[i].transform.localPosition = new Vector3(hlayout.ItemPos(col), vlayout.ItemPos(row), 0);
             }
         }
         lastBegin = rawBegin;
