@@ -5,7 +5,7 @@ using UnityEngine;
 
 /// <summary>
 /// Animates toward the new layout instead of snapping, by handling OnStatusChanging and setting
-/// UIStatus.CancelStatusChange.
+/// UIStatus.CancelStatusChange. A status that hides the object is left to UIStatus to apply.
 /// </summary>
 public class UIStatusTransition : MonoBehaviour
 {
@@ -66,7 +66,9 @@ public class UIStatusTransition : MonoBehaviour
         StopCoroutine("AnimateRotation");
         StopCoroutine("AnimateScale");
         StopCoroutine("SetPanelStatic");
-        UIStatus.CancelStatusChange = true;
+        // The message only reaches an active object, so only a hide changes the active flag: UIStatus
+        // then applies the layout and hides the object, which stops the coroutines started below.
+        UIStatus.CancelStatusChange = props.activeSelf;
 
         // Shared start time for all three animations.
         time = Time.time;
