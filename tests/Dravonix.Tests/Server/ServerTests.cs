@@ -49,6 +49,27 @@ namespace Dravonix.Tests
         }
 
         [Fact]
+        public void ConnectToAHostNameEndsAsConnectionLost()
+        {
+            ServerKit.OnFreshThread(() =>
+            {
+                using (ServerKit kit = new ServerKit(false))
+                {
+                    // ActiveIO takes only a literal address, so its setup throws before connecting.
+                    Config.serverconst.server_list[0].address_list[0].address = "localhost";
+                    kit.JoinClient(false);
+                    RunOnceResult connect = null;
+                    Bean<NetworkCore>.Instance.ConnectOnline(new ConnectSetup(new ConnectInfo(Config.serverconst.server_list[0], kit.Identity, 0, "test",
+                        "", "", "", Config.serverconst.server_status_url, null), r => connect = r));
+
+                    kit.PumpUntil("connect", () => connect != null);
+                    Assert.Equal(RunOnceResult.Type.ConnectionLost, connect.type);
+                    Assert.Equal(NetworkState.NotConnected, Bean<NetworkMan>.Instance.NetState);
+                }
+            });
+        }
+
+        [Fact]
         public void RoleCreatedOnTheServerIsSeenByTheNextLoginAfterAReconnect()
         {
             ServerKit.OnFreshThread(() =>
